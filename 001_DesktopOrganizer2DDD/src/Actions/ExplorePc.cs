@@ -1,0 +1,158 @@
+using DesktopOrganizer2.DataModels.Util;
+using DesktopOrganizer2.DDD.Events.ApplicationDiscovery;
+using DesktopOrganizer2.DDD.Interfaces;
+using DesktopOrganizer2.Interfaces;
+using log4net;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace DesktopOrganizer2.DDD.Actions
+{
+    /// <summary>
+    /// Indexes files on fixed, ready drives and raises them in batches. Dispose drops this
+    /// instance's handlers.
+    /// </summary>
+    public class ExplorePc : IExplorePc, IDisposable
+    {
+        static readonly ILog logger = LogManager.GetLogger(typeof(ExplorePc).FullName);
+
+        private Guid Id = Guid.NewGuid();
+        private readonly INativeFileOperations _nativeFileOperations;
+        private bool _forceStopEventIsThrown = false;
+
+        public ExplorePc(INativeFileOperations nativeFileOperations)
+        {
+            _nativeFileOperations = nativeFileOperations;
+        }
+
+        public void Dispose()
+        {
+            Domain.AnnounceDeath(Id);
+        }
+
+        public async Task IndexFilesOnPc()
+        {
+            TaskbarUtil.SetTaskbarIntermediateProgressbar();
+
+            // Clears earlier stop handlers so only this run's flag reacts to a stop.
+            Domain.ResetHandlers<ApplicationForceStopDiscoveringEvent>();
+            Domain.Register<ApplicationForceStopDiscoveringEvent>(Id, forceStop =>
+            {
+                logger.Info($"Force stop of exploring harddrives");
+                _forceStopEventIsThrown = true;
+            });
+
+            Domain.Raise(new ApplicationStartDiscoveringEvent());
+
+            var drives = Environment.GetLogicalDrives();
+
+            // Handles all drives at once, with parallelism equal to the drive count.
+            await drives.ForEachAsync(drives.Count(), async dr =>
+            {
+                DriveInfo drive = new DriveInfo(dr);
+                if (drive.IsReady == true && drive.DriveType == DriveType.Fixed)
+                {
+                    // Case-insensitive set, so the same folder in different case is walked once.
+                    HashSet<string> paths = new HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
+                    await WalkDirectoryTree(dr, paths);
+
+                    List<string> fileNames = new List<string>();
+                    // Parallelism of 1 keeps the shared fileNames list from being changed
+                    // concurrently within one drive.
+                    await paths.ForEachAsync(1, async path =>
+                    {
+                        string[] files = null;
+                        try
+                        {
+                            files = _nativeFileOperations.GetFiles(path);
+                        }
+                        catch (UnauthorizedAccessException ex)
+                        {
+                            logger.Error($"UnauthorizedAccessException", ex);
+                        }
+                        catch (DirectoryNotFoundException ex)
+                        {
+                            logger.Error($"DirectoryNotFoundException", ex);
+                        }
+                        catch (Exception ex)
+                        {
+                            // Any other error is logged too, so one unreadable folder never stops
+                            // the whole scan.
+                            logger.Error($"DirectoryNotFoundException",  ex);
+                        }
+
+                        if (files != null)
+                        {
+                            foreach (var file in files)
+                            {
+                                var pathToAdd = await _nativeFileOperations.ResolvePathAsync(file);
+                                fileNames.Add(pathToAdd);
+                            }
+
+                            // Files are flushed in batches of more than 10000 to bound memory. A
+                            // stop is checked only after a flush.
+                            if (fileNames.Count > 10000)
+                            {
+                                Domain.Raise(new ApplicationIsDiscoveredEvent() { Number = fileNames.Count, Path = fileNames.ToArray() });
+                                fileNames.Clear();
+
+                                // Returning ends only this path's work. The remaining paths still
+                                // run.
+                                if (_forceStopEventIsThrown)
+                                    return;
+                            }
+                        }
+                    });
+
+                    // Raises the leftover files, which may be an empty batch.
+                    Domain.Raise(new ApplicationIsDiscoveredEvent() { Number = fileNames.Count, Path = fileNames.ToArray() });
+                    paths.Clear();
+                    fileNames.Clear();
+                }
+            });
+
+            Domain.Raise(new ApplicationStopDiscoveringEvent());
+            TaskbarUtil.SetTaskbarNoProgressbar();
+        }
+
+        /// <summary>
+        /// Recursively adds every reachable subdirectory to paths. The root itself is never added,
+        /// so files directly in it are not indexed.
+        /// </summary>
+        private async Task WalkDirectoryTree(string path, HashSet<string> paths)
+        {
+            bool hasSubdirectories;
+
+            try
+            {
+                hasSubdirectories = _nativeFileOperations.HasSubDirectory(path);
+            }
+            catch
+            {
+                // A folder whose children cannot be checked is skipped silently.
+                return;
+            }
+
+            if (hasSubdirectories)
+            {
+                foreach (var dir in _nativeFileOperations.GetSubDirectories(path))
+                {
+                    try
+                    {
+                        await WalkDirectoryTree(dir, paths);
+                    }
+                    catch (Exception ex)
+                    {
+                        logger.Error("AccessException", ex);
+                    }
+
+                    // Added even when walking it failed, so its files are still listed.
+                    paths.Add(dir);
+                }
+            }
+        }
+    }
+}

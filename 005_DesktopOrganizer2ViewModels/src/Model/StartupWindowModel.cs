@@ -1,0 +1,14 @@
+using DesktopOrganizer2.ViewModels.Base;
+
+namespace DesktopOrganizer2.ViewModels.Model
+{
+    public class StartupWindowModel : DesktopOrganizerViewModelBase
+    {
+
+        public StartupWindowModel()
+        {
+
+        }
+
+    }
+}
