@@ -9,6 +9,7 @@ using DesktopOrganizer2.I18N.Languages;
 using DesktopOrganizer2.I18N.Table;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
+using DesktopOrganizer2.Enum;
 using NSubstitute;
 
 namespace DesktopOrganizer2.I18N.Provider
