@@ -260,8 +260,14 @@ namespace DesktopOrganizer2
             var fse = (sender as FrameworkElement).DataContext as Application;
             if (fse != null)
             {
-                // The new name is always the fixed string "test", never taken from user input.
-                Domain.Raise(new RenameApplicationEvent() { Id = fse.Id, NewName = "test"});
+                // The user types the new name, starting from the current title; a cancelled or
+                // empty answer renames nothing.
+                var newName = Microsoft.VisualBasic.Interaction.InputBox(LanguageProvider.CurrentLanguage.Rename, LanguageProvider.CurrentLanguage.WindowTitle, fse.Title);
+                if (string.IsNullOrEmpty(newName))
+                {
+                    return;
+                }
+                Domain.Raise(new RenameApplicationEvent() { Id = fse.Id, NewName = newName});
                 return;
             }
         }

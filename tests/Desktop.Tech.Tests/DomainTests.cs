@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Desktop.Tech.Tests
 {
+    [Collection("ApplicationData")]
     public class DomainTests
     {
         private struct Ping : IDomainEvent

@@ -39,7 +39,7 @@ namespace DesktopOrganizer2.ViewModels.Model
             // Registered users send from their saved e-mail; others see TextProvider.Buy in its
             // place.
             if (IsRegistered)
-                Email = _config.SavedSettings[ConfigurationSettings.Email];
+                Email = _config.SavedSettings[ConfigurationSettings.UserEmail];
             else
                 Email = TextProvider.Buy;
         }

@@ -25,9 +25,9 @@ namespace DesktopOrganizer2.ViewModels.Model {
             _config = Ioc.resolver.GetInstance<IConfigurationContainer>();
             RegisterSuccesful = false;
 
-            if (_config.SavedSettings.ContainsKey(ConfigurationSettings.EmailAddress))
+            if (_config.SavedSettings.ContainsKey(ConfigurationSettings.UserEmail))
             {
-                Email = _config.SavedSettings[ConfigurationSettings.EmailAddress];
+                Email = _config.SavedSettings[ConfigurationSettings.UserEmail];
             }
         }
 
@@ -52,7 +52,7 @@ namespace DesktopOrganizer2.ViewModels.Model {
                                                                        {
                                                                            settingChanged = new global::System.Collections.Generic.Dictionary<ConfigurationSettings, string>()
                                                                            {
-                                                                               {ConfigurationSettings.EmailAddress, Email },
+                                                                               {ConfigurationSettings.UserEmail, Email },
                                                                                {ConfigurationSettings.EmailMarkedAsPaid, key.InstallationHasValidLicense(Email).ToString() }
                                                                            }
                                                                        });
@@ -65,7 +65,7 @@ namespace DesktopOrganizer2.ViewModels.Model {
                                                                                {
                                                                                    var resultHash = JsonConvert.DeserializeObject(responseDownload.Content) as string;
                                                                                    key.SaveLicenseOnComputer(resultHash);
-                                                                                   Domain.Raise<ApplicationLicenseStateChanged>();
+                                                                                   Domain.Raise(new ApplicationLicenseStateChanged());
 
                                                                                    RegisterSuccesful = true;
                                                                                    RaisePropertyChanged("RegisterSuccesful");

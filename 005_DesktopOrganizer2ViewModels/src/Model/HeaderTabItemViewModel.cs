@@ -35,8 +35,8 @@ namespace DesktopOrganizer2.ViewModels.Model
             else
             {
                 _configurationContainer = Ioc.resolver.GetInstance<IConfigurationContainer>();
-                if (_configurationContainer.SavedSettings.ContainsKey(ConfigurationSettings.Email))
-                    Email = _configurationContainer.SavedSettings[ConfigurationSettings.Email];
+                if (_configurationContainer.SavedSettings.ContainsKey(ConfigurationSettings.UserEmail))
+                    Email = _configurationContainer.SavedSettings[ConfigurationSettings.UserEmail];
             }
 
 

@@ -63,7 +63,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                 /* The trial period lasts 30 days from the creation of the executable. */
                 DateTime creation =
                     File.GetCreationTime(
-                        Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\BeltaRo.exe");
+                        Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Desktop.Tech.exe");
                 // Days elapsed since the executable's file was created; a value above 30 days ends
                 // the trial when buy links are shown.
                 TimeSpan timeDiff = DateTime.UtcNow - creation;
@@ -339,9 +339,9 @@ namespace DesktopOrganizer2.ViewModels.Model
                            {
                                // The theme is applied only when one has been saved; otherwise the
                                // default theme stays.
-                               if (_config.SavedSettings.ContainsKey(ConfigurationSettings.Theme))
+                               if (_config.SavedSettings.ContainsKey(ConfigurationSettings.AccentColor))
                                {
-                                   AccentColorMenuData.DoChangeTheme(_config.SavedSettings[ConfigurationSettings.Theme]);
+                                   AccentColorMenuData.DoChangeTheme(_config.SavedSettings[ConfigurationSettings.AccentColor]);
                                }
                            }));
             }

@@ -11,7 +11,6 @@ using DesktopOrganizer2.DataModels.Business;
 using DesktopOrganizer2.DataModels.Comparers;
 using DesktopOrganizer2.DataModels.Dto;
 using DesktopOrganizer2.DataModels.Factories;
-using DesktopOrganizer2.DataModels.Printing;
 using DesktopOrganizer2.DataModels.Util;
 using DesktopOrganizer2.DDD;
 using DesktopOrganizer2.DDD.Events.ApplicationDiscovery;
@@ -110,7 +109,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                 // dispatcher so the set bound to the view is not changed during a redraw.
                 Domain.Register<DirectoryChangedEvent>(Id, mutation =>
                 {
-                    Application.Current.Dispatcher.Invoke(()=>
+                    System.Windows.Application.Current.Dispatcher.Invoke(()=>
                     {
                         // An event raised before a directory change can still arrive later; events
                         // whose CurrentPath no longer matches the shown directory are ignored.
@@ -204,6 +203,8 @@ namespace DesktopOrganizer2.ViewModels.Model
                         x => x.Name.ToLower().Contains(contains.ToLower())), 
                         new IWindowsFileSystemObjectIEqualityComparer());
             }
+
+            _fileSystemObjects = fileSystemObjects;
 
             if (!delayUIUpdate)
             {

@@ -12,7 +12,7 @@ namespace DesktopOrganizer2.DataModels.Abstract
     /// </summary>
     public abstract class Tab : ITab
     {
-        public Tab() { }
+        public Tab() { Id = Guid.NewGuid(); }
 
         public DesktopOrganizerTabType TabType { get; set; }
 

@@ -23,7 +23,7 @@ namespace DesktopOrganizer2.DataModels.Connection
     /// Exposes one blob storage account as a POSIX-style tree: "/" lists containers, the first path
     /// segment is a container name, and the remaining segments form the blob name inside it.
     /// </summary>
-    public class AzureConnectionInfo : Abstract.ConnectionInfoAbstract
+    public class AzureConnectionInfo : Abstract.ConnectionInfoAbstract, IConnectionInfo
     {
         private readonly PosixFilesystemFactory _posixFilesystemFactory;
 
@@ -426,6 +426,16 @@ namespace DesktopOrganizer2.DataModels.Connection
                 if (item as PosixFile != null) posixSystemObjects.Add(item as PosixFile);
                 if (item as PosixDirectory != null) await RecursiveDirList(posixSystemObjects, item as PosixDirectory);
             }
+        }
+
+        public async Task CopyFile(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
+        }
+
+        public async Task CopyDirectory(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
         }
 
         public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)

@@ -27,7 +27,7 @@ namespace DesktopOrganizer2.DataModels.Connection
     /// Cloud storage connection over the Dropbox API. It signs in through the browser and a local
     /// loopback listener, and records each action as a ConnectionOperation for display.
     /// </summary>
-    public class DropBoxConnectionInfo : ConnectionInfoAbstract
+    public class DropBoxConnectionInfo : ConnectionInfoAbstract, IConnectionInfo
     {
         private static readonly ILog logger = LogManager.GetLogger(typeof (DropBoxConnectionInfo).FullName);
         private readonly PosixFilesystemFactory _factory;
@@ -500,6 +500,16 @@ namespace DesktopOrganizer2.DataModels.Connection
             // "url_with_fragment" query parameter. The helper reads the token, uid and state from
             // that fragment.
             return DropboxOAuth2Helper.ParseTokenFragment(new Uri(context.Request.QueryString["url_with_fragment"]));
+        }
+
+        public async Task CopyFile(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
+        }
+
+        public async Task CopyDirectory(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
         }
 
         public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)

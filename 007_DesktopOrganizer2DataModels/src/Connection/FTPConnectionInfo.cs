@@ -75,8 +75,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 try
                 {
-                    await Task.Factory.FromAsync(_ftpClient.BeginConnect(null, new object()),
-                        _ftpClient.EndConnect);
+                    await _ftpClient.ConnectAsync();
                     // A connect that returns without throwing but leaves no open connection counts
                     // as a failure too.
                     if (!ConnectionIsActive)
@@ -108,8 +107,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             if (ConnectionIsActive)
             {
-                var wd = await Task.Factory.FromAsync(_ftpClient.BeginGetWorkingDirectory(null, new object()),
-                    _ftpClient.EndGetWorkingDirectory);
+                var wd = await _ftpClient.GetWorkingDirectoryAsync();
 
                 var factory = _factory;
                 // The directory object gets size 0, the local current time and empty strings, not
@@ -136,8 +134,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                 FtpListItem[] listDirectoryDetails;
                 try
                 {
-                    listDirectoryDetails = await Task.Factory.FromAsync(_ftpClient.BeginGetListing(posixSystemObject.FullPath, null, new object()),
-                                    _ftpClient.EndGetListing);
+                    listDirectoryDetails = await _ftpClient.GetListingAsync(posixSystemObject.FullPath);
                 }
                 catch (TimeoutException e)
                 {
@@ -167,8 +164,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 
             // The disconnect is started before the operation list is cleared and awaited only
             // afterwards, so the list is emptied while the disconnect is still in progress.
-            var disconnectTask = Task.Factory.FromAsync(_ftpClient.BeginDisconnect(null, new object()),
-                _ftpClient.EndDisconnect);
+            var disconnectTask = _ftpClient.DisconnectAsync();
             ClearCurrentOperations();
             await disconnectTask;
         }
@@ -201,7 +197,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                     var operation = new CancellableConnectionOperation(ConnectionOperationType.Download, to);
 
                     AddOperation(operation);
-                    _ftpClient.Download(file, from, new Progress<double>(p =>
+                    _ftpClient.Download(file, from, 0, p =>
                     {
                         try
                         {
@@ -213,13 +209,13 @@ namespace DesktopOrganizer2.DataModels.Connection
                                 file.Close();
                                 throw new OperationCanceledException();
                             }
-                            operation.Progress = p;
+                            operation.Progress = p.Progress;
                         }
                         catch
                         {
                             // ignored
                         }
-                    }));
+                    });
                 }
             });
         }
@@ -237,9 +233,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                         // Overwrite replaces an existing remote file, and true creates missing
                         // remote directories. The default token means an upload cannot be
                         // cancelled through this call.
-                        await _ftpClient.UploadAsync(file, to, FtpExists.Overwrite, true, default(CancellationToken), new Progress<double>(p =>
+                        await _ftpClient.UploadAsync(file, to, FtpRemoteExists.Overwrite, true, new Progress<FtpProgress>(p =>
                         {
-                            operation.Progress = p;
+                            operation.Progress = p.Progress;
                         }));
                     }
                 }

@@ -7,19 +7,17 @@ using System.Threading.Tasks;
 using DesktopOrganizer2.DataModels.Abstract;
 using DesktopOrganizer2.DataModels.Business;
 using DesktopOrganizer2.DataModels.Dto;
-using DesktopOrganizer2.DataModels.Enum;
 using DesktopOrganizer2.DataModels.Factories;
 using DesktopOrganizer2.DataModels.Util;
 using DesktopOrganizer2.Enum;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
-using DesktopOrganizer2.Interfaces.Exceptions;
 using Microsoft.Graph;
 
 namespace DesktopOrganizer2.DataModels.Connection
 {
 	// see https://developer.microsoft.com/en-us/graph/graph-explorer
-	public class OneDriveConnectionInfo : ConnectionInfoAbstract
+	public class OneDriveConnectionInfo : ConnectionInfoAbstract, IConnectionInfo
 	{
 		public OneDriveConnectionInfo() : this(Guid.NewGuid())
 		{
@@ -335,6 +333,16 @@ namespace DesktopOrganizer2.DataModels.Connection
 					ops.Progress = 100;
 				}
 			});
+		}
+
+		public async Task CopyFile(string from, string to, bool deleteOriginal)
+		{
+			throw new NotSupportedException();
+		}
+
+		public async Task CopyDirectory(string from, string to, bool deleteOriginal)
+		{
+			throw new NotSupportedException();
 		}
 
 		public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)

@@ -515,6 +515,16 @@ namespace DesktopOrganizer2.DataModels.Connection
             AddOperation(x);
         }
 
+        public async Task CopyFile(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
+        }
+
+        public async Task CopyDirectory(string from, string to, bool deleteOriginal)
+        {
+            throw new NotSupportedException();
+        }
+
         public async Task RenameAsync(
             IPosixSystemObject posixSystemObject,
             string newName)
@@ -609,7 +619,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 
                 // The parent folder is listed again after the rename; the result itself is not
                 // used here.
-                await InternalDirectoryContentsAsync(_factory.Produce<PosixDirectory>(PathHelper.GetPosixUpperDirectory(posixDirectory.FullPath)));
+                await InternalDirectoryContentsAsync(_factory.Produce<PosixDirectory>(PathHelper.GetPosixUpperDirectory(posixDirectory.FullPath), 0, DateTime.Now));
             }
         }
 

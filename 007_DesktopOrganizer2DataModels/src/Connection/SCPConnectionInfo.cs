@@ -16,7 +16,7 @@ using log4net;
 using Renci.SshNet;
 namespace DesktopOrganizer2.DataModels.Connection
 {
-	public class SCPConnectionInfo : ConnectionInfoAbstract, IDisposable, IKeyFile
+	public class SCPConnectionInfo : ConnectionInfoAbstract, IConnectionInfo, IDisposable, IKeyFile
 	{
 		private static readonly ILog logger = LogManager.GetLogger(typeof (SCPConnectionInfo).FullName);
 

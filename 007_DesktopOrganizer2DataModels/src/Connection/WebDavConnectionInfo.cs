@@ -1,8 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using DesktopOrganizer2.DataModels.Abstract;
+using DesktopOrganizer2.DataModels.Business;
+using DesktopOrganizer2.DataModels.Dto;
+using DesktopOrganizer2.DataModels.Exceptions;
+using DesktopOrganizer2.DataModels.Factories;
+using DesktopOrganizer2.Enum;
+using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
 
 namespace DesktopOrganizer2.DataModels.Connection
@@ -11,8 +24,26 @@ namespace DesktopOrganizer2.DataModels.Connection
     /// Connection description that addresses the remote side over WebDAV; paths and entries are
     /// exchanged as IPosixSystemObject.
     /// </summary>
-    public class WebDavConnectionInfo : ConnectionInfoAbstract
+    public class WebDavConnectionInfo : ConnectionInfoAbstract, IConnectionInfo, IDisposable
     {
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(WebDavConnectionInfo).FullName);
+
+        private static readonly XNamespace Dav = "DAV:";
+
+        private const string PropfindBody = "<?xml version=\"1.0\" encoding=\"utf-8\"?><d:propfind xmlns:d=\"DAV:\"><d:prop><d:resourcetype/><d:getcontentlength/><d:getlastmodified/></d:prop></d:propfind>";
+
+        private PosixFilesystemFactory _factory;
+
+        private HttpClient _httpClient;
+
+        /// <summary>
+        /// The server URL from Hostname, ending in "/"; the path "/" of this connection is this
+        /// URL.
+        /// </summary>
+        private Uri _server;
+
+        private IPosixSystemObject _workingDirectory;
+
         /// <summary>
         /// A parameterless construction gets a freshly generated id, so two instances never share
         /// an identity by default.
@@ -28,12 +59,51 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// </summary>
         public WebDavConnectionInfo(Guid id) : base(id)
         {
-
+            _factory = Ioc.resolver.GetInstance<PosixFilesystemFactory>();
         }
 
-        public override Task<bool> ConnectAsync()
+        public override async Task<bool> ConnectAsync()
         {
-            throw new NotImplementedException();
+            logger.Info($"WebDAV Connection {Hostname} {Username}");
+            if (string.IsNullOrEmpty(Username) || string.IsNullOrEmpty(Hostname) || string.IsNullOrEmpty(Password))
+            {
+                task.ShowMessage(TextProvider.NameHostAndOrPasswordAreNotFilledIn,
+                    TextProvider.WindowTitle, TaskDialogCommonButtons.Cancel,
+                    SystemTaskDialogIcon.None);
+                return false;
+            }
+
+            // HTTP keeps no session: the connection is live once the server answers a PROPFIND on
+            // its URL with these credentials.
+            while (true)
+            {
+                try
+                {
+                    _server = new Uri(Hostname.EndsWith("/") ? Hostname : Hostname + "/");
+                    _httpClient = new HttpClient(new HttpClientHandler { Credentials = new NetworkCredential(Username, Password), PreAuthenticate = true })
+                    {
+                        Timeout = Timeout.InfiniteTimeSpan
+                    };
+                    if (await PropfindAsync("/", "0") == null)
+                    {
+                        _httpClient = null;
+                        if (ActOnFail()) continue;
+                        return false;
+                    }
+                    break;
+                }
+                catch (Exception exception)
+                {
+                    logger.Error($"WebDAV Connection error {Hostname} {Username} ", exception);
+                    _httpClient = null;
+                    if (ActOnFail()) continue;
+                    return false;
+                }
+            }
+
+            _workingDirectory = _factory.Produce<PosixDirectory>("/", 0, DateTime.Now, "", "");
+            HomeDirectory = _workingDirectory;
+            return ConnectionIsActive;
         }
 
         /// <summary>
@@ -42,57 +112,198 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// </summary>
         public async Task CreateDirectoryAsync(string path)
         {
-            throw new NotImplementedException();
+            path = ToPosixPath(path);
+            try
+            {
+                // MKCOL needs the parent to exist, so a missing parent is created first.
+                var upperDirectory = ToPosixPath(PathHelper.GetPosixUpperDirectory(path));
+                if (upperDirectory != "/" && !await ExistsAsync(upperDirectory))
+                {
+                    await CreateDirectoryAsync(upperDirectory);
+                }
+                using (await SendAsync("MKCOL", path + "/"))
+                {
+                }
+                AddOperation(new ConnectionOperation(ConnectionOperationType.CreateDirectory, path));
+            }
+            catch (Exception e)
+            {
+                AddOperation(new ConnectionOperation(ConnectionOperationType.Error, e.Message));
+            }
         }
 
         public async Task CreateFileAsync(string path)
         {
-            throw new NotImplementedException();
+            try
+            {
+                // An empty PUT creates an empty file.
+                using (await SendAsync("PUT", path, new ByteArrayContent(new byte[0])))
+                {
+                }
+                AddOperation(new ConnectionOperation(ConnectionOperationType.CreateFile, path));
+            }
+            catch (Exception e)
+            {
+                AddOperation(new ConnectionOperation(ConnectionOperationType.Error, e.Message));
+            }
         }
 
         public async Task DeleteAsync(IPosixSystemObject posixSystemObject)
         {
-            throw new NotImplementedException();
+            try
+            {
+                using (await SendAsync("DELETE", posixSystemObject.FullPath))
+                {
+                }
+                AddOperation(new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath));
+            }
+            catch (Exception e)
+            {
+                AddOperation(new ConnectionOperation(ConnectionOperationType.Error, e.Message));
+            }
         }
 
+        /// <summary>
+        /// DELETE on a collection removes it with everything inside.
+        /// </summary>
         public async Task DeleteDirectoryAsync(IPosixSystemObject posixSystemObject)
         {
-            throw new NotImplementedException();
+            await DeleteAsync(posixSystemObject);
         }
 
         public async Task<IEnumerable<IPosixSystemObject>> DirectoryContentsAsync(IPosixSystemObject posixSystemObject)
         {
-            throw new NotImplementedException();
+            var ret = new List<IPosixSystemObject>();
+            if (!ConnectionIsActive)
+            {
+                return ret;
+            }
+            try
+            {
+                var path = ToPosixPath(posixSystemObject.FullPath);
+                var items = await PropfindAsync(path == "/" ? path : path + "/", "1");
+                if (items == null)
+                {
+                    throw new PathDoesNotExistException(posixSystemObject.FullPath);
+                }
+                AddOperation(new ConnectionOperation(ConnectionOperationType.ListDirectory, posixSystemObject.FullPath));
+                // The answer holds the listed directory itself next to its children.
+                ret.AddRange(items.Where(x => x.FullPath != path));
+            }
+            catch (Exception exception)
+            {
+                AddOperation(new ConnectionOperation(ConnectionOperationType.Error, exception.Message));
+            }
+            return ret;
         }
 
-        public override Task DisconnectAsync()
+        public override async Task DisconnectAsync()
         {
-            throw new NotImplementedException();
+            logger.Info($"WebDAV Close connection {Hostname} {Username}");
+            CancelExistingOperations();
+            ClearCurrentOperations();
+            await Task.Run(() =>
+            {
+                _httpClient?.Dispose();
+                _httpClient = null;
+            });
         }
 
         public async Task DownloadAsync(string from, string to)
         {
-            throw new NotImplementedException();
+            await DoDownload(from, to, async () =>
+            {
+                try
+                {
+                    using (var response = await SendAsync("GET", from, completion: HttpCompletionOption.ResponseHeadersRead))
+                    using (var content = await response.Content.ReadAsStreamAsync())
+                    using (Stream file = File.Create(to))
+                    {
+                        var operation = new CancellableConnectionOperation(ConnectionOperationType.Download, to);
+                        AddOperation(operation);
+                        // Example: 500 of 2000 bytes gives 25.
+                        var length = response.Content.Headers.ContentLength ?? 0;
+                        var buffer = new byte[81920];
+                        long done = 0;
+                        int read;
+                        while ((read = await content.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                        {
+                            if (operation.IsCancelled)
+                            {
+                                throw new OperationCanceledException();
+                            }
+                            await file.WriteAsync(buffer, 0, read);
+                            done += read;
+                            operation.Progress = length > 0 ? 100.0 / length * done : 0;
+                        }
+                        operation.Progress = 100;
+                    }
+                }
+                catch (OperationCanceledException)
+                {
+                }
+                catch (Exception e)
+                {
+                    AddOperation(new ConnectionOperation(ConnectionOperationType.Error, e.Message));
+                }
+            });
         }
 
         public override async Task<bool> ExistsAsync(string from)
         {
-            throw new NotImplementedException();
+            if (!ConnectionIsActive)
+            {
+                return false;
+            }
+            return await PropfindAsync(from, "0") != null;
         }
 
         public async Task<IPosixSystemObject> GetWorkingDirectoryAsync()
         {
-            throw new NotImplementedException();
+            if (!ConnectionIsActive)
+            {
+                return null;
+            }
+            return await Task.Run(() => _workingDirectory);
         }
 
+        /// <summary>
+        /// The server keeps no working directory, so it is held here once the server has shown
+        /// that it exists.
+        /// </summary>
         public async Task SetWorkingDirectoryAsync(IPosixSystemObject path)
         {
-            throw new NotImplementedException();
+            if (!await ExistsAsync(path.FullPath))
+            {
+                throw new PathDoesNotExistException(path.FullPath);
+            }
+            _workingDirectory = path;
         }
 
         public async Task UploadAsync(string from, string to)
         {
-            throw new NotImplementedException();
+            await DoUpload(from, to, async () =>
+            {
+                try
+                {
+                    using (Stream file = File.OpenRead(from))
+                    {
+                        var operation = new ConnectionOperation(ConnectionOperationType.Upload, to);
+                        AddOperation(operation);
+                        operation.Progress = 0;
+                        // PUT replaces an existing file.
+                        using (await SendAsync("PUT", to, new StreamContent(file)))
+                        {
+                        }
+                        operation.Progress = 100;
+                    }
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    AddOperation(new ConnectionOperation(ConnectionOperationType.Error, e.Message));
+                }
+            });
         }
 
         /// <summary>
@@ -100,7 +311,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// </summary>
         public async Task CopyFile(string from, string to, bool deleteOriginal)
         {
-            throw new NotImplementedException();
+            throw new NotSupportedException();
         }
 
         /// <summary>
@@ -109,19 +320,29 @@ namespace DesktopOrganizer2.DataModels.Connection
         public async Task CopyDirectory(string from, string to, bool deleteOriginal)
         {
 
-            throw new NotImplementedException();
+            throw new NotSupportedException();
         }
 
-        public Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)
+        /// <summary>
+        /// MOVE within the same parent directory; errors reach the caller, as in FTP and SFTP.
+        /// </summary>
+        public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)
         {
-            throw new NotImplementedException();
+            var newPath = ToPosixPath(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)).TrimEnd('/') + "/" + newName;
+            var request = new HttpRequestMessage(new HttpMethod("MOVE"), ToUri(posixSystemObject.FullPath));
+            request.Headers.Add("Destination", ToUri(newPath).AbsoluteUri);
+            request.Headers.Add("Overwrite", "F");
+            using (var response = await _httpClient.SendAsync(request))
+            {
+                response.EnsureSuccessStatusCode();
+            }
         }
 
         public bool DirectoryStartsWithDash
         {
             get
             {
-                throw new NotImplementedException();
+                return true;
             }
         }
 
@@ -129,9 +350,89 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             get
             {
-                throw new NotImplementedException();
+                return _httpClient != null;
             }
 
+        }
+
+        /// <summary>
+        /// Reads a PROPFIND multistatus answer into one object per response. Paths are made
+        /// relative to the server URL ("/" is the URL itself) with no trailing "/"; a response
+        /// whose resourcetype holds a collection is a directory, any other a file.
+        /// </summary>
+        public static List<IPosixSystemObject> ParseMultistatus(PosixFilesystemFactory factory, Uri server, string xml)
+        {
+            var result = new List<IPosixSystemObject>();
+            foreach (var response in XDocument.Parse(xml).Root.Elements(Dav + "response"))
+            {
+                var absolutePath = Uri.UnescapeDataString(new Uri(server, (string)response.Element(Dav + "href")).AbsolutePath);
+                var serverPath = Uri.UnescapeDataString(server.AbsolutePath);
+                var path = ToPosixPath(absolutePath.StartsWith(serverPath) ? absolutePath.Substring(serverPath.Length) : absolutePath);
+                // A property the server lacks comes back empty under a 404 propstat.
+                var size = response.Descendants(Dav + "getcontentlength").Select(x => long.TryParse(x.Value, out var l) ? l : 0).Max(x => (long?)x) ?? 0;
+                var date = response.Descendants(Dav + "getlastmodified").Select(x => DateTime.TryParse(x.Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : DateTime.MinValue).Max(x => (DateTime?)x) ?? DateTime.MinValue;
+                result.Add(response.Descendants(Dav + "collection").Any()
+                    ? factory.Produce<PosixDirectory>(path, 0, date)
+                    : factory.Produce<PosixFile>(path, size, date));
+            }
+            return result;
+        }
+
+        private static string ToPosixPath(string path)
+        {
+            return "/" + (path ?? string.Empty).Trim('/');
+        }
+
+        private Uri ToUri(string path)
+        {
+            var escaped = string.Join("/", path.TrimStart('/').Split('/').Select(Uri.EscapeDataString));
+            return new Uri(_server, escaped);
+        }
+
+        /// <summary>
+        /// The entries a PROPFIND finds at path, the path itself first; null when the server
+        /// reports the path missing.
+        /// </summary>
+        private async Task<List<IPosixSystemObject>> PropfindAsync(string path, string depth)
+        {
+            var request = new HttpRequestMessage(new HttpMethod("PROPFIND"), ToUri(path))
+            {
+                Content = new StringContent(PropfindBody, Encoding.UTF8, "application/xml")
+            };
+            request.Headers.Add("Depth", depth);
+            using (var response = await _httpClient.SendAsync(request))
+            {
+                if (response.StatusCode == HttpStatusCode.NotFound)
+                {
+                    return null;
+                }
+                response.EnsureSuccessStatusCode();
+                return ParseMultistatus(_factory, _server, await response.Content.ReadAsStringAsync());
+            }
+        }
+
+        /// <summary>
+        /// Sends one request for path and throws when the server does not answer with success.
+        /// </summary>
+        private async Task<HttpResponseMessage> SendAsync(string method, string path, HttpContent content = null,
+            HttpCompletionOption completion = HttpCompletionOption.ResponseContentRead)
+        {
+            var request = new HttpRequestMessage(new HttpMethod(method), ToUri(path)) { Content = content };
+            var response = await _httpClient.SendAsync(request, completion);
+            if (!response.IsSuccessStatusCode)
+            {
+                response.Dispose();
+                throw new HttpRequestException($"{method} {path}: {(int)response.StatusCode} {response.ReasonPhrase}");
+            }
+            return response;
+        }
+
+        ~WebDavConnectionInfo()
+        {
+            if (ConnectionIsActive)
+            {
+                DisconnectAsync();
+            }
         }
     }
 }

@@ -62,7 +62,7 @@ namespace DesktopOrganizer2.DataModels.Factories
 
             if (item.Type == FtpFileSystemObjectType.File)
                 return Produce<PosixFile>(item.FullName, item.Size, item.Modified,
-                    PosixPath.PosixChmodToText(item.Chmod, true));
+                    PosixPath.PosixChmodToText(item.Chmod, false));
 
             if (item.Type == FtpFileSystemObjectType.Link)
                 return Produce<PosixSymbolicLink>(item.FullName, item.Size, item.Modified,

@@ -10,7 +10,7 @@ namespace DesktopOrganizer2.DataModels.Util
     {
         private const string _appId = "YOUR_CLIENT_ID";
         public string[] Scopes = { "Files.ReadWrite" };
-        public PublicClientApplication IdentityClientApp = new PublicClientApplication(_appId);
+        public IPublicClientApplication IdentityClientApp = PublicClientApplicationBuilder.Create(_appId).Build();
         public string TokenForUser;
         public DateTimeOffset Expiration;
         private GraphServiceClient graphClient;
@@ -47,7 +47,7 @@ namespace DesktopOrganizer2.DataModels.Util
                 var accounts = await IdentityClientApp.GetAccountsAsync();
                 // First() throws when no account is cached, which lands in the catch and falls
                 // back to interactive sign-in.
-                authResult = await IdentityClientApp.AcquireTokenSilentAsync(Scopes, accounts.First());
+                authResult = await IdentityClientApp.AcquireTokenSilent(Scopes, accounts.First()).ExecuteAsync();
                 TokenForUser = authResult.AccessToken;
             }
             catch (Exception)
@@ -56,7 +56,7 @@ namespace DesktopOrganizer2.DataModels.Util
                 // otherwise the user is prompted.
                 if (TokenForUser == null || Expiration <= DateTimeOffset.UtcNow.AddMinutes(5))
                 {
-                    authResult = await IdentityClientApp.AcquireTokenAsync(Scopes);
+                    authResult = await IdentityClientApp.AcquireTokenInteractive(Scopes).ExecuteAsync();
 
                     TokenForUser = authResult.AccessToken;
                     Expiration = authResult.ExpiresOn;

@@ -71,6 +71,7 @@ namespace DesktopOrganizer2.Controls {
         /// </summary>
         private void AccentTile_OnClick(object sender, ChangeAccentColorEventArgs e) {
             AccentColorMenuData.DoChangeTheme(e.Name);
+            Domain.Raise(new ConfigurationSettingsChangedEvent { settingChanged = new Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.AccentColor, e.Name } } });
         }
     }
 }

@@ -15,6 +15,7 @@ using DesktopOrganizer2.View;
 using DesktopOrganizer2.ViewModels.Model;
 using DesktopOrganizer2.ViewModels.Model.Tabs;
 using DesktopOrganizer2.ViewModels.Utility;
+using MahApps.Metro;
 
 namespace DesktopOrganizer2.Controls
 {

@@ -1,4 +1,5 @@
 using DesktopOrganizer2.Controls.Base;
+using System;
 using System.Windows;
 
 namespace DesktopOrganizer2.Controls

@@ -17,6 +17,11 @@ namespace MahApps.Metro.IconPacks
 
     public class PackIconMaterial : Control
     {
+        static PackIconMaterial()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PackIconMaterial), new FrameworkPropertyMetadata(typeof(PackIconMaterial)));
+        }
+
         public static readonly DependencyProperty KindProperty =
             DependencyProperty.Register("Kind", typeof(PackIconMaterialKind), typeof(PackIconMaterial), new PropertyMetadata(default(PackIconMaterialKind)));
 

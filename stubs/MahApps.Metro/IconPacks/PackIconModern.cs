@@ -28,6 +28,11 @@ namespace MahApps.Metro.IconPacks
 
     public class PackIconModern : Control
     {
+        static PackIconModern()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(PackIconModern), new FrameworkPropertyMetadata(typeof(PackIconModern)));
+        }
+
         public static readonly DependencyProperty KindProperty =
             DependencyProperty.Register("Kind", typeof(PackIconModernKind), typeof(PackIconModern), new PropertyMetadata(default(PackIconModernKind)));
 

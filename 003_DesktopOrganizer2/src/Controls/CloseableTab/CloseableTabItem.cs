@@ -54,6 +54,7 @@ namespace DesktopOrganizer2.Controls.CloseableTab {
 
       CloseableHeader header = new CloseableHeader();
       Header = header;
+      header.label_TabTitle.SizeChanged += label_TabTitle_SizeChanged;
       // The close button starts visible; only a TabType change to Permanent collapses it, and
       // nothing here shows it again.
       header.button_close.Visibility = Visibility.Visible;

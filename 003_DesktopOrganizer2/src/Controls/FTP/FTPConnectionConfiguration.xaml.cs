@@ -1,4 +1,5 @@
 using DesktopOrganizer2.Controls.Base;
+using DesktopOrganizer2.DataModels.Abstract;
 using DesktopOrganizer2.DataModels.Connection;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
@@ -150,7 +151,8 @@ namespace DesktopOrganizer2.Controls.FTP
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            if (DataContext is FTPConnectionInfo FTPInfo)
+            // WebDAV connections use this control too.
+            if (DataContext is ConnectionInfoAbstract FTPInfo)
             {
                 NetworkCredential credentials = task.GetCredentials(FTPInfo.Hostname);
                 // Both fields empty means the prompt was cancelled or failed, and the stored

@@ -7,22 +7,18 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DesktopOrganizer2.Commands;
 using DesktopOrganizer2.Controls.Base;
 using DesktopOrganizer2.DataModels.Business;
-using DesktopOrganizer2.Extensions;
-using DesktopOrganizer2.Localization;
-using DesktopOrganizer2.Managers;
 using DesktopOrganizer2.Interfaces;
 using DesktopOrganizer2.DataModels.UI.Tabs;
 using GalaSoft.MvvmLight.Messaging;
 using DesktopOrganizer2.Events;
 using DesktopOrganizer2.Enum;
-using DesktopOrganizer2.Resource;
 using DesktopOrganizer2.Infrastructure;
 using MahApps.Metro;
 using DesktopOrganizer2.DDD;
 using DesktopOrganizer2.DDD.Events.Filesystem;
+using Application = System.Windows.Application;
 
 namespace DesktopOrganizer2.Controls.NormalDirectory
 {

@@ -1,13 +1,9 @@
 namespace DesktopOrganizer2.Controls.NormalDirectory
 {
-    using Desktop.Automation;
-    using Desktop.CrossCutting.Logger;
-    using Desktop.Skinning;
     using DesktopOrganizer2.Controls.Base;
     using DesktopOrganizer2.Controls.OptionalExpander;
     using DesktopOrganizer2.DataModels.Business;
     using DesktopOrganizer2.Events;
-    using DesktopOrganizer2.ViewModels.Events;
     using DesktopOrganizer2.ViewModels.Model;
     using MahApps.Metro.IconPacks;
     using System;

@@ -1,9 +1,13 @@
 using DesktopOrganizer2.Controls.Base;
+using DesktopOrganizer2.DataModels.Business;
+using DesktopOrganizer2.DataModels.Factories;
 using DesktopOrganizer2.Enum;
 using DesktopOrganizer2.Events;
+using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
 using DesktopOrganizer2.ViewModels.Model;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -47,11 +51,14 @@ public partial class TransferDropDownTextbox : ControlBase
         set { SetValue(ExplorerPathProperty, value); }
     }
 
+    private IConnectionInfo? _connection;
+
     public void SetConnection(IConnectionInfo connection)
     {
         if (DataContext is PosixDropdownTextboxViewModel ctx && connection != null)
         {
             ctx.SetConnection(connection);
+            _connection = connection;
         }
     }
 
@@ -89,16 +96,58 @@ public partial class TransferDropDownTextbox : ControlBase
         }
     }
 
+    /// <summary>
+    /// Segments mark their own press handled, so only a click elsewhere on the bar switches to
+    /// editing.
+    /// </summary>
     private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
+        if (e.Handled)
+            return;
+
+        SetState(DropDownTextboxState.IsEdit);
+        e.Handled = true;
     }
 
-    private void expandDirs_Click(object sender, RoutedEventArgs e)
+    /// <summary>
+    /// Opens a menu of the remote folders below the clicked segment, listed through the open
+    /// connection; without one the menu keeps the list it held last.
+    /// </summary>
+    private async void expandDirs_Click(object sender, RoutedEventArgs e)
     {
+        var menu = (FindResource("DirectoryContext") as ContextMenu)!;
+        var btn = (sender as Button)!;
+
+        if (btn.DataContext is IDropdownTextboxPart part && _connection != null && _connection.ConnectionIsActive)
+        {
+            var directory = Ioc.resolver.GetInstance<PosixFilesystemFactory>().Produce<PosixDirectory>(part.FullPath, 0, DateTime.Now, string.Empty, string.Empty);
+            menu.ItemsSource = (await _connection.DirectoryContentsAsync(directory)).OfType<PosixDirectory>().ToList();
+        }
+
+        menu.PlacementTarget = btn;
+        menu.IsOpen = true;
+    }
+
+    private void DirectoryContextMenu_Click(object sender, RoutedEventArgs e)
+    {
+        // The click bubbles up through the menu, so one choice is reported only once.
+        if (e.Handled)
+            return;
+
+        var item = (sender as MenuItem)!.DataContext as IGenericFileSystemObject;
+        if (OnSelectDirectory == null || item == null)
+            return;
+
+        OnSelectDirectory(this, new SelectDirectoryEventArgs { Path = item.FullPath });
+        e.Handled = true;
     }
 
     private void ControlBase_PreviewKeyDown(object sender, KeyEventArgs e)
     {
+        if (e.Key == Key.Escape)
+        {
+            SetState(DropDownTextboxState.IsShow);
+        }
     }
 
     /// <summary>
@@ -116,6 +165,7 @@ public partial class TransferDropDownTextbox : ControlBase
 
     private void edit_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
     {
+        SetState(DropDownTextboxState.IsShow);
     }
 
     /// <summary>

@@ -20,12 +20,11 @@ using DesktopOrganizer2.Dto;
 using DesktopOrganizer2.Enum;
 using DesktopOrganizer2.Events;
 using DesktopOrganizer2.Infrastructure;
-using DesktopOrganizer2.Infrastructure.Framework;
 using DesktopOrganizer2.Interfaces;
 using DesktopOrganizer2.ViewModels.Model;
-using DesktopOrganizer2.Workers.TaskDialogs;
 using DesktopOrganizer2.DDD;
 using log4net;
+using Application = System.Windows.Application;
 
 namespace DesktopOrganizer2.Controls.RemoteDirectory
 {
@@ -925,13 +924,13 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             Application.Current.Dispatcher.Invoke(() =>
             {
                 // Same suppression rule as delete errors, under its own setting key.
-                if (!_config.SavedSettings.ContainsKey(ConfigurationSettings.UploadExceptionConfirmation))
+                if (!_config.SavedSettings.ContainsKey(ConfigurationSettings.IgnoreRemoteFileUploadError))
                 {
                     ShowUploadException(item, ex);
                 }
                 else
                 {
-                    if (_config.SavedSettings[ConfigurationSettings.UploadExceptionConfirmation].ToLower() == false.ToString().ToLower())
+                    if (_config.SavedSettings[ConfigurationSettings.IgnoreRemoteFileUploadError].ToLower() == false.ToString().ToLower())
                     {
                         ShowUploadException(item, ex);
                     }
@@ -958,7 +957,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
                 {
                     settingChanged = new Dictionary<ConfigurationSettings, string>()
                     {
-                        { ConfigurationSettings.UploadExceptionConfirmation, true.ToString() }
+                        { ConfigurationSettings.IgnoreRemoteFileUploadError, true.ToString() }
                     }
                 });
             }

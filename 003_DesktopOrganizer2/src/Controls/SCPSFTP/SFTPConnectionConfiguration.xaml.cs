@@ -3,6 +3,7 @@ using System.Net;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using DesktopOrganizer2.Controls.Base;
+using DesktopOrganizer2.DataModels.Abstract;
 using DesktopOrganizer2.DataModels.Connection;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
@@ -121,7 +122,8 @@ namespace DesktopOrganizer2.Controls.SCPSFTP
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            SFTPConnectionInfo sftpConnectionInfo = this.DataContext as SFTPConnectionInfo;
+            // SCP connections use this control too.
+            ConnectionInfoAbstract sftpConnectionInfo = this.DataContext as ConnectionInfoAbstract;
             if (sftpConnectionInfo != null)
             {
                 NetworkCredential cred =

@@ -3,7 +3,6 @@ using DesktopOrganizer2.DataModels.Connection;
 using DesktopOrganizer2.DDD;
 using DesktopOrganizer2.DDD.Events.Transfer;
 using DesktopOrganizer2.Enum;
-using DesktopOrganizer2.Extensions.Dialogs;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
 using DesktopOrganizer2.ViewModels.Model.Tabs;

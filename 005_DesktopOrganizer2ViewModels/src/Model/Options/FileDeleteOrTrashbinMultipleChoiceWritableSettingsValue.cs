@@ -2,7 +2,7 @@ using DesktopOrganizer2.DataModels.Configuration;
 using DesktopOrganizer2.DDD;
 using DesktopOrganizer2.DDD.Events.Configuration;
 using DesktopOrganizer2.Enum;
-using DesktopOrganizer2.I18N;
+using DesktopOrganizer2.I18N.Provider;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
 using Microsoft.VisualBasic.FileIO;
@@ -12,7 +12,8 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
 {
     /// <summary>
     /// Setting for whether deleting a file sends it to the recycle bin or removes it for good.
-    /// Changes are raised as configuration events.
+    /// Changes are raised as configuration events, stored under RememberThisAnswer as the enum
+    /// name, the answer the explorer's delete dialog remembers.
     /// </summary>
     public class FileDeleteOrTrashbinMultipleChoiceWritableSettingsValue : MultipleChoiceWritableSettingsValue<RecycleOption>, IUnsetOption
     {
@@ -29,12 +30,14 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
         {
             _config = Ioc.resolver.GetInstance<IConfigurationContainer>();
 
+            // Localized captions for each RecycleOption value, used by the multiple-choice list.
+            this.TranslatedValues = LanguageProvider.Table<RecycleOption>().Text();
             base.SettingText = TextProvider.WindowsTrashOrPermanentDelete;
 
             RecycleOption option;
             // Reads the saved text directly and ignores the value argument. A missing key throws,
             // and unparsable text gives the default RecycleOption.
-            RecycleOption.TryParse(_config.SavedSettings[ConfigurationSettings.FileRemoveWithShell], out option);
+            RecycleOption.TryParse(_config.SavedSettings[ConfigurationSettings.RememberThisAnswer], out option);
             Value = option;
             loading = false;
         }
@@ -54,7 +57,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
                 {
                     Dictionary<ConfigurationSettings, string> raiseMessage = new Dictionary<ConfigurationSettings, string>
                 {
-                    {ConfigurationSettings.FileRemoveWithShell, value.ToString()}
+                    {ConfigurationSettings.RememberThisAnswer, value.ToString()}
                 };
 
                     DesktopOrganizer2.DDD.Domain.Raise<ConfigurationSettingsChangedEvent>(new ConfigurationSettingsChangedEvent() { settingChanged = raiseMessage });
@@ -63,14 +66,14 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
             }
         }
 
-        /// <summary>
-        /// Deletion is raised only if the user answers Yes. The dialog's default button is No.
-        /// </summary>
         public override void UnsetOption()
         {
-            var result = Ioc.resolver.GetInstance<IDesktopOrganizerTaskDialog>().ShowMessage(I18N.TextProvider.AreYouSureYouWantToDeleteThisOption, Metadata.TabMetadata.GetMetaDataForTab(I18N.Provider.LanguageProvider.CurrentLanguage)[typeof(ViewModels.Model.Tabs.OptionsViewModel)].Item1, TaskDialogCommonButtons.No, SystemTaskDialogIcon.Question);
-            if (result == DesktopOrganizer2.Enum.TaskDialogSimpleResult.Yes)
-                DesktopOrganizer2.DDD.Domain.Raise<DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsDeleteEvent>(new DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsDeleteEvent() { Setting = ConfigurationSettings.FileRemoveWithShell });
+            var result = Ioc.resolver.GetInstance<IDesktopOrganizerTaskDialog>().ShowMessage(TextProvider.AreYouSureYouWantToDeleteThisOption, TextProvider.WindowTitle, TaskDialogCommonButtons.YesNo, SystemTaskDialogIcon.Information);
+            // The setting is removed only on an explicit Yes; No or dismissing does nothing.
+            if (result == TaskDialogSimpleResult.Yes)
+            {
+                Domain.Raise(new ConfigurationSettingsDeleteEvent() { Setting = ConfigurationSettings.RememberThisAnswer });
+            }
         }
     }
 }

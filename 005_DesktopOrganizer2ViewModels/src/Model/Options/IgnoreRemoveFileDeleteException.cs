@@ -9,8 +9,8 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
 {
     /// <summary>
     /// Option view model for ignoring failed remote file deletions; edits raise a settings-changed
-    /// event and unsetting raises a delete event, both keyed on
-    /// ConflictResolvementOption_IgnoreFileMoveFail.
+    /// event and unsetting raises a delete event, both keyed on DeleteExceptionConfirmation, the key
+    /// the transfer view's "don't show again" writes.
     /// </summary>
     public class IgnoreRemoveFileDeleteException : MultipleChoiceWritableSettingsValue<bool>, IUnsetOption
     {
@@ -26,7 +26,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
             var ignorefileException = false;
             // A missing or unparsable saved value leaves ignorefileException false, so the option
             // starts unchecked.
-            bool.TryParse(_config.SavedSettings[ConfigurationSettings.ConflictResolvementOption_IgnoreFileMoveFail], out ignorefileException);                                                           
+            bool.TryParse(_config.SavedSettings[ConfigurationSettings.DeleteExceptionConfirmation], out ignorefileException);                                                           
             // Assigned while loading is still true, so reading the saved value does not raise a
             // change event back to the configuration.
             Value = ignorefileException;
@@ -43,7 +43,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
                 // Only user edits after construction are persisted; the initial load is skipped.
                 if (!loading)
                 {
-                    var tempDictionary = new System.Collections.Generic.Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.ConflictResolvementOption_IgnoreFileMoveFail, value.ToString() } };
+                    var tempDictionary = new System.Collections.Generic.Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.DeleteExceptionConfirmation, value.ToString() } };
                     Domain.Raise(new ConfigurationSettingsChangedEvent() { settingChanged = tempDictionary });
                 }
                 RaisePropertyChanged();
@@ -60,7 +60,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
             // place.
             if (result == TaskDialogSimpleResult.Yes)
             {
-                Domain.Raise(new ConfigurationSettingsDeleteEvent() { Setting = ConfigurationSettings.ConflictResolvementOption_IgnoreFileMoveFail });
+                Domain.Raise(new ConfigurationSettingsDeleteEvent() { Setting = ConfigurationSettings.DeleteExceptionConfirmation });
             }
         }
     }

@@ -58,7 +58,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
             InitSettings();
 
             _accentColors = new ObservableCollection<AccentColorMenuData>();
-            foreach (var item in ThemeManager.Accents)
+            foreach (var item in MahApps.Metro.ThemeManager.Accents)
             {
                 _accentColors.Add(new AccentColorMenuData
                 {
@@ -131,12 +131,12 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
 
                 // Each optional setting is shown only if its key is stored. Enum.Parse and
                 // bool.Parse throw on malformed stored text.
-                if (settings.ContainsKey(ConfigurationSettings.FileRemoveWithShell))
-                    _appSettings.Add(new FileDeleteOrTrashbinMultipleChoiceWritableSettingsValue(OptionType.FileProcessing, ConfigurationSettings.FileRemoveWithShell, TextProvider.WindowsTrashOrPermanentDelete, (Microsoft.VisualBasic.FileIO.RecycleOption)System.Enum.Parse(typeof(Microsoft.VisualBasic.FileIO.RecycleOption), settings[ConfigurationSettings.FileRemoveWithShell].ToString())));
+                if (settings.ContainsKey(ConfigurationSettings.RememberThisAnswer))
+                    _appSettings.Add(new FileDeleteOrTrashbinMultipleChoiceWritableSettingsValue(OptionType.FileProcessing, ConfigurationSettings.RememberThisAnswer, TextProvider.WindowsTrashOrPermanentDelete, (Microsoft.VisualBasic.FileIO.RecycleOption)System.Enum.Parse(typeof(Microsoft.VisualBasic.FileIO.RecycleOption), settings[ConfigurationSettings.RememberThisAnswer].ToString())));
 
 
-                if (settings.ContainsKey(ConfigurationSettings.IgnoreRemoteFileDeletionError))
-                    _appSettings.Add(new IgnoreRemoveFileDeleteException(OptionType.Registration, ConfigurationSettings.IgnoreRemoteFileDeletionError, TextProvider.IngoreMessageWhenRemoteFileDeletionFailed, bool.Parse(settings[ConfigurationSettings.IgnoreRemoteFileDeletionError].ToString())));
+                if (settings.ContainsKey(ConfigurationSettings.DeleteExceptionConfirmation))
+                    _appSettings.Add(new IgnoreRemoveFileDeleteException(OptionType.Registration, ConfigurationSettings.DeleteExceptionConfirmation, TextProvider.IngoreMessageWhenRemoteFileDeletionFailed, bool.Parse(settings[ConfigurationSettings.DeleteExceptionConfirmation].ToString())));
 
 
                 if (settings.ContainsKey(ConfigurationSettings.IgnoreRemoteFileUploadError))
@@ -160,11 +160,11 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
                 DesktopOrganizer2.DDD.Domain.Raise<DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsChangedEvent>(new DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsChangedEvent() { settingChanged = raiseMessage });
             }
 
-            if (!settings.ContainsKey(ConfigurationSettings.PersistedLanguage))
+            if (!settings.ContainsKey(ConfigurationSettings.Language))
             {
                 // Example: a German culture gives "deu", so the German tile, if present, is shown
-                // as selected until the persisted value comes back.
-                settings.Add(ConfigurationSettings.PersistedLanguage, Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName.ToLower());
+                // as selected until a language tile is chosen.
+                settings.Add(ConfigurationSettings.Language, Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName.ToLower());
             }
 
             foreach (var item in availableLanguages)
@@ -172,7 +172,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
                 var language = Activator.CreateInstance(item) as ILanguage;
                 // Only the tile whose iso3Code matches the stored language is Visible. Others are
                 // Hidden, so they still take up layout space.
-                var visibility = settings[ConfigurationSettings.PersistedLanguage].ToString() == language.iso3Code ? Visibility.Visible : Visibility.Hidden;
+                var visibility = settings[ConfigurationSettings.Language].ToString() == language.iso3Code ? Visibility.Visible : Visibility.Hidden;
 
                 _languageCollection.Add(new TypeTile(Guid.NewGuid(), language.LanguageLocalName, string.Empty, visibility, PackIconModernKind.Chat, PackIconModernKind.CompareFlat, item));
             }

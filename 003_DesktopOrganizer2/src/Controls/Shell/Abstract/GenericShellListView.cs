@@ -35,7 +35,7 @@ public abstract class GenericShellListView<T> : ListView
     public abstract Task StartDragDrop();
     static GenericShellListView()
     {
-        var g = new Grid();
+        var g = new System.Windows.Controls.Grid();
         var rect = new Rectangle();
         rect.Fill = BackgroundImageGit;
         rect.Height = 50;

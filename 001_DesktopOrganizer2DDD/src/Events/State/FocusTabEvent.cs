@@ -1,0 +1,13 @@
+using DesktopOrganizer2.DDD.Interfaces;
+using DesktopOrganizer2.Interfaces;
+
+namespace DesktopOrganizer2.Events.State
+{
+    /// <summary>
+    /// Asks the tab manager named by Tab.TabManagerId to focus Tab.
+    /// </summary>
+    public struct FocusTabEvent : IDomainEvent
+    {
+        public ITab Tab { get; set; }
+    }
+}

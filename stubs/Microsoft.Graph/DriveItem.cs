@@ -1,0 +1,47 @@
+// Stand-in for Microsoft.Graph 4.x (not restorable here): the Graph v1.0 resources the OneDrive connection reads and sends.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.Graph
+{
+    public class User
+    {
+        public string Id { get; set; }
+    }
+
+    public class DriveItem
+    {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public long? Size { get; set; }
+
+        public DateTimeOffset? LastModifiedDateTime { get; set; }
+
+        /// <summary>
+        /// Set on folders; an empty Folder on a new item asks Graph to create a folder.
+        /// </summary>
+        public Folder Folder { get; set; }
+
+        public SpecialFolder SpecialFolder { get; set; }
+
+        /// <summary>
+        /// Filled when the request expanded "children".
+        /// </summary>
+        public DriveItemChildrenCollectionPage Children { get; set; }
+    }
+
+    public class Folder
+    {
+    }
+
+    public class SpecialFolder
+    {
+    }
+
+    public class DriveItemChildrenCollectionPage : List<DriveItem>
+    {
+        public IList<DriveItem> CurrentPage => this;
+    }
+}

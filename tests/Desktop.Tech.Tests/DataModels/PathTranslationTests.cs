@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Desktop.Tech.Tests.DataModels
+{
+    /// <summary>
+    /// The transfer tab maps a local path under the local start directory to the remote upload
+    /// path, and a remote path under the remote start directory to the local download path.
+    /// </summary>
+    public class PathTranslationTests
+    {
+        [Theory]
+        [InlineData(@"C:\sync\docs\-notes.txt", @"C:\sync", "home/user", true, "/home/user/docs/-notes.txt")]
+        [InlineData(@"C:\sync\-draft", @"C:\sync\", "/home/user/", true, "/home/user/-draft")]
+        [InlineData(@"C:\sync\docs\a.txt", @"C:\sync", "bucket", false, "bucket/docs/a.txt")]
+        public void LocalFilesMapToTheirUploadPath(string path, string localStart, string remote, bool startsWithDash, string expected)
+        {
+            Assert.Equal(expected, path.TranslateLocalToUploadPath(localStart, remote, startsWithDash));
+        }
+
+        [Fact]
+        public void ALocalDirectoryMapsToAnUploadPathEndingInASlash()
+        {
+            var localStart = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var directory = Directory.CreateDirectory(Path.Combine(localStart, "-photos")).FullName;
+            try
+            {
+                Assert.Equal("/home/user/-photos/", directory.TranslateLocalToUploadPath(localStart, "home/user"));
+            }
+            finally
+            {
+                Directory.Delete(localStart, true);
+            }
+        }
+
+        [Theory]
+        [InlineData("/home/user/docs/-notes.txt", @"D:\sync", "/home/user", @"D:\sync\docs\-notes.txt")]
+        [InlineData("/home/user/-a/b.txt", @"D:\sync\", "/home/user/", @"D:\sync\-a\b.txt")]
+        public void RemoteFilesMapToTheirDownloadPath(string remotePath, string localStart, string remoteStart, string expected)
+        {
+            Assert.Equal(expected, remotePath.TranslateRemoteToDownloadPath(localStart, remoteStart));
+        }
+
+        [Fact]
+        public void AMissingStartPathIsRefused()
+        {
+            Assert.Throws<ArgumentNullException>(() => @"C:\sync\a.txt".TranslateLocalToUploadPath(string.Empty, "/home"));
+            Assert.Throws<ArgumentNullException>(() => "/home/a.txt".TranslateRemoteToDownloadPath(@"D:\sync", null));
+        }
+    }
+}
