@@ -360,10 +360,10 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// relative to the server URL ("/" is the URL itself) with no trailing "/"; a response
         /// whose resourcetype holds a collection is a directory, any other a file.
         /// </summary>
-        public static List<IPosixSystemObject> ParseMultistatus(PosixFilesystemFactory factory, Uri server, string xml)
+        public static List<IPosixSystemObject> ParseMultistatus(PosixFilesystemFactory factory, Uri server, Stream xml)
         {
             var result = new List<IPosixSystemObject>();
-            foreach (var response in XDocument.Parse(xml).Root.Elements(Dav + "response"))
+            foreach (var response in XDocument.Load(xml).Root.Elements(Dav + "response"))
             {
                 var absolutePath = Uri.UnescapeDataString(new Uri(server, (string)response.Element(Dav + "href")).AbsolutePath);
                 var serverPath = Uri.UnescapeDataString(server.AbsolutePath);
@@ -407,7 +407,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                     return null;
                 }
                 response.EnsureSuccessStatusCode();
-                return ParseMultistatus(_factory, _server, await response.Content.ReadAsStringAsync());
+                // The XML reader takes the encoding from the document: servers often quote the
+                // charset of the content type, which the framework's string reading refuses.
+                return ParseMultistatus(_factory, _server, await response.Content.ReadAsStreamAsync());
             }
         }
 

@@ -1,10 +1,7 @@
 using DesktopOrganizer2.Controls.Base;
 using DesktopOrganizer2.DataModels.UI.Tabs;
-using DesktopOrganizer2.Enum.Material;
 using DesktopOrganizer2.Events.State;
 using DesktopOrganizer2.Interfaces;
-using DesktopOrganizer2.Linq;
-using DesktopOrganizer2.Service.Util;
 using DesktopOrganizer2.ViewModels.Metadata;
 using DesktopOrganizer2.ViewModels.Model;
 using log4net;
@@ -18,18 +15,7 @@ using DesktopOrganizer2.Attributes;
 using DesktopOrganizer2.DDD;
 using DesktopOrganizer2.DDD.Events.ApplicationBootstrap;
 using DesktopOrganizer2.DDD.Events.Shutdown;
-using DesktopOrganizer2.DataModels.UI.Favorites;
-using DesktopOrganizer2.DataModels.FileExplorer;
-using DesktopOrganizer2.DataModels.Optimization.DiskDefragmentation.BootTimeDefragmentation;
-using DesktopOrganizer2.DataModels.Optimization.MemeoryDefragmentation.SystemIdle;
-using DesktopOrganizer2.DataModels.Shortcuts;
-using DesktopOrganizer2.DataModels.SystemInformation.CPU;
-using DesktopOrganizer2.DataModels.SystemInformation.Monitors;
-using DesktopOrganizer2.DataModels.SystemInformation.Motherboard;
-using DesktopOrganizer2.DataModels.SystemInformation.Processes;
-using DesktopOrganizer2.DataModels.SystemInformation.RAM;
 using DesktopOrganizer2.Controls.CloseableTab;
-using DesktopOrganizer2.Attributes.Aspects;
 
 namespace DesktopOrganizer2.Controls
 {

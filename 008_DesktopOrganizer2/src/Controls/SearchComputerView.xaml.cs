@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using DesktopOrganizer2.Controls.Base;
 using DesktopOrganizer2.Interfaces;
-using DesktopOrganizer2.Resources.I18N;
 using DesktopOrganizer2.ViewModels.Model;
 
 namespace DesktopOrganizer2.Controls {

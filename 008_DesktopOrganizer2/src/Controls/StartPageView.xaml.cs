@@ -143,7 +143,7 @@ namespace DesktopOrganizer2.Controls
 
                 // These are the five most recent keys, newest first, so the typed order is the
                 // reverse of the compared string.
-                var str = new string(_keyList.Select(x => x.Item1).ToArray().Reverse().Take(5).ToArray());
+                var str = new string(_keyList.Select(x => x.Item1).Reverse().Take(5).ToArray());
 
                 if (str.ToLower() == "dqddi")
                 {

@@ -108,7 +108,7 @@ namespace DesktopOrganizer2.View
         private async void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             var vm = DataContext as MainWindowModel;
-            vm.WindowLoaded.Execute(null);
+                       
 
             Domain.Raise(new ApplicationUpdateEvent());
 

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using DesktopOrganizer2.DataModels.Connection;
 using DesktopOrganizer2.DataModels.Factories;
 using DesktopOrganizer2.DataModels.Business;
@@ -30,7 +32,7 @@ namespace Desktop.Tech.Tests.WebDav
         public void MultistatusGivesPathsBelowTheServerUrlWithTypeSizeAndDate()
         {
             var items = WebDavConnectionInfo.ParseMultistatus(new PosixFilesystemFactory(),
-                new Uri("https://dav.example.org/remote.php/dav/files/"), Answer);
+                new Uri("https://dav.example.org/remote.php/dav/files/"), new MemoryStream(Encoding.UTF8.GetBytes(Answer)));
 
             Assert.Equal(new[] { "/", "/My Photos", "/notes.txt" }, items.Select(x => x.FullPath));
             Assert.IsType<PosixDirectory>(items[0]);

@@ -9,6 +9,9 @@ using System.Windows.Shapes;
 
 namespace DesktopOrganizer2.Controls.NormalDirectory
 {
+    // Events here is DesktopOrganizer2.Events, not the tab event args in Controls.Events.
+    using Events = DesktopOrganizer2.Events;
+
     /// <summary>
     /// Interaction logic for WindowsDropdownTextbox.xaml
     /// </summary>
