@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using DesktopOrganizer2.DataModels.Business;
 using DesktopOrganizer2.DataModels.Factories;
+using DesktopOrganizer2.DataModels.Util;
 using DesktopOrganizer2.Interfaces;
 
 namespace DesktopOrganizer2.DDD.Actions
@@ -49,7 +50,7 @@ namespace DesktopOrganizer2.DDD.Actions
                 if (rights[0] == 'l' && name.Contains(" -> "))
                     name = name.Substring(0, name.IndexOf(" -> ", StringComparison.Ordinal));
 
-                var fullPath = path.EndsWith("/") ? path + name : path + "/" + name;
+                var fullPath = PosixPath.Combine(path, name);
 
                 switch (rights[0])
                 {

@@ -14,6 +14,7 @@ using DesktopOrganizer2.DataModels.Business;
 using DesktopOrganizer2.DataModels.Dto;
 using DesktopOrganizer2.DataModels.Exceptions;
 using DesktopOrganizer2.DataModels.Factories;
+using DesktopOrganizer2.DataModels.Util;
 using DesktopOrganizer2.Enum;
 using DesktopOrganizer2.Infrastructure;
 using DesktopOrganizer2.Interfaces;
@@ -328,7 +329,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// </summary>
         public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)
         {
-            var newPath = ToPosixPath(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)).TrimEnd('/') + "/" + newName;
+            var newPath = PosixPath.Combine(ToPosixPath(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)), newName);
             var request = new HttpRequestMessage(new HttpMethod("MOVE"), ToUri(posixSystemObject.FullPath));
             request.Headers.Add("Destination", ToUri(newPath).AbsoluteUri);
             request.Headers.Add("Overwrite", "F");
