@@ -161,10 +161,10 @@ namespace DesktopOrganizer2.Controls
                 }
             }.Raise();
 
-            // Focuses the first tab after the defaults are opened, overriding the focus given to
-            // the last added tab.
-            if (model2.Tabs.Any()) {
-                model2.FocusTab(model2.Tabs.First().Id);
+            // Focuses the first tab after the header (the start page) once the defaults are
+            // opened, overriding the focus given to the last added tab.
+            if (model2.Tabs.Any(x => !(x is HeaderTab))) {
+                model2.FocusTab(model2.Tabs.First(x => !(x is HeaderTab)).Id);
             }
         }
 

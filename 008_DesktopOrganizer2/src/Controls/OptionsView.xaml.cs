@@ -67,6 +67,13 @@ namespace DesktopOrganizer2.Controls {
         }
 
         /// <summary>
+        /// The delete button of an option that can be unset asks its option to unset itself.
+        /// </summary>
+        private void UnsetOption_Click(object sender, RoutedEventArgs e) {
+            ((sender as FrameworkElement)?.DataContext as IUnsetOption)?.UnsetOption();
+        }
+
+        /// <summary>
         /// Accent colour changes are applied right away, unlike language changes.
         /// </summary>
         private void AccentTile_OnClick(object sender, ChangeAccentColorEventArgs e) {

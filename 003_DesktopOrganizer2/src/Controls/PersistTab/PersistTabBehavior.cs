@@ -50,8 +50,11 @@ namespace DesktopOrganizer2.Controls.PersistTab
         }
 
         /// <summary>
-        /// One handler per TabControl. It fills the tabs when the control loads and follows the
-        /// collection from then on; a source set after loading is filled at once.
+        /// One handler per TabControl. It fills the tabs and follows the collection from the
+        /// control's Loaded event on. A control that has already loaded when its first source
+        /// arrives (the source is bound inside a parent's Loaded handler) gets no Loaded event of
+        /// its own any more, so it is raised here for the new handler; a later source is filled
+        /// at once.
         /// </summary>
         private static void ItemsSourceChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
@@ -62,11 +65,13 @@ namespace DesktopOrganizer2.Controls.PersistTab
 
             if (!ItemsSourceHandlers.TryGetValue(tab, out PersistTabItemsSourceHandler handler))
             {
-                handler = new PersistTabItemsSourceHandler(tab);
-                ItemsSourceHandlers.Add(tab, handler);
+                ItemsSourceHandlers.Add(tab, new PersistTabItemsSourceHandler(tab));
+                if (tab.IsLoaded)
+                {
+                    tab.RaiseEvent(new RoutedEventArgs(FrameworkElement.LoadedEvent, tab));
+                }
             }
-
-            if (tab.IsLoaded)
+            else if (tab.IsLoaded)
             {
                 handler.Load();
             }
