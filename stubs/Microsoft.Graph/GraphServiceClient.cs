@@ -25,8 +25,8 @@ namespace Microsoft.Graph
     }
 
     /// <summary>
-    /// Thrown when Graph answers with an error status; the message holds the status and Graph's
-    /// error body.
+    /// Thrown when Graph answers with an error status, the message holding the status and Graph's
+    /// error body, or when the request can't be sent.
     /// </summary>
     public class ServiceException : Exception
     {
@@ -82,7 +82,16 @@ namespace Microsoft.Graph
         {
             var request = new HttpRequestMessage(method, url) { Content = content };
             await _authenticationProvider.AuthenticateRequestAsync(request);
-            var response = await HttpClient.SendAsync(request, completion);
+            HttpResponseMessage response;
+            try
+            {
+                response = await HttpClient.SendAsync(request, completion);
+            }
+            catch (Exception e)
+            {
+                // As in the SDK, a request that can't be sent (network, timeout) is a ServiceException too.
+                throw new ServiceException("An error occurred sending the request. " + e.Message);
+            }
             if (!response.IsSuccessStatusCode)
             {
                 var error = await response.Content.ReadAsStringAsync();

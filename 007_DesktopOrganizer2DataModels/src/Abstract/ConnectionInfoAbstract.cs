@@ -154,15 +154,14 @@ namespace DesktopOrganizer2.DataModels.Abstract
         public abstract bool ConnectionIsActive { get; }
 
         /// <summary>
-        /// User gets shown a messagebox to decide what he wants to do, return true if he select to abort
+        /// User gets shown a messagebox to decide what he wants to do, return true if he select to retry
         /// </summary>
         /// <returns></returns>
         public bool ActOnFail()
         {
-            // Only Retry and Cancel are offered, yet the check below compares with Abort.
             var result = task.ShowMessage(this.TextProvider.ConnectionFailed, this.TextProvider.WindowTitle, TaskDialogCommonButtons.Retry | TaskDialogCommonButtons.Cancel, SystemTaskDialogIcon.None);
 
-            if (result == TaskDialogSimpleResult.Abort) return true;
+            if (result == TaskDialogSimpleResult.Retry) return true;
 
             return false;
         }
@@ -194,7 +193,16 @@ namespace DesktopOrganizer2.DataModels.Abstract
             pathParts.Add(newName);
         }
 
-        protected async Task DoDownload(string from, string to, Action downloadLogic)
+        protected Task DoDownload(string from, string to, Action downloadLogic)
+        {
+            return DoDownload(from, to, () => { downloadLogic?.Invoke(); return Task.CompletedTask; });
+        }
+
+        /// <summary>
+        /// An async transfer is awaited here, so the target stays reserved and its errors are
+        /// recorded until it has finished.
+        /// </summary>
+        protected async Task DoDownload(string from, string to, Func<Task> downloadLogic)
         {
             if (!ConnectionIsActive) return;
 
@@ -209,7 +217,7 @@ namespace DesktopOrganizer2.DataModels.Abstract
                 // Yields before running the logic synchronously, so the caller regains control
                 // first.
                 await Task.Delay(10);
-                downloadLogic?.Invoke();
+                await downloadLogic();
             }
             catch (ObjectDisposedException)
             {
@@ -229,7 +237,12 @@ namespace DesktopOrganizer2.DataModels.Abstract
             }
         }
 
-        protected async Task DoUpload(string from, string to, Action uploadLogic)
+        protected Task DoUpload(string from, string to, Action uploadLogic)
+        {
+            return DoUpload(from, to, () => { uploadLogic?.Invoke(); return Task.CompletedTask; });
+        }
+
+        protected async Task DoUpload(string from, string to, Func<Task> uploadLogic)
         {
             if (!ConnectionIsActive) return;
 
@@ -240,7 +253,7 @@ namespace DesktopOrganizer2.DataModels.Abstract
             try
             {
                 await Task.Delay(10);
-                uploadLogic?.Invoke();
+                await uploadLogic();
             }
             catch (ObjectDisposedException)
             {

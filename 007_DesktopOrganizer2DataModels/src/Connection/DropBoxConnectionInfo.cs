@@ -516,7 +516,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             // The destination keeps the source's parent folder, so only the last path segment
             // changes. For example, "/a/b.txt" with "c.txt" becomes "/a/c.txt".
-            var folder = PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath);
+            var folder = PathHelper.GetAbsolutePosixUpperDirectory(posixSystemObject.FullPath);
             var destinityFullPath = PosixPath.Combine(folder, newName);
             var info = new RelocationArg(posixSystemObject.FullPath, destinityFullPath);
             // This method has no ConnectionIsActive check and records no operation, and failures

@@ -342,7 +342,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             // The new name is placed in the same parent directory, so it is a bare name and the
             // item is not moved. Errors reach the caller instead of being recorded as operations.
-            var fullPath = PosixPath.Combine(posixSystemObject.FullPath.GetPosixUpperDirectory(), newName);
+            var fullPath = PosixPath.Combine(posixSystemObject.FullPath.GetAbsolutePosixUpperDirectory(), newName);
             await _ftpClient.RenameAsync(posixSystemObject.FullPath, fullPath);
         }
 

@@ -247,7 +247,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             if (posixSystemObject.FullPath == "/")
             {
                 foundFiles = await GetRawDirList("'root' in parents and trashed = false");
-                PutResultsIntoList(result, foundFiles);
+                PutResultsIntoList(result, foundFiles, posixSystemObject.FullPath);
             }
             else
             {
@@ -261,7 +261,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                 if (!string.IsNullOrEmpty(folderId))
                 {
                     foundFiles = await GetRawDirList("'" + folderId + "' in parents and trashed = false");
-                    PutResultsIntoList(result, foundFiles);
+                    PutResultsIntoList(result, foundFiles, posixSystemObject.FullPath);
                 }
                 else
                 {
@@ -356,13 +356,12 @@ namespace DesktopOrganizer2.DataModels.Connection
             return flatResult;
         }
 
-        private void PutResultsIntoList(List<IPosixSystemObject> result, IEnumerable<Google.Apis.Drive.v3.Data.File> files)
+        private void PutResultsIntoList(List<IPosixSystemObject> result, IEnumerable<Google.Apis.Drive.v3.Data.File> files, string folder)
         {
             foreach (var foundFile in files)
             {
-                // Child paths are built from the working directory, not from the listed folder, so
-                // _path must be set before listing or this throws.
-                result.Add(_factory.Produce(foundFile, _path.FullPath));
+                // Child paths are built from the listed folder.
+                result.Add(_factory.Produce(foundFile, folder));
             }
         }
 

@@ -536,7 +536,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                 var res = PosixPath.Combine(
                     PathHelper.GetS3DirectoryMinusBucket(
                         PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)),
-                    newName);
+                    newName).TrimStart('/');
 
                 var s3Copy = new CopyObjectRequest
                 {

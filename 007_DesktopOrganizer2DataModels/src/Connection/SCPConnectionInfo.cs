@@ -222,7 +222,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			{
 
 				using (var file = System.IO.File.OpenWrite(to))
-				using (ScpClient scpClient = this._scp = new ScpClient(this.Hostname, this.Username, this.Password))
+				using (ScpClient scpClient = this._scp = new ScpClient(this._info))
 				{
 					this._scp.HostKeyReceived += _scp_HostKeyReceived;
 					this._scp.Connect();
@@ -259,7 +259,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			{
 
 				using (var file = System.IO.File.OpenRead(from))
-				using (ScpClient scpClient = this._scp = new ScpClient(this.Hostname, this.Username, this.Password))
+				using (ScpClient scpClient = this._scp = new ScpClient(this._info))
 				{
 					this._scp.HostKeyReceived += _scp_HostKeyReceived;
 					this._scp.Connect();
@@ -439,7 +439,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 		{
 			// The new name replaces only the last path segment, so the item stays in its parent
 			// directory. The mv result and stderr are not checked or recorded.
-			string newPath = PosixPath.Combine(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath), newName);
+			string newPath = PosixPath.Combine(PathHelper.GetAbsolutePosixUpperDirectory(posixSystemObject.FullPath), newName);
 			using (var cmd = this._ssh.CreateCommand("/bin/bash -c " + ShellQuote("mv " + ShellQuote(posixSystemObject.FullPath) + " " + ShellQuote(newPath))))
 			{
 				await Task.Factory.FromAsync(cmd.BeginExecute(), cmd.EndExecute);

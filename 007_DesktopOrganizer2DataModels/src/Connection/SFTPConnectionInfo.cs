@@ -124,9 +124,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 path = path.Substring(0, path.Length - 1);
             }
             //If upper dir doesn't exist, create it
-            if (!await DirectoryExists(PathHelper.GetPosixUpperDirectory(path)))
+            if (!await DirectoryExists(PathHelper.GetAbsolutePosixUpperDirectory(path)))
             {
-                await CreateDirectoryAsync(PathHelper.GetPosixUpperDirectory(path));
+                await CreateDirectoryAsync(PathHelper.GetAbsolutePosixUpperDirectory(path));
             }
             var _operation = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
             AddOperation(_operation);
@@ -402,10 +402,13 @@ namespace DesktopOrganizer2.DataModels.Connection
                                                           null, new object(),
                                                           (progress) =>
                                                           {
+                                                              // As in the download: SSH.NET calls this on a pool
+                                                              // thread, so the cancel must not leave the callback.
+                                                              // Closing the file is what stops the upload.
                                                               if(ops.IsCancelled)
                                                               {
                                                                   file.Close();
-                                                                  throw new OperationCanceledException();
+                                                                  return;
                                                               }
 
                                                               var percentage = (baseFloat * progress);
@@ -423,8 +426,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 catch (Exception e)
                 {
                     // This is an exact type check. A cancel is not recorded as an error, but types
-                    // derived from OperationCanceledException are.
-                    if (e.GetType() != typeof(OperationCanceledException))
+                    // derived from OperationCanceledException are. A cancel closes the file, so the
+                    // upload ends on the closed file, as a cancelled download does.
+                    if (e.GetType() != typeof(OperationCanceledException) && !(e is ObjectDisposedException))
                     {
                         var operation = new ConnectionOperation(ConnectionOperationType.OperationError, e.Message);
                         AddOperation(operation);
@@ -556,10 +560,9 @@ namespace DesktopOrganizer2.DataModels.Connection
 
         public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)
         {
-            string newPath = PosixPath.Combine(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath), newName);
+            string newPath = PosixPath.Combine(PathHelper.GetAbsolutePosixUpperDirectory(posixSystemObject.FullPath), newName);
 
-            // This client always logs in with Password, whatever LoginMethod is set to.
-            var client = new SshClient(Hostname, Username, Password);
+            var client = new SshClient(_info);
             // The same fingerprint check is attached to this separate shell connection, so it is
             // held to the stored fingerprint just like the SFTP session.
             client.HostKeyReceived += _sftp_HostKeyReceived;

@@ -116,9 +116,11 @@ namespace DesktopOrganizer2.DataModels.Connection
             path = ToPosixPath(path);
             try
             {
-                // MKCOL needs the parent to exist, so a missing parent is created first.
+                // MKCOL needs the parent to exist, so a missing parent is created first. The
+                // parent is asked for by its collection URL: without the trailing slash a server
+                // answers with a redirect, which is followed without the credentials.
                 var upperDirectory = ToPosixPath(PathHelper.GetPosixUpperDirectory(path));
-                if (upperDirectory != "/" && !await ExistsAsync(upperDirectory))
+                if (upperDirectory != "/" && !await ExistsAsync(upperDirectory + "/"))
                 {
                     await CreateDirectoryAsync(upperDirectory);
                 }
@@ -153,7 +155,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             try
             {
-                using (await SendAsync("DELETE", posixSystemObject.FullPath))
+                using (await SendAsync("DELETE", RequestPath(posixSystemObject)))
                 {
                 }
                 AddOperation(new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath));
@@ -330,7 +332,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         public async Task RenameAsync(IPosixSystemObject posixSystemObject, string newName)
         {
             var newPath = PosixPath.Combine(ToPosixPath(PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)), newName);
-            var request = new HttpRequestMessage(new HttpMethod("MOVE"), ToUri(posixSystemObject.FullPath));
+            var request = new HttpRequestMessage(new HttpMethod("MOVE"), ToUri(RequestPath(posixSystemObject)));
             request.Headers.Add("Destination", ToUri(newPath).AbsoluteUri);
             request.Headers.Add("Overwrite", "F");
             using (var response = await _httpClient.SendAsync(request))
@@ -382,6 +384,15 @@ namespace DesktopOrganizer2.DataModels.Connection
         private static string ToPosixPath(string path)
         {
             return "/" + (path ?? string.Empty).Trim('/');
+        }
+
+        /// <summary>
+        /// A folder is addressed by its collection URL (trailing slash): without it the server
+        /// redirects, and the redirect is followed without the credentials.
+        /// </summary>
+        private static string RequestPath(IPosixSystemObject item)
+        {
+            return item is PosixDirectory ? item.FullPath.TrimEnd('/') + "/" : item.FullPath;
         }
 
         private Uri ToUri(string path)

@@ -36,8 +36,8 @@ namespace System
         {
             if (string.IsNullOrEmpty(remotePath) || string.IsNullOrEmpty(localStartPath) || string.IsNullOrEmpty(remoteStartPath))
                 throw new ArgumentNullException();
-            // Every occurrence of remoteStartPath is removed, not only a leading one.
-            var path = remotePath.Replace(remoteStartPath, string.Empty);
+            // Only a leading remoteStartPath is removed: with "/" a replace would drop every slash.
+            var path = remotePath.StartsWith(remoteStartPath, StringComparison.Ordinal) ? remotePath.Substring(remoteStartPath.Length) : remotePath;
             while (path.Contains("/"))
                 path = path.Replace("/", @"\");
             path = localStartPath + @"\" + path;
@@ -123,6 +123,14 @@ namespace System
             if (!splitted.Any())
                 return @"/";
             return string.Join(@"/", splitted.ToArray());
+        }
+        /// <summary>
+        /// The parent of a remote path as an absolute path, for the servers that take only
+        /// absolute paths: "/home/jane/a.txt" gives "/home/jane", "/a.txt" gives "/".
+        /// </summary>
+        public static string GetAbsolutePosixUpperDirectory(this string path)
+        {
+            return "/" + path.GetPosixUpperDirectory().TrimStart('/');
         }
         public static bool IsDirectory(this string path)
         {

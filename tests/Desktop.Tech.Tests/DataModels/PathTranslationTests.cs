@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using DesktopOrganizer2.DataModels.Util;
 using Xunit;
 
 namespace Desktop.Tech.Tests.DataModels
@@ -37,9 +38,19 @@ namespace Desktop.Tech.Tests.DataModels
         [Theory]
         [InlineData("/home/user/docs/-notes.txt", @"D:\sync", "/home/user", @"D:\sync\docs\-notes.txt")]
         [InlineData("/home/user/-a/b.txt", @"D:\sync\", "/home/user/", @"D:\sync\-a\b.txt")]
+        [InlineData("/Photos/a.jpg", @"D:\sync", "/", @"D:\sync\Photos\a.jpg")]
         public void RemoteFilesMapToTheirDownloadPath(string remotePath, string localStart, string remoteStart, string expected)
         {
             Assert.Equal(expected, remotePath.TranslateRemoteToDownloadPath(localStart, remoteStart));
+        }
+
+        [Theory]
+        [InlineData("/home/jane/docs/a.txt", "/home/jane/docs/b.txt")]
+        [InlineData("/a.txt", "/b.txt")]
+        public void ARenamedRemoteFileStaysInItsFolder(string path, string expected)
+        {
+            // FTP, SFTP, SCP and Dropbox rename to the new name under the file's parent.
+            Assert.Equal(expected, PosixPath.Combine(path.GetAbsolutePosixUpperDirectory(), "b.txt"));
         }
 
         [Fact]

@@ -32,7 +32,12 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
       DialogResult = false;
     }
 
+    /// <summary>
+    /// The secret is taken whole here: KeyDown runs before the key's character is added, and a
+    /// paste raises no KeyDown.
+    /// </summary>
     private void Save_Click( object sender, RoutedEventArgs e ) {
+      ( DataContext as S3VerifyUserResponse ).Secret = passwrd.Password;
       DialogResult = true;
     }
 
