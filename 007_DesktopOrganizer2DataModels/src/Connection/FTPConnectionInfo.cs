@@ -286,11 +286,13 @@ namespace DesktopOrganizer2.DataModels.Connection
             try
             {
                 // Opening a write stream and closing it at once with nothing written creates an
-                // empty remote file.
+                // empty remote file. The server's transfer reply is read after the close, or the
+                // next command would take it as its own reply.
                 using (var stream = await _ftpClient.OpenWriteAsync(path))
                 {
                     stream.Close();
                 }
+                await _ftpClient.GetReplyAsync(default(CancellationToken));
                 ConnectionOperation operation = new ConnectionOperation(ConnectionOperationType.CreateFile, path);
                 AddOperation(operation);
             }

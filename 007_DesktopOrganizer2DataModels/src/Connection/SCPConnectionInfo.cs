@@ -96,9 +96,9 @@ namespace DesktopOrganizer2.DataModels.Connection
 				return false;
 			}
 			// Boolean.Parse relies on echo printing exactly true or false. Any other output on
-			// stdout would make it throw. The -f test is false for directories, so this only
-			// reports regular files.
-			using (var cmd = this._ssh.CreateCommand("/bin/bash -c " + ShellQuote("[ -f " + ShellQuote(path) + " ] && /bin/echo \"true\" || /bin/echo \"false\""))) {
+			// stdout would make it throw. The -e test holds for files and folders alike, as FTP's
+			// and SFTP's checks do.
+			using (var cmd = this._ssh.CreateCommand("/bin/bash -c " + ShellQuote("[ -e " + ShellQuote(path) + " ] && /bin/echo \"true\" || /bin/echo \"false\""))) {
 				return Boolean.Parse(await Task.Factory.FromAsync(cmd.BeginExecute(), cmd.EndExecute));
 			}
 		}
