@@ -8,7 +8,8 @@ using Newtonsoft.Json;
 namespace DesktopOrganizer2.DDD.Actions
 {
     /// <summary>
-    /// Lists the shares of a server through the Windows share list at level 502.
+    /// Lists the shares of a server through the Windows share list at level 1, which any user may
+    /// read: the names, types and remarks. A share's path is its UNC path.
     /// </summary>
     public class NetworkInformation : INetworkInformation
     {
@@ -23,26 +24,22 @@ namespace DesktopOrganizer2.DDD.Actions
             int resumeHandle = 0;
             IntPtr buffer;
 
-            info.ErrorCode = NetShareEnum(server.TrimEnd('\\'), 502, out buffer, MaxPreferredLength, out int entriesRead, out int totalEntries, ref resumeHandle);
+            server = server.TrimEnd('\\');
+            info.ErrorCode = NetShareEnum(server, 1, out buffer, MaxPreferredLength, out int entriesRead, out int totalEntries, ref resumeHandle);
             if (info.ErrorCode == 0)
             {
                 try
                 {
-                    var size = Marshal.SizeOf(typeof(ShareInfo502));
+                    var size = Marshal.SizeOf(typeof(ShareInfo1));
                     for (int i = 0; i < entriesRead; i++)
                     {
-                        var item = (ShareInfo502)Marshal.PtrToStructure(new IntPtr(buffer.ToInt64() + i * size), typeof(ShareInfo502));
+                        var item = (ShareInfo1)Marshal.PtrToStructure(new IntPtr(buffer.ToInt64() + i * size), typeof(ShareInfo1));
                         shares.Add(new Share
                         {
-                            shi502_netname = item.shi502_netname,
-                            shi502_type = item.shi502_type,
-                            shi502_remark = item.shi502_remark,
-                            shi502_permissions = item.shi502_permissions,
-                            shi502_max_uses = item.shi502_max_uses,
-                            shi502_current_uses = item.shi502_current_uses,
-                            shi502_path = item.shi502_path,
-                            shi502_passwd = item.shi502_passwd,
-                            shi502_reserved = item.shi502_reserved
+                            shi502_netname = item.shi1_netname,
+                            shi502_type = item.shi1_type,
+                            shi502_remark = item.shi1_remark,
+                            shi502_path = server + @"\" + item.shi1_netname
                         });
                     }
                     info.Shares = shares.ToArray();
@@ -60,18 +57,11 @@ namespace DesktopOrganizer2.DDD.Actions
         private const int MaxPreferredLength = -1;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-        private struct ShareInfo502
+        private struct ShareInfo1
         {
-            public string shi502_netname;
-            public uint shi502_type;
-            public string shi502_remark;
-            public int shi502_permissions;
-            public int shi502_max_uses;
-            public int shi502_current_uses;
-            public string shi502_path;
-            public string shi502_passwd;
-            public int shi502_reserved;
-            public IntPtr shi502_security_descriptor;
+            public string shi1_netname;
+            public uint shi1_type;
+            public string shi1_remark;
         }
 
         [DllImport("netapi32.dll", CharSet = CharSet.Unicode)]

@@ -390,8 +390,9 @@ namespace DesktopOrganizer2.ViewModels.Model
                 var actualCurrentDir = await _pathTransformer.TryGetDirectoryInfoAsync(directory);
 
                 // The folder being left is recorded before anything else changes, so it is still
-                // recorded even if the new path then fails.
-                if (!string.IsNullOrEmpty(CurrentDirectory))
+                // recorded even if the new path then fails. Listing the same folder again (refresh,
+                // filter, watcher) leaves nothing, so Back does not go to the folder shown.
+                if (!string.IsNullOrEmpty(CurrentDirectory) && CurrentDirectory != (actualCurrentDir?.FullName ?? directory))
                     AddToHistory(_fileObjectFactory.Produce(CurrentDirectory));
 
                 // Cancels the token of the previous listing and makes a new one for this listing.
@@ -414,11 +415,12 @@ namespace DesktopOrganizer2.ViewModels.Model
                 {
                     var netInfo = JsonConvert.DeserializeObject<NetworkShareInfo>(_networkInfo.ListNetworkShares(directory));
 
-                    // An ErrorCode of zero means success. The shares are added to the current set,
-                    // not swapped in for it.
+                    // An ErrorCode of zero means success. The shares take the place of the folder
+                    // shown before.
                     if (netInfo.ErrorCode == 0)
                     {
                         CurrentDirectory = directory;
+                        _fileSystemObjects.Clear();
 
                         foreach (Share share in netInfo.Shares)
                         {

@@ -308,7 +308,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         vm.SetButtonState(SelectedState.File);
                         var selected = this.FileExplorer.SelectedItems().FirstOrDefault();
                         if (selected != null)
-                            this._localFiletypesActions.DoLocalActionsFor(x => this.FileExplorer.SetCurrentDirectory(x), selected);
+                            this._localFiletypesActions.DoLocalActionsFor((string x) => ScreenChDir(x), selected);
                         break;
                     default:
                         break;

@@ -289,17 +289,20 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 {
                     if (Directory.Exists(item.FullPath))
                     {
-                        // Subdirectories and files are removed first, through DirectoryIoAsync.
-                        // Only then does FileSystem.DeleteDirectory remove the folder itself with
-                        // the chosen RecycleOption.
-                        foreach (var dir in await DirectoryIoAsync.EnumerateDirectoriesAsync(item.FullPath))
+                        // A permanent delete removes the subdirectories and files first, through
+                        // DirectoryIoAsync. Then FileSystem.DeleteDirectory removes the folder
+                        // with the chosen RecycleOption; sent to the bin, it takes its contents along.
+                        if (questionAwnser == RecycleOption.DeletePermanently)
                         {
-                            await DirectoryIoAsync.DeleteDirectory(dir);
-                        }
+                            foreach (var dir in await DirectoryIoAsync.EnumerateDirectoriesAsync(item.FullPath))
+                            {
+                                await DirectoryIoAsync.DeleteDirectory(dir);
+                            }
 
-                        foreach (var file in Directory.GetFiles(item.FullPath))
-                        {
-                            await DirectoryIoAsync.DeleteFile(file);
+                            foreach (var file in Directory.GetFiles(item.FullPath))
+                            {
+                                await DirectoryIoAsync.DeleteFile(file);
+                            }
                         }
 
                         FileSystem.DeleteDirectory(item.FullPath, UIOption.OnlyErrorDialogs, questionAwnser);

@@ -84,7 +84,9 @@ public abstract class GenericShellListView<T> : ListView
         }
         else
         {
-            Background = null;
+            // Transparent, not null, so the empty area below the rows still takes the context
+            // menu and drops.
+            Background = Brushes.Transparent;
         }
         await Task.Delay(5);
     }
