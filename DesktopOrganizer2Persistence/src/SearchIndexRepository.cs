@@ -20,7 +20,8 @@ namespace DesktopOrganizer2.Persistence
         private const int MinimumUsableEntries = 10000;
 
         /// <summary>
-        /// Files whose name contains the query, case-insensitively.
+        /// Files whose name contains the query, case-insensitively: both sides go through
+        /// SQLite's lower(), the query as a parameter.
         /// </summary>
         public Task<IEnumerable<WindowsFile>> SearchQuery(string query)
         {
@@ -28,7 +29,7 @@ namespace DesktopOrganizer2.Persistence
             {
                 using (var db = Database.SearchIndex())
                 {
-                    IEnumerable<WindowsFile> result = db.Table<SearchIndexRow>().Where(x => x.Name.Contains(query)).ToList()
+                    IEnumerable<WindowsFile> result = db.Table<SearchIndexRow>().Where(x => x.Name.ToLower().Contains(query.ToLower())).ToList()
                         .Select(SearchIndexRow.ToFile).ToList();
                     return result;
                 }

@@ -58,6 +58,8 @@ namespace DesktopOrganizer2.DDD.Actions
                     // Case-insensitive set, so the same folder in different case is walked once.
                     HashSet<string> paths = new HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
                     await WalkDirectoryTree(dr, paths);
+                    // The drive root too, so the files directly in it are indexed.
+                    paths.Add(dr);
 
                     List<string> fileNames = new List<string>();
                     // Parallelism of 1 keeps the shared fileNames list from being changed
@@ -88,8 +90,11 @@ namespace DesktopOrganizer2.DDD.Actions
                         {
                             foreach (var file in files)
                             {
+                                // A file that can't be opened (gone, too long a path, a dangling
+                                // link) resolves to empty and is kept under its own path, since an
+                                // empty path makes the whole batch fail.
                                 var pathToAdd = await _nativeFileOperations.ResolvePathAsync(file);
-                                fileNames.Add(pathToAdd);
+                                fileNames.Add(string.IsNullOrEmpty(pathToAdd) ? file : pathToAdd);
                             }
 
                             // Files are flushed in batches of more than 10000 to bound memory. A
@@ -119,8 +124,8 @@ namespace DesktopOrganizer2.DDD.Actions
         }
 
         /// <summary>
-        /// Recursively adds every reachable subdirectory to paths. The root itself is never added,
-        /// so files directly in it are not indexed.
+        /// Recursively adds every reachable subdirectory to paths. The root itself is not added
+        /// here; IndexFilesOnPc adds the drive root.
         /// </summary>
         private async Task WalkDirectoryTree(string path, HashSet<string> paths)
         {

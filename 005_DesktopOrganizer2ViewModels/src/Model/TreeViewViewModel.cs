@@ -37,6 +37,10 @@ namespace DesktopOrganizer2.ViewModels.Model
 
             foreach (var category in _categoryRepository.List())
             {
+                // The root category has no name of its own; it is shown under the applications
+                // tab's title, as the applications tab shows it.
+                if (category.Id == Guid.Empty)
+                    category.Name = TextProvider.ApplicationsTabTitle;
                 _categories.Add(category);
             }
         }

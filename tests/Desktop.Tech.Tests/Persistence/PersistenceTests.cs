@@ -1,20 +1,26 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using DesktopOrganizer2.DataModels.Business;
+using DesktopOrganizer2.DDD.Actions;
 using DesktopOrganizer2.DDD.Events.ApplicationDiscovery;
 using DesktopOrganizer2.DDD.Handlers.ApplicationDiscovery;
+using DesktopOrganizer2.Infrastructure;
+using DesktopOrganizer2.Interfaces;
 using DesktopOrganizer2.Persistence;
+using SimpleInjector;
 using Xunit;
 
 namespace Desktop.Tech.Tests.Persistence
 {
     /// <summary>
     /// The repositories against a temporary application-data folder (XDG_CONFIG_HOME under Mono).
-    /// Not here: the root category (ApplicationCategory), saved connections (ConnectionInfoAbstract)
-    /// and search results (WindowsFile) resolve from Ioc.resolver when constructed, and start-page
-    /// tiles (ApplicationTile, a Tile) need WPF's PresentationCore.
+    /// Not here: the root category (ApplicationCategory) and saved connections
+    /// (ConnectionInfoAbstract) resolve from Ioc.resolver when constructed, and start-page tiles
+    /// (ApplicationTile, a Tile) need WPF's PresentationCore. Search results (WindowsFile) take
+    /// only the native file operations from it, which a container of their own provides.
     /// </summary>
     [Collection("ApplicationData")]
     public class PersistenceTests : IDisposable
@@ -76,6 +82,27 @@ namespace Desktop.Tech.Tests.Persistence
             // The debug view deletes the index folder; the index starts again empty.
             Directory.Delete(Path.Combine(_applicationData, "DesktopOrganizer", "SearchIndex"), true);
             Assert.True(await index.SeachIndexIsEmpty());
+        }
+
+        [Fact]
+        public async Task ASearchFindsAFileNamedInAnotherCase()
+        {
+            var resolver = typeof(Ioc).GetField("_resolver", BindingFlags.NonPublic | BindingFlags.Static);
+            var container = new Container();
+            container.Register<INativeFileOperations, NativeFileOperations>();
+            resolver.SetValue(null, container);
+            try
+            {
+                var index = new SearchIndexRepository();
+                new ApplicationIsDiscoveredEventHandler(index).Handle(new ApplicationIsDiscoveredEvent { Path = new[] { @"c:\docs\README.txt", @"c:\docs
+otes.txt" }, Number = 2 });
+
+                Assert.Equal(new[] { @"c:\docs\README.txt" }, (await index.SearchQuery("ReadMe")).Select(x => x.FullPath));
+            }
+            finally
+            {
+                resolver.SetValue(null, null);
+            }
         }
     }
 }

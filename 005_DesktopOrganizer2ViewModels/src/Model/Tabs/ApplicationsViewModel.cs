@@ -13,7 +13,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
 {
     /// <summary>
     /// View model for the applications tab: holds the top-level category and reloads it after
-    /// adding or deleting an application.
+    /// adding, deleting or renaming an application.
     /// </summary>
     public class ApplicationsViewModel : DesktopOrganizerViewModelBase
     {
@@ -70,6 +70,14 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
                 // Deletes by looking up the application by the event's Id and then reloads the
                 // list so the view reflects the removal.
                 _applicationRepository.Delete(_applicationRepository.GetById(app.Id));
+                ReloadApplications();
+            });
+            Domain.Register<RenameApplicationEvent>(Id, (app) =>
+            {
+                // The title is read-only, so the application is saved anew under the same Id, and
+                // the list is reloaded to show the new name.
+                var application = _applicationRepository.GetById(app.Id);
+                _applicationRepository.Edit(new Application(application.Id, app.NewName, application.ExecutionPath, application.Category));
                 ReloadApplications();
             });
 
