@@ -94,11 +94,11 @@ namespace DesktopOrganizer2.DDD {
 
 				foreach (Type item in _staticHandlers) {
 
-					// Each matching type triggers one resolve of IHandler<T>, so two matching
-					// types call whichever instance the container returns twice.
+					// Each matching type is resolved by its own type, so every handler of the event
+					// runs once.
 					if (typeof(IHandler<T>).IsAssignableFrom(item)) {
 
-						Infrastructure.Ioc.resolver.GetInstance<IHandler<T>>().Handle(domainEvent);
+						((IHandler<T>)Infrastructure.Ioc.resolver.GetInstance(item)).Handle(domainEvent);
 					}
 				}
 			});

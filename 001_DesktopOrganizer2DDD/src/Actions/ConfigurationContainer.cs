@@ -51,9 +51,8 @@ namespace DesktopOrganizer2.DDD.Actions
                             logger.Error($"Config could not be read", ex);
                         }
 
-                        // Deserializing empty text yields null, which makes the return below
-                        // throw.
-                        configationContainerDto = JsonConvert.DeserializeObject<ConfigationContainerDto>(ConfigurationJson);
+                        // Empty text deserializes to null; the default DTO is kept then.
+                        configationContainerDto = JsonConvert.DeserializeObject<ConfigationContainerDto>(ConfigurationJson) ?? configationContainerDto;
                     }
                 }
                 finally

@@ -37,7 +37,9 @@ namespace DesktopOrganizer2.DDD.Actions
         {
             TaskbarUtil.SetTaskbarIntermediateProgressbar();
 
-            // Clears earlier stop handlers so only this run's flag reacts to a stop.
+            // Clears earlier stop handlers and an earlier run's stop, so only this run's flag reacts
+            // to a stop.
+            _forceStopEventIsThrown = false;
             Domain.ResetHandlers<ApplicationForceStopDiscoveringEvent>();
             Domain.Register<ApplicationForceStopDiscoveringEvent>(Id, forceStop =>
             {
@@ -66,6 +68,10 @@ namespace DesktopOrganizer2.DDD.Actions
                     // concurrently within one drive.
                     await paths.ForEachAsync(1, async path =>
                     {
+                        // After a stop, the remaining paths are skipped.
+                        if (_forceStopEventIsThrown)
+                            return;
+
                         string[] files = null;
                         try
                         {
@@ -97,15 +103,14 @@ namespace DesktopOrganizer2.DDD.Actions
                                 fileNames.Add(string.IsNullOrEmpty(pathToAdd) ? file : pathToAdd);
                             }
 
-                            // Files are flushed in batches of more than 10000 to bound memory. A
-                            // stop is checked only after a flush.
+                            // Files are flushed in batches of more than 10000 to bound memory.
                             if (fileNames.Count > 10000)
                             {
                                 Domain.Raise(new ApplicationIsDiscoveredEvent() { Number = fileNames.Count, Path = fileNames.ToArray() });
                                 fileNames.Clear();
 
-                                // Returning ends only this path's work. The remaining paths still
-                                // run.
+                                // Returning ends this path's work; the remaining paths see the
+                                // stop before they start.
                                 if (_forceStopEventIsThrown)
                                     return;
                             }
@@ -124,12 +129,16 @@ namespace DesktopOrganizer2.DDD.Actions
         }
 
         /// <summary>
-        /// Recursively adds every reachable subdirectory to paths. The root itself is not added
-        /// here; IndexFilesOnPc adds the drive root.
+        /// Recursively adds every reachable subdirectory to paths, until a stop. The root itself is
+        /// not added here; IndexFilesOnPc adds the drive root.
         /// </summary>
         private async Task WalkDirectoryTree(string path, HashSet<string> paths)
         {
             bool hasSubdirectories;
+
+            // After a stop, no further folders are walked.
+            if (_forceStopEventIsThrown)
+                return;
 
             try
             {

@@ -72,10 +72,10 @@ namespace DesktopOrganizer2.DDD.Actions
                 else
                 {
 
-                    // With no file yet, the merge starts from an empty container.
+                    // With no file yet, or an empty one, the merge starts from an empty container.
                     if (File.Exists(ApplicationStrings.GetApplicationUserSettingsPath()))
                     {
-                        item = JsonConvert.DeserializeObject(File.ReadAllText(ApplicationStrings.GetApplicationUserSettingsPath()), typeof(ConfigationContainerDto)) as ConfigationContainerDto;
+                        item = JsonConvert.DeserializeObject(File.ReadAllText(ApplicationStrings.GetApplicationUserSettingsPath()), typeof(ConfigationContainerDto)) as ConfigationContainerDto ?? item;
                     }
 
                     foreach (var setting in settings)

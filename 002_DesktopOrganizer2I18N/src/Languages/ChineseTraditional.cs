@@ -310,14 +310,12 @@ namespace DesktopOrganizer2.I18N.Languages
         public string TheConnectionWasTestedSuccessfully { get { return "連結測試成功"; } }
         public string From
         {
-            // From and Message embed their label inside the translated text rather than in the
-            // layout.
-            get { return "(來自) 的名稱"; }
+            get { return "來自"; }
         }
 
         public string Message
         {
-            get { return "(訊息) 的名稱"; }
+            get { return "訊息"; }
         }
 
         public string Buy

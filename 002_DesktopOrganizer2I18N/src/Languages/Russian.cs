@@ -809,15 +809,12 @@ namespace DesktopOrganizer2.I18N.Languages
 
         public string From
         {
-            // The Russian text differs in shape from the plain English "From". Screens that show
-            // both languages should allow for the extra characters.
-            get { return "имя(От)"; }
+            get { return "От"; }
         } // From
 
         public string Message
         {
-            // Like From, this text differs in shape from the English "Message".
-            get { return "имя(Сообщение)"; }
+            get { return "Сообщение"; }
         } // Message
 
         public string Buy

@@ -114,8 +114,7 @@ namespace DesktopOrganizer2.I18N.Provider
         }
 
         /// <summary>
-        /// Only RecycleOption is supported; any other T returns null, including
-        /// ConnectionOperationType.
+        /// RecycleOption and ConnectionOperationType are supported; any other T returns null.
         /// </summary>
         public static ITranslationTable<T> Table<T>()
         {
@@ -124,6 +123,9 @@ namespace DesktopOrganizer2.I18N.Provider
                 var obj = (ITranslationTable<T>)(new RecycleOptionTranslationTable() as ITranslationTable<T>);
                 return obj;
             }
+
+            if (typeof(T) == typeof(ConnectionOperationType))
+                return (ITranslationTable<T>)(new ConnectionOperationTypeTranslationTable() as ITranslationTable<T>);
 
             return null;
         }

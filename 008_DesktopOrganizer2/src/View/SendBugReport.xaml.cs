@@ -37,15 +37,22 @@ namespace DesktopOrganizer2.View {
         }
 
         /// <summary>
-        /// The process exits with code 1 once the response arrives, whatever its status.
+        /// The process exits with code 1 once the response arrives, whatever its status, or the
+        /// request fails.
         /// </summary>
         private async void Button_Click(object sender, RoutedEventArgs e)
         {
             var request = new RestRequest(Method.POST);
             // The report is sent as the text box content, including any edits the user made.
             request.AddParameter("body", exceptionText.Text);
-            var result = (await ExecuteAsync(request)).ResponseStatus;
-            Environment.Exit(1);
+            try
+            {
+                var result = (await ExecuteAsync(request)).ResponseStatus;
+            }
+            finally
+            {
+                Environment.Exit(1);
+            }
         }
 
         private StringBuilder GetOperatingSystemInfo()
@@ -53,8 +60,9 @@ namespace DesktopOrganizer2.View {
             var sb = new StringBuilder();
             // Appends every property of each Win32_OperatingSystem instance, one "name: value"
             // line each.
-            var comp = new ManagementObjectSearcher("select * from Win32_OperatingSystem");
-            foreach (var os in comp.Get())
+            using (var comp = new ManagementObjectSearcher("select * from Win32_OperatingSystem"))
+            using (var operatingSystems = comp.Get())
+            foreach (var os in operatingSystems)
             {
                 foreach (var m in ((ManagementObject) os).Properties)
                 {
@@ -89,11 +97,11 @@ namespace DesktopOrganizer2.View {
             client.BaseUrl = new Uri(@"https://vendor.example");
             var taskCompletionSource = new TaskCompletionSource<IRestResponse>();
             client.ExecuteAsync(request, restResponse => {
-                // A transport error is thrown inside the callback, so the task result is never set
-                // in that case.
+                // A transport error fails the task, so the caller's await ends in that case too.
                 if (restResponse.ErrorException != null) {
                     const string message = "Error retrieving response.";
-                    throw new ApplicationException(message, restResponse.ErrorException);
+                    taskCompletionSource.SetException(new ApplicationException(message, restResponse.ErrorException));
+                    return;
                 }
 
                 taskCompletionSource.SetResult(restResponse);

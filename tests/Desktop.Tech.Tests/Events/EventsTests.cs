@@ -71,6 +71,34 @@ namespace Desktop.Tech.Tests.Events
         }
 
         [Fact]
+        public void AnEmptySettingsFileReadsAsNoSettingsAndTakesNewOnes()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var previous = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            try
+            {
+                Directory.CreateDirectory(DesktopOrganizer2.DataModels.Registry.ApplicationStrings.GetApplicationUserSettingsDirectory());
+                File.WriteAllText(DesktopOrganizer2.DataModels.Registry.ApplicationStrings.GetApplicationUserSettingsPath(), "");
+                var config = new ConfigurationContainer();
+
+                Assert.Empty(config.SavedSettings);
+
+                new ConfigurationSettingsChangedEventHandler(new SaveSettings(config)).Handle(new ConfigurationSettingsChangedEvent
+                {
+                    settingChanged = new Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.Language, "eng" } }
+                });
+
+                Assert.Equal("eng", config.SavedSettings[ConfigurationSettings.Language]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previous);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void InitFindsTheHandlersAsTheContainerRegistersThem()
         {
             Domain.Init();

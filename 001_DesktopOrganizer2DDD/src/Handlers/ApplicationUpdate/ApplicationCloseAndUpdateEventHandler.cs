@@ -5,6 +5,7 @@ using System.Windows;
 using DesktopOrganizer2.DataModels.Registry;
 using DesktopOrganizer2.DataModels.Util;
 using DesktopOrganizer2.DDD.Events.ApplicationUpdate;
+using DesktopOrganizer2.DDD.Events.Windows;
 using DesktopOrganizer2.DDD.Interfaces;
 using DesktopOrganizer2.Enum;
 using DesktopOrganizer2.I18N.Provider;
@@ -45,36 +46,44 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationUpdate
             if (!File.Exists(updateExe))
                 return;
 
-            // Runs off the calling thread. Exceptions inside this task are never observed by the
-            // caller.
+            // Runs off the calling thread. A failure inside this task is logged and shown to the
+            // user, since the caller never observes it.
             Task.Run(async () =>
             {
-                using (var updateMgr = new UpdateManager(ApplicationStrings.UpdateMirror))
+                try
                 {
-                    // Routes Squirrel's Splat logging into log4net. It is registered on every
-                    // call, so a later registration replaces an earlier one.
-                    Locator.CurrentMutable.Register(() => new SplatLogger(logger), typeof(Splat.ILogger));
-
-                    Domain.Raise(new ApplicationIsUpdatingEvent());
-
-                    var updateResult = await updateMgr.CheckForUpdate().ConfigureAwait(false);
-                    // Download must finish before apply, since ApplyReleases works from the
-                    // downloaded packages.
-                    await updateMgr.DownloadReleases(updateResult.ReleasesToApply);
-
-                    await updateMgr.ApplyReleases(updateResult);
-
-                    // The dialog needs the WPF UI thread. Invoke blocks this task until the dialog
-                    // closes and Exit runs.
-                    Application.Current.Dispatcher.Invoke(() =>
+                    using (var updateMgr = new UpdateManager(ApplicationStrings.UpdateMirror))
                     {
-                        _taskDialog.ShowMessage(LanguageProvider.CurrentLanguage.TheChangesWillTakeEffectAfterRestart,
-                            LanguageProvider.CurrentLanguage.WindowTitle, TaskDialogCommonButtons.Close);
+                        // Routes Squirrel's Splat logging into log4net. It is registered on every
+                        // call, so a later registration replaces an earlier one.
+                        Locator.CurrentMutable.Register(() => new SplatLogger(logger), typeof(Splat.ILogger));
 
-                        // Exits right after the dialog, so the applied release starts on the next
-                        // launch.
-                        System.Environment.Exit(0);
-                    });
+                        Domain.Raise(new ApplicationIsUpdatingEvent());
+
+                        var updateResult = await updateMgr.CheckForUpdate().ConfigureAwait(false);
+                        // Download must finish before apply, since ApplyReleases works from the
+                        // downloaded packages.
+                        await updateMgr.DownloadReleases(updateResult.ReleasesToApply);
+
+                        await updateMgr.ApplyReleases(updateResult);
+
+                        // The dialog needs the WPF UI thread. Invoke blocks this task until the dialog
+                        // closes and Exit runs.
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            _taskDialog.ShowMessage(LanguageProvider.CurrentLanguage.TheChangesWillTakeEffectAfterRestart,
+                                LanguageProvider.CurrentLanguage.WindowTitle, TaskDialogCommonButtons.Close);
+
+                            // Exits right after the dialog, so the applied release starts on the next
+                            // launch.
+                            System.Environment.Exit(0);
+                        });
+                    }
+                }
+                catch (System.Exception ex)
+                {
+                    logger.Error("Update failed", ex);
+                    Domain.Raise(new MessageBoxEvent { Title = LanguageProvider.CurrentLanguage.Error, Message = ex.Message });
                 }
             });
         }
