@@ -23,6 +23,8 @@ namespace DesktopOrganizer2
 {
     public partial class FilesystemStyling : ResourceDictionary
     {
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(FilesystemStyling).FullName);
+
         #region MouseDown
 
         /// <summary>
@@ -283,18 +285,28 @@ namespace DesktopOrganizer2
             var vm = item.DataContext as PosixDirectoryFileViewModel;
             if (vm.Connection != null && vm.Connection.ConnectionIsActive)
             {
-                var current = vm.Connection;
-                // The working directory is read before creating the entry and again afterwards, so
-                // the listing reloads from wherever the connection now is.
-                var dir = await vm.Connection.GetWorkingDirectoryAsync();
-                // The fixed, non-localized name "NewDirectory" is used, unlike the local command.
-                await current.CreateDirectoryAsync(PosixPath.Combine(dir.FullPath, "NewDirectory"));
-                await vm.ChDirAsync(await vm.Connection.GetWorkingDirectoryAsync());
+                // A failure, such as an existing "NewDirectory" or a dropped connection, is logged,
+                // as this handler is async void.
+                try
+                {
+                    var current = vm.Connection;
+                    // The working directory is read before creating the entry and again
+                    // afterwards, so the listing reloads from wherever the connection now is.
+                    var dir = await vm.Connection.GetWorkingDirectoryAsync();
+                    // The fixed, non-localized name "NewDirectory" is used, unlike the local
+                    // command.
+                    await current.CreateDirectoryAsync(PosixPath.Combine(dir.FullPath, "NewDirectory"));
+                    await vm.ChDirAsync(await vm.Connection.GetWorkingDirectoryAsync());
+                }
+                catch (Exception ex)
+                {
+                    logger.Error("Creating remote directory: ", ex);
+                }
             }
         }
         /// <summary>
         /// Behaves like the remote new-directory command but creates "NewFile.txt"; async void, so
-        /// errors are not passed to the caller.
+        /// errors are logged here rather than passed to the caller.
         /// </summary>
         private async void RemoteNewTextFile_Click(object sender, RoutedEventArgs e)
         {
@@ -302,10 +314,17 @@ namespace DesktopOrganizer2
             var vm = item.DataContext as PosixDirectoryFileViewModel;
             if (vm.Connection != null && vm.Connection.ConnectionIsActive)
             {
-                var current = vm.Connection;
-                var dir = await vm.Connection.GetWorkingDirectoryAsync();
-                await current.CreateFileAsync(PosixPath.Combine(dir.FullPath, "NewFile.txt"));
-                await vm.ChDirAsync(await vm.Connection.GetWorkingDirectoryAsync());
+                try
+                {
+                    var current = vm.Connection;
+                    var dir = await vm.Connection.GetWorkingDirectoryAsync();
+                    await current.CreateFileAsync(PosixPath.Combine(dir.FullPath, "NewFile.txt"));
+                    await vm.ChDirAsync(await vm.Connection.GetWorkingDirectoryAsync());
+                }
+                catch (Exception ex)
+                {
+                    logger.Error("Creating remote file: ", ex);
+                }
             }
 
         }

@@ -15,10 +15,18 @@ namespace DesktopOrganizer2.Converters
             object parameter, System.Globalization.CultureInfo culture)
         {
             // Ignores the bound value and always shows the same imageres.dll icon.
-            return Imaging.CreateBitmapSourceFromHBitmap(TryResolveIcon("%windir%\\system32\\imageres.dll", "-2").
-                ToBitmap().GetHbitmap(),
-                IntPtr.Zero, Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+            // The GDI bitmap is deleted once the image source has copied it.
+            IntPtr hBitmap = TryResolveIcon("%windir%\\system32\\imageres.dll", "-2").ToBitmap().GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                    IntPtr.Zero, Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                Win32.DeleteObject(hBitmap);
+            }
         }
     }
 }

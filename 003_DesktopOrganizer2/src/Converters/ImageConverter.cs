@@ -56,6 +56,9 @@ namespace DesktopOrganizer2.Converters
 
             [DllImport("User32.dll", CharSet = CharSet.Unicode)]
             public static extern int DestroyIcon(IntPtr hIcon);
+
+            [DllImport("gdi32.dll")]
+            public static extern bool DeleteObject(IntPtr hObject);
         }
 
         public virtual Icon GetRegisteredIcon(string filePath)
@@ -99,10 +102,18 @@ namespace DesktopOrganizer2.Converters
 
         public ImageSource GetShellIcon(string value)
         {
-            return Imaging.CreateBitmapSourceFromHBitmap(GetRegisteredIcon(value).
-                ToBitmap().GetHbitmap(),
-                IntPtr.Zero, Int32Rect.Empty,
-                BitmapSizeOptions.FromEmptyOptions());
+            // The image source copies the pixels, so the GDI bitmap is deleted afterwards.
+            IntPtr hBitmap = GetRegisteredIcon(value).ToBitmap().GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                    IntPtr.Zero, Int32Rect.Empty,
+                    BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                Win32.DeleteObject(hBitmap);
+            }
         }
 
         protected Icon TryResolveIcon(string dllSource, string dllIndex)
@@ -112,7 +123,9 @@ namespace DesktopOrganizer2.Converters
 
         protected Icon TryResolveIcon(string filePath, string dllSource, string dllIndex)
         {
-            return TryResolveIcon(filePath, dllSource, int.Parse(dllIndex));
+            // An index that is missing or not a number reads as 0, the first icon.
+            int.TryParse(dllIndex, out int index);
+            return TryResolveIcon(filePath, dllSource, index);
         }
 
         /// <summary>

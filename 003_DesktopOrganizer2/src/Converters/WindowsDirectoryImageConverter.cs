@@ -98,6 +98,12 @@ namespace DesktopOrganizer2.Converters
                             return generated;
                         }
                     }
+                    // Without that pair, an icon resolved from IconResource is returned, uncached
+                    // as well.
+                    if (generated != null)
+                    {
+                        return generated;
+                    }
                 }
 
                 #endregion

@@ -77,7 +77,7 @@ namespace DesktopOrganizer2.Controls.Base {
                                                  // Returns straight away when PlaceMenuTroggleOn has
                                                  // not been called yet or the element has no adorner
                                                  // layer.
-                                                 AdornerLayer myAdrnr = AdornerLayer.GetAdornerLayer( _uiElement );
+                                                 AdornerLayer myAdrnr = _uiElement == null ? null : AdornerLayer.GetAdornerLayer( _uiElement );
 
                                                  if ( myAdrnr == null ) {
                                                    return;

@@ -85,8 +85,14 @@ namespace DesktopOrganizer2.Controls.Credentials
             }
             finally
             {
-                // Zeroes and frees the buffer the prompt returned, even when unpacking fails.
-                Marshal.ZeroFreeGlobalAllocUnicode(outCredBuffer);
+                // Zeroes all outCredSize bytes of the buffer the prompt returned and frees it to the
+                // COM task allocator it came from, even when unpacking fails; a cancelled prompt
+                // returns no buffer.
+                if (outCredBuffer != IntPtr.Zero)
+                {
+                    Marshal.Copy(new byte[outCredSize], 0, outCredBuffer, (int)outCredSize);
+                    Marshal.FreeCoTaskMem(outCredBuffer);
+                }
             }
         }
 

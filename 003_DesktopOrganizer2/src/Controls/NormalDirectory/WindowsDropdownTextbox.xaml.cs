@@ -100,9 +100,16 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 var m = btn.DataContext as MiddlePart;
                 m.FullPath = PathHelper.FixDrivePath(m.FullPath);
                 // Directory.GetDirectories throws if the folder is missing or access is denied;
-                // nothing here catches it.
-                var items = Directory.GetDirectories(m.FullPath) .Select(x => new DesktopOrganizer2.DataModels.UI.DropDownTextBoxPart.MiddlePart() { FullPath = x, Name = PathHelper.FixDrivePath(PathHelper.GetDirectoryLastName(x)) });
-                menu.ItemsSource = items;
+                // then no menu opens.
+                try
+                {
+                    var items = Directory.GetDirectories(m.FullPath) .Select(x => new DesktopOrganizer2.DataModels.UI.DropDownTextBoxPart.MiddlePart() { FullPath = x, Name = PathHelper.FixDrivePath(PathHelper.GetDirectoryLastName(x)) });
+                    menu.ItemsSource = items;
+                }
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                {
+                    return;
+                }
             }
 
             if (btn.DataContext.GetType() == typeof(StartPart))
@@ -178,9 +185,9 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 this.OnSelectDirectory(this, new Events.SelectDirectoryEventArgs() { Path = PathHelper.FixDrivePath(this.edit.Text) });
             }
 
-            // A path that starts with two backslashes and also exists matches both blocks, so
-            // ChDir and OnSelectDirectory run twice for it.
-            if (e.Key == Key.Return && Directory.Exists(this.edit.Text))
+            // A path that starts with two backslashes is handled by the block above only, so ChDir
+            // and OnSelectDirectory run once for it even when it exists.
+            else if (e.Key == Key.Return && Directory.Exists(this.edit.Text))
             {
                 ChDir(this.edit.Text);
                 SetState(Enum.DropDownTextboxState.Shows);

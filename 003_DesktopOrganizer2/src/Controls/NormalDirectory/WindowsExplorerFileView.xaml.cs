@@ -457,8 +457,8 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 catch (IOException io)
                 {
                     // Only these two HResult values produce the "target and source cannot be the
-                    // same" message. Any other IOException in the copy loop is swallowed without
-                    // logging, because the general Exception handler below does not catch it.
+                    // same" message. Any other IOException in the copy loop is logged like other
+                    // copy errors, because the general Exception handler below does not catch it.
                     if (io.HResult == -2146232800 || io.HResult == -2147024896)
                     {
                         Domain.Raise(new MessageBoxEvent
@@ -466,6 +466,10 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                             Title = vm.TextProvider.WindowTitle,
                             Message = vm.TextProvider.TargetAndSourceDirectoryCannotBeTheSame
                         });
+                    }
+                    else
+                    {
+                        logger.Error("Copying: ", io);
                     }
                 }
                 catch (Exception ex)
@@ -558,13 +562,21 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         pairs.Add(item, Path.Combine(vm.CurrentDirectory, PathHelper.GetPosixDirectoryLastName(item)));
                     }
 
+                    // A failed download stops the rest and is logged, as this handler is async void.
                     if (filenameDto.ConnectionInfo != null)
                         if (filenameDto.ConnectionInfo.ConnectionIsActive)
                         {
-                            await pairs.ForEachAsync(1, async item =>
+                            try
                             {
-                                await filenameDto.ConnectionInfo.DownloadAsync(item.Key, item.Value);
-                            });
+                                await pairs.ForEachAsync(1, async item =>
+                                {
+                                    await filenameDto.ConnectionInfo.DownloadAsync(item.Key, item.Value);
+                                });
+                            }
+                            catch (Exception ex)
+                            {
+                                logger.Error("Downloading: ", ex);
+                            }
                         }
                 }
 

@@ -22,12 +22,12 @@ namespace DesktopOrganizer2.Controls.OptionalExpander
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Runs only on an actual change; going through the setter raises PropertyChanged, and its
-        /// SetValue with the same value does not call back again.
+        /// Runs only on an actual change; it raises PropertyChanged without setting a local value,
+        /// so a binding or style that supplies ExpanderVisible stays in place.
         /// </summary>
         public static void ExpanderVisibleCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            (source as OptionalExpander).ExpanderVisible = (bool)(e.NewValue);
+            (source as OptionalExpander).NotifyPropertyChanged(nameof(ExpanderVisible));
         }
 
         private void NotifyPropertyChanged([CallerMemberName]string propertyName = "")

@@ -47,6 +47,8 @@ namespace DesktopOrganizer2.Controls.PersistTab
             var collection = Tab.GetValue(PersistTabBehavior.ItemsSourceProperty) as INotifyCollectionChanged;
             if (collection == null) return;
 
+            // Taken off first, so loading the tab control again does not subscribe twice.
+            collection.CollectionChanged -= SourceCollectionChanged;
             collection.CollectionChanged += SourceCollectionChanged;
         }
 

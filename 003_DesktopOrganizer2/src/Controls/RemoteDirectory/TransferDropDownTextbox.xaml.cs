@@ -180,6 +180,11 @@ public partial class TransferDropDownTextbox : ControlBase
             SetState(DropDownTextboxState.IsShow);
         }
 
+        // Marking Enter handled before the first await stops it reaching parent controls such as
+        // a default button; set after an await, the event would already have routed on.
+        if (e.Key == Key.Return)
+            e.Handled = true;
+
         // Escape falls through here; exists is false for it, so only the state change happens.
         var exists = e.Key == Key.Return;
         if (exists)
@@ -208,10 +213,6 @@ public partial class TransferDropDownTextbox : ControlBase
 
             OnSelectDirectory(this, new SelectDirectoryEventArgs { Path = edit.Text });
         }
-
-        // Marking Enter handled stops it reaching parent controls such as a default button.
-        if (e.Key == Key.Return)
-            e.Handled = true;
     }
 
     public async Task ChDirAsync(string path)

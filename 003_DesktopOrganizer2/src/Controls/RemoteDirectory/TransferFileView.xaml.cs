@@ -203,8 +203,9 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
                     }
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
+                logger.Error("Selecting: ", ex);
             }
         }
 

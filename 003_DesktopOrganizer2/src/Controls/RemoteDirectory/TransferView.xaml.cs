@@ -224,6 +224,10 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
         {
             TransferViewModel vm;
 
+            // The view loads again each time its tab is shown again; the subscriptions of the
+            // previous load are dropped first, so each event is handled once.
+            Domain.AnnounceDeath(Id);
+
             if ((vm = DataContext as TransferViewModel) != null)
             {
                 vm.SetRemoteButtonState(SelectedState.None);
@@ -251,8 +255,8 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
                 TransferViewModel vmInner = DataContext as TransferViewModel;
 
                 // Downloads are started only for the connection this view holds, and only while it
-                // is active.
-                if (vmInner.Connection.ConnectionIsActive && vmInner.Connection.Id == startTransfer.Id)
+                // is active; a view with no connection selected ignores the event.
+                if (vmInner.Connection != null && vmInner.Connection.ConnectionIsActive && vmInner.Connection.Id == startTransfer.Id)
                 {
                     await vmInner.DownloadAsync(startTransfer.PosixSystemObjects, startTransfer.TargetPath);
                 }
@@ -637,9 +641,10 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
 
             vm.SetBusy(true);
 
-            // The busy flag set just above stays on when there is no connection.
+            // With no connection there is nothing to close, so the busy flag is cleared again.
             if (vm.Connection == null)
             {
+                vm.SetBusy(false);
                 return;
             }
 

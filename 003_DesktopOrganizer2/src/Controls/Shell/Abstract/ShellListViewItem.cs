@@ -64,12 +64,14 @@ public abstract class ShellListViewItem<T> : ListViewItem
         {
             IsSelected = false;
             e.Handled = true;
+            _parent.SelectionHasTakenPlace = false;
             return;
         }
         if (Keyboard.Modifiers == ModifierKeys.Control && !IsSelected)
         {
             IsSelected = true;
             e.Handled = true;
+            _parent.SelectionHasTakenPlace = false;
             return;
         }
         // A plain click selects only this item, unless a drag-selection added items since the
