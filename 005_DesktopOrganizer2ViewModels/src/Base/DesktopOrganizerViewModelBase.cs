@@ -44,12 +44,12 @@ namespace DesktopOrganizer2.ViewModels.Base
         }
 
         /// <summary>
-        /// The finalizer routes through Dispose(), so Domain.AnnounceDeath can run on the finalizer
-        /// thread if the instance was never disposed.
+        /// The finalizer passes false, so Domain.AnnounceDeath never runs on the finalizer thread,
+        /// beside the threads that use Domain's handler lists.
         /// </summary>
         ~DesktopOrganizerViewModelBase()
         {
-            Dispose();
+            Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
@@ -58,7 +58,8 @@ namespace DesktopOrganizer2.ViewModels.Base
             if (disposed)
                 return;
             
-            Domain.AnnounceDeath(Id);
+            if (disposing)
+                Domain.AnnounceDeath(Id);
           
          
             disposed = true;

@@ -59,8 +59,21 @@ namespace DesktopOrganizer2.ViewModels.Model
             // travels there.
             var request = new RestRequest(Method.GET);
             request.AddParameter("message", JsonConvert.SerializeObject(toSend));
-            await ExecuteAsync(request);
-            Domain.Raise(new ToasterNotificationEvent { Text = TextProvider.OK });
+            try
+            {
+                await ExecuteAsync(request);
+                Domain.Raise(new ToasterNotificationEvent { Text = TextProvider.OK });
+            }
+            catch (ApplicationException)
+            {
+                // A request that could not reach the service is reported in place of the OK.
+                Domain.Raise(new ToasterNotificationEvent { Text = TextProvider.Error });
+            }
+            finally
+            {
+                IsSending = false;
+                RaisePropertyChanged(() => IsSending);
+            }
         }
 
         public string Email { get; private set; }
@@ -89,7 +102,8 @@ namespace DesktopOrganizer2.ViewModels.Model
                 if (restResponse.ErrorException != null)
                 {
                     const string message = "Error retrieving response.";
-                    throw new ApplicationException(message, restResponse.ErrorException);
+                    tcs.SetException(new ApplicationException(message, restResponse.ErrorException));
+                    return;
                 }
                 // HTTP error statuses without an ErrorException still arrive here as a normal
                 // result.

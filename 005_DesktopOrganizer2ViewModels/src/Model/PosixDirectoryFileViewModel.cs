@@ -64,11 +64,17 @@ namespace DesktopOrganizer2.ViewModels.Model
             _navigating = true;
             RaisePropertyChanged("Navigating");
 
-            _files = (await _connection.DirectoryContentsAsync(posixSystemObject)).ToList();
+            try
+            {
+                _files = (await _connection.DirectoryContentsAsync(posixSystemObject)).ToList();
 
-            OrderFiles();
-            _navigating = false;
-            RaisePropertyChanged("Navigating");
+                OrderFiles();
+            }
+            finally
+            {
+                _navigating = false;
+                RaisePropertyChanged("Navigating");
+            }
         }
         public IPosixSystemObject CurrentPath
         {

@@ -208,10 +208,8 @@ namespace DesktopOrganizer2.ViewModels.Model
                 if(HasActiveConnection)
                     Connection.SetWorkingDirectoryAsync(value);
 
-                // Equals here compares an IPosixSystemObject with a string, so it is true only if
-                // that object's Equals accepts a string; otherwise the folders state is always
-                // chosen, even at the remote root.
-                if(Equals(_currentRemoteDirectory, "/"))
+                // At the remote root there is nothing to move up to, so only home stays enabled.
+                if(_currentRemoteDirectory?.FullPath == "/")
                     SetRemoteButtonState(SelectedState.SelectableFiles);
                 else
                     SetRemoteButtonState(SelectedState.SelectableFolders);
@@ -496,7 +494,7 @@ namespace DesktopOrganizer2.ViewModels.Model
             await Connection.DeleteAsync(posixFile);
         }
 
-        private async Task InternalDownloadAsync(IEnumerable<IPosixSystemObject> selected, string targetPath)
+        private async Task InternalDownloadAsync(IEnumerable<IPosixSystemObject> selected, string targetPath, string currDir)
         {
             var newDownloadQueue = new List<IPosixSystemObject>();
             foreach(var item in selected)
@@ -515,23 +513,24 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _downloadQueue.Add(item);
             }
 
+            _upDownloadPaneVisible = true;
             RaisePropertyChanged(() => DownloadQueue);
+            RaisePropertyChanged(() => UpDownloadPaneVisible);
 
             // With a limit of 1 the items are transferred one at a time; each item leaves the
             // queue only after its own transfer has finished.
             await newDownloadQueue.ForEachAsync(1, async item =>
             {
-                // The local target keeps the path relative to the current remote directory, so
-                // CurrentRemoteDirectory must not change while a download is running, or the later
-                // items land in a different place.
-                await Connection.DownloadAsync(item.FullPath, PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, CurrentRemoteDirectory.FullPath));
+                // The local target keeps the path relative to the remote directory the download
+                // was started in, so browsing elsewhere meanwhile does not move the later items.
+                await Connection.DownloadAsync(item.FullPath, PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, currDir));
                 _downloadQueue.Remove(item);
                 RaisePropertyChanged(() => DownloadQueue);
                 RaisePropertyChanged(() => UpDownloadPaneVisible);
             });
         }
 
-        private async Task UploadAsync(IEnumerable<IWindowsFileSystemObject> selected, string basePath)
+        private async Task UploadAsync(IEnumerable<IWindowsFileSystemObject> selected, string basePath, string currDir)
         {
             var newUploadQueue = new List<IWindowsFileSystemObject>();
             foreach(var item in selected)
@@ -547,12 +546,12 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _uploadQueue.Add(item);
             }
 
+            _upDownloadPaneVisible = true;
             RaisePropertyChanged(() => UploadQueue);
             RaisePropertyChanged(() => UpDownloadPaneVisible);
 
-            // The remote directory is read once before the loop, so every item in this batch goes
-            // under the same remote folder even if the user browses elsewhere during the upload.
-            var currDir = CurrentRemoteDirectory.FullPath;
+            // The remote directory is the one the upload was started in, so every item goes under
+            // the same remote folder even if the user browses elsewhere during the upload.
             await newUploadQueue.ForEachAsync(1, async item =>
             {
                 // The target path is worked out twice, once for the log line and once for the
@@ -592,8 +591,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
         public bool UpDownloadPaneVisible
         {
-            // This is only ever set to false here; raising it after a transfer does not make the
-            // pane show.
+            // Set when a transfer is queued; only closing the pane hides it again.
             get { return _upDownloadPaneVisible; }
         }
 
@@ -640,7 +638,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                     await UploadAsync(new[]
                     {
                         windowsFileSystemObject as WindowsFile
-                    }, PathHelper.GetDirectory(windowsFileSystemObject.FullPath));
+                    }, PathHelper.GetDirectory(windowsFileSystemObject.FullPath), currDir);
 
                 if(
                     windowsFileSystemObject
@@ -689,7 +687,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                                     await UploadAsync(new[]
                                     {
                                         file
-                                    }, basePath);
+                                    }, basePath, currDir);
                                 }
                             }
                         }
@@ -743,11 +741,13 @@ namespace DesktopOrganizer2.ViewModels.Model
         {
             if(!HasActiveConnection) return;
 
+            var currDir = CurrentRemoteDirectory.FullPath;
+
             // When only files are chosen they are sent as one batch, so duplicates inside that
             // batch are filtered out in a single pass.
             if(filenames.All(x => x is PosixFile))
             {
-                await InternalDownloadAsync(filenames, targetPath);
+                await InternalDownloadAsync(filenames, targetPath, currDir);
                 return;
             }
 
@@ -768,20 +768,20 @@ namespace DesktopOrganizer2.ViewModels.Model
 
                     // The chosen folder is created locally even when it is empty, so an empty
                     // remote folder still shows up on the local side.
-                    Directory.CreateDirectory(PathHelper.TranslateRemoteToDownloadPath(posixDirectory.FullPath, targetPath, CurrentRemoteDirectory.FullPath));
+                    Directory.CreateDirectory(PathHelper.TranslateRemoteToDownloadPath(posixDirectory.FullPath, targetPath, currDir));
 
                     foreach(var item in directoryList)
                     {
-                        if((item is PosixDirectory) && !Directory.Exists(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, CurrentRemoteDirectory.FullPath)))
+                        if((item is PosixDirectory) && !Directory.Exists(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, currDir)))
                         {
                                     // Create directory
-                            Directory.CreateDirectory(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, CurrentRemoteDirectory.FullPath));
+                            Directory.CreateDirectory(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, currDir));
                         }
 
                         if(item is PosixFile) // It is a file add to download queue
                         {
                                     // Create upper path if not exists
-                            var upperDir = PathHelper.GetUpperDirectory(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, CurrentRemoteDirectory.FullPath));
+                            var upperDir = PathHelper.GetUpperDirectory(PathHelper.TranslateRemoteToDownloadPath(item.FullPath, targetPath, currDir));
                             if(!Directory.Exists(upperDir))
                             {
                                 Directory.CreateDirectory(upperDir);
@@ -790,7 +790,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                             await InternalDownloadAsync(new[]
                             {
                                 item
-                            }, targetPath);
+                            }, targetPath, currDir);
                         }
                     }
                 }
@@ -803,7 +803,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                     await InternalDownloadAsync(new IPosixSystemObject[]
                     {
                         posixFile
-                    }, targetPath);
+                    }, targetPath, currDir);
                 }
             }
         }

@@ -212,11 +212,11 @@ namespace DesktopOrganizer2.ViewModels.Model
                 return;
             }
 
-            // The null check lets only one timer exist at a time; the Elapsed handler clears the
-            // field once its reload has finished.
+            // The null check lets only one timer exist at a time; it fires once, and the Elapsed
+            // handler clears the field once its reload has finished.
             if (_updateFileObjectsTimer == null)
             {
-                _updateFileObjectsTimer = new Timer(_fileObjectUpdateInterval);
+                _updateFileObjectsTimer = new Timer(_fileObjectUpdateInterval) { AutoReset = false };
                 _updateFileObjectsTimer.Elapsed += _updateFileObjectsTimer_Elapsed;
                 _updateFileObjectsTimer.Start();
             }
@@ -225,13 +225,24 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// <summary>
         /// Runs on a timer thread. It reloads the whole current directory, and only after that
         /// stops the timer and clears it, so further OrderFiles calls during the reload do not
-        /// start a second timer.
+        /// start a second timer. A reload that fails, such as on a folder no longer readable, is
+        /// shown as a toast.
         /// </summary>
         private async void _updateFileObjectsTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             if (_updateFileObjectsTimer != null)
             {
-                await ChDirAsync(CurrentDirectory);
+                try
+                {
+                    await ChDirAsync(CurrentDirectory);
+                }
+                catch (Exception ex)
+                {
+                    Domain.Raise(new ToasterNotificationEvent
+                    {
+                        Text = ex.Message,
+                    });
+                }
 
                 _updateFileObjectsTimer.Stop();
                 _updateFileObjectsTimer = null;
@@ -357,18 +368,23 @@ namespace DesktopOrganizer2.ViewModels.Model
         }
 
         /// <summary>
-        /// Navigating is set to true before the change and reset afterwards, on both success and
-        /// failure. An exception from the inner call would leave it set.
+        /// Navigating is set to true before the change and reset afterwards, on success, failure
+        /// and an exception from the inner call, which still reaches the caller.
         /// </summary>
         public async Task<bool> ChDirAsync(string directory)
         {
             Navigating = true;
             RaisePropertyChanged("Navigating");
 
-            var ret = await ChDirInternalAsync(directory);
-            Navigating = false;
-            RaisePropertyChanged("Navigating");
-            return ret;
+            try
+            {
+                return await ChDirInternalAsync(directory);
+            }
+            finally
+            {
+                Navigating = false;
+                RaisePropertyChanged("Navigating");
+            }
         }
 
         /// <summary>
@@ -401,13 +417,14 @@ namespace DesktopOrganizer2.ViewModels.Model
                 FileWatchCancellation = new CancellationTokenSource();
                 var ct = FileWatchCancellation.Token;
 
-                // The old watcher's handlers are removed first, so events from the folder being
-                // left no longer reach this view model.
+                // The old watcher's handlers are removed and the watcher released first, so events
+                // from the folder being left no longer reach this view model.
                 if (_watch != null)
                 {
                     _watch.Created -= _watch_Created;
                     _watch.Deleted -= _watch_Deleted;
                     _watch.Renamed -= _watch_Renamed;
+                    _watch.Dispose();
                 }
 
                 // Test for an input that is a network share path
@@ -523,8 +540,9 @@ namespace DesktopOrganizer2.ViewModels.Model
                 CurrentPath = CurrentDirectory,
             };
 
-            // If the old path is not listed, the rename is reported as an addition.
-            var origObj = _fileSystemObjects.Where(x => x.FullPath == e.OldFullPath).FirstOrDefault();
+            // If the old path is not listed, the rename is reported as an addition. The listing is
+            // read on the UI dispatcher, where the watcher's changes are applied to it.
+            var origObj = System.Windows.Application.Current.Dispatcher.Invoke(() => _fileSystemObjects.Where(x => x.FullPath == e.OldFullPath).FirstOrDefault());
 
             if (PathHelper.IsDirectory(e.FullPath))
             {

@@ -148,9 +148,10 @@ namespace DesktopOrganizer2.ViewModels.Model
                                     downcastedDirectory.Expanded = true;
 
                                     // With one directory part, e.g. "C:\Users", the walk stops
-                                    // here and actionUponFound is not called.
+                                    // here and this directory is reported as found.
                                     if (!pathParts2.Any())
                                     {
+                                        actionUponFound?.Invoke(downcastedDirectory);
                                         break;
                                     }
 
@@ -204,8 +205,10 @@ namespace DesktopOrganizer2.ViewModels.Model
 
                         if (remainingParts.Any() && downcastedDirectory.Name == remainingParts.First())
                         {
-                            // We've found the next thing. 
+                            // We've found the next thing. Its part is dropped, so the deeper
+                            // call looks for the part after it.
                             await downcastedDirectory.RefreshDirectoryList();
+                            remainingParts.RemoveAt(0);
                             downcastedDirectory.Expanded = true;
              
                             if (remainingParts.Any())
@@ -215,7 +218,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                                 await TraverseDirectories(downcastedDirectory, remainingParts, actionUponFound);
 
                                 // Parts still left after the recursion means the deeper call did
-                                // not use them all; one more is dropped here.
+                                // not find the next one; one more is dropped here.
                                 if (remainingParts.Any())
                                 {
                                     remainingParts.RemoveAt(0);
@@ -230,12 +233,15 @@ namespace DesktopOrganizer2.ViewModels.Model
                                     // Keeps scanning siblings against the now shorter list.
                                     continue;
                                 }
-                                else
-                                {
-                                    // This will be the last part of the method.
-                                    actionUponFound?.Invoke(downcastedDirectory);
-                                    break;
-                                }
+
+                                // The deeper call has reported the last directory.
+                                break;
+                            }
+                            else
+                            {
+                                // This will be the last part of the method.
+                                actionUponFound?.Invoke(downcastedDirectory);
+                                break;
                             }
                         }
                     }

@@ -38,7 +38,7 @@ namespace DesktopOrganizer2.ViewModels.Utility
                     if ((window as Window)?.DataContext != null && (window as Window).DataContext.GetType() == typeof(Model.MainWindowModel))
                     {
                         Application.Current.MainWindow = window;
-                        return;
+                        break;
                     }
 
                 var theme = ThemeManager.DetectAppStyle(Application.Current.MainWindow);

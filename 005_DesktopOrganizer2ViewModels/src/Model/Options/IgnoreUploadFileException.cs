@@ -57,9 +57,9 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
 
         public override void UnsetOption()
         {
-            // Unlike the recycle-option setting, the default button here is Yes, and the title is
-            // the window title.
-            var result = Ioc.resolver.GetInstance<IDesktopOrganizerTaskDialog>().ShowMessage(TextProvider.AreYouSureYouWantToDeleteThisOption, TextProvider.WindowTitle, TaskDialogCommonButtons.Yes, SystemTaskDialogIcon.Information);
+            // As for the recycle-option setting, the question is answered Yes or No, and the title
+            // is the window title.
+            var result = Ioc.resolver.GetInstance<IDesktopOrganizerTaskDialog>().ShowMessage(TextProvider.AreYouSureYouWantToDeleteThisOption, TextProvider.WindowTitle, TaskDialogCommonButtons.YesNo, SystemTaskDialogIcon.Information);
             if (result == DesktopOrganizer2.Enum.TaskDialogSimpleResult.Yes)
                 DesktopOrganizer2.DDD.Domain.Raise<DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsDeleteEvent>(new DesktopOrganizer2.DDD.Events.Configuration.ConfigurationSettingsDeleteEvent() { Setting = ConfigurationSettings.IgnoreRemoteFileUploadError });
         }
