@@ -30,6 +30,12 @@ namespace Microsoft.Graph
         /// Filled when the request expanded "children".
         /// </summary>
         public DriveItemChildrenCollectionPage Children { get; set; }
+
+        /// <summary>
+        /// The address of the next page of the expanded children, when there is one.
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("children@odata.nextLink")]
+        internal string ChildrenNextLink { get; set; }
     }
 
     public class Folder
@@ -43,5 +49,22 @@ namespace Microsoft.Graph
     public class DriveItemChildrenCollectionPage : List<DriveItem>
     {
         public IList<DriveItem> CurrentPage => this;
+
+        /// <summary>
+        /// The request for the next page of children; null on the last page.
+        /// </summary>
+        public DriveItemChildrenCollectionRequest NextPageRequest { get; internal set; }
+    }
+
+    /// <summary>
+    /// One page of children as Graph sends it: the items and the address of the next page.
+    /// </summary>
+    internal class DriveItemChildrenCollectionResponse
+    {
+        [Newtonsoft.Json.JsonProperty("value")]
+        public List<DriveItem> Value { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("@odata.nextLink")]
+        public string NextLink { get; set; }
     }
 }

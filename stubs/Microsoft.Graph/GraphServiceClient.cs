@@ -202,7 +202,19 @@ namespace Microsoft.Graph
             return this;
         }
 
-        public Task<DriveItem> GetAsync() => _client.SendAsync<DriveItem>(HttpMethod.Get, _url + _query);
+        /// <summary>
+        /// As in the SDK, expanded children that Graph hands out in pages get the request for
+        /// their next page.
+        /// </summary>
+        public async Task<DriveItem> GetAsync()
+        {
+            var item = await _client.SendAsync<DriveItem>(HttpMethod.Get, _url + _query);
+            if (item?.Children != null && !string.IsNullOrEmpty(item.ChildrenNextLink))
+            {
+                item.Children.NextPageRequest = new DriveItemChildrenCollectionRequest(_client, item.ChildrenNextLink);
+            }
+            return item;
+        }
 
         public Task DeleteAsync() => _client.SendAsync<object>(HttpMethod.Delete, _url);
 
@@ -238,6 +250,33 @@ namespace Microsoft.Graph
         }
 
         public Task<DriveItem> AddAsync(DriveItem driveItem) => _client.SendAsync<DriveItem>(HttpMethod.Post, _url, driveItem);
+    }
+
+    /// <summary>
+    /// The next page of an item's children, at the address Graph gave with the previous page.
+    /// </summary>
+    public class DriveItemChildrenCollectionRequest
+    {
+        private readonly GraphServiceClient _client;
+        private readonly string _url;
+
+        internal DriveItemChildrenCollectionRequest(GraphServiceClient client, string url)
+        {
+            _client = client;
+            _url = url;
+        }
+
+        public async Task<DriveItemChildrenCollectionPage> GetAsync()
+        {
+            var response = await _client.SendAsync<DriveItemChildrenCollectionResponse>(HttpMethod.Get, _url);
+            var page = new DriveItemChildrenCollectionPage();
+            page.AddRange(response.Value);
+            if (!string.IsNullOrEmpty(response.NextLink))
+            {
+                page.NextPageRequest = new DriveItemChildrenCollectionRequest(_client, response.NextLink);
+            }
+            return page;
+        }
     }
 
     public class DriveItemContentRequestBuilder

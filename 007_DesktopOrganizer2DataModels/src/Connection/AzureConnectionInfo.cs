@@ -84,6 +84,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 }
                 catch
                 {
+                    // A refused listing leaves no client behind, so the connection is not active.
+                    _cloudBlobClient = null;
+                    _cloudStorageAccount = null;
                     return false;
                 }
             });
@@ -213,9 +216,8 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             await DoDownload(from, to, async () =>
             {
-                // OpenWrite does not truncate, so a shorter download over an existing longer local
-                // file leaves its old trailing bytes.
-                using (var stream = System.IO.File.OpenWrite(to))
+                // Create truncates an existing local file, so no old bytes remain past the download.
+                using (var stream = System.IO.File.Create(to))
                 {
                     var ops = new IndefiniteConnectionOperation(ConnectionOperationType.Download, to);
                     AddOperation(ops);
@@ -491,10 +493,11 @@ namespace DesktopOrganizer2.DataModels.Connection
 
         /// <summary>
         /// Copies blob to newBlob while holding a lease on the source, then releases the lease and,
-        /// if requested, deletes the source.
+        /// if requested and the copy was made, deletes the source.
         /// </summary>
         private async Task MoveBlob(CloudBlob blob, CloudBlob newBlob, bool delete)
         {
+            var copied = false;
             try
             {
                 // A null lease time requests an infinite lease, so it must be broken explicitly
@@ -504,12 +507,13 @@ namespace DesktopOrganizer2.DataModels.Connection
                 {
                     // Start the copy operation.
                     await newBlob.StartCopyAsync(blob.Uri);
+                    copied = true;
                 }
             }
             catch (Exception ex)
             {
-                // Copy failures are only logged; the finally block still runs, so the source is
-                // deleted when delete is true even if no copy was made.
+                // Lease and copy failures are logged; the source is then kept, since no copy of
+                // it was made.
                 logger.Error(string.Empty, ex);
             }
             finally
@@ -524,7 +528,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                         await blob.BreakLeaseAsync(new TimeSpan(0));
                     }
 
-                    if (delete)
+                    if (delete && copied)
                     {
                         await blob.DeleteAsync();
                     }

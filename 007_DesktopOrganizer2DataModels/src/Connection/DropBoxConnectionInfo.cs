@@ -415,8 +415,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                     var authorizeUri = DropboxOAuth2Helper.GetAuthorizeUri(OAuthResponseType.Token, ApiKey,
                         RedirectUri, state);
                     // The listener is started before the browser opens, so the redirect cannot
-                    // arrive while nothing is listening.
-                    var http = new HttpListener();
+                    // arrive while nothing is listening. It is closed when this attempt ends, well
+                    // or not, so the next sign-in can listen on the same prefix again.
+                    using var http = new HttpListener();
                     http.Prefixes.Add(LoopbackHost);
                     http.Start();
 
@@ -496,6 +497,8 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 stream.CopyTo(context.Response.OutputStream);
             }
+            // Closing the stream completes the response, so the browser shows the page.
+            context.Response.OutputStream.Close();
             // The page script sends the original URL, fragment included, in the
             // "url_with_fragment" query parameter. The helper reads the token, uid and state from
             // that fragment.

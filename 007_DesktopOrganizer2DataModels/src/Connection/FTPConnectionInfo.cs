@@ -192,7 +192,8 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             await DoDownload(from, to, () =>
             {
-                using (Stream file = File.OpenWrite(to))
+                // Create truncates an existing local file, so no old bytes remain past the download.
+                using (Stream file = File.Create(to))
                 {
                     var operation = new CancellableConnectionOperation(ConnectionOperationType.Download, to);
 

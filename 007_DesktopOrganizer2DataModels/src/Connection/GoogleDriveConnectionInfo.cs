@@ -196,7 +196,13 @@ namespace DesktopOrganizer2.DataModels.Connection
                 var request = _driveService.Files.Create(
                 fileMetadata, fs, mime);
                 request.Fields = "id";
-                await request.UploadAsync();
+                // A failed upload comes back as a status, not as an exception.
+                var upload = await request.UploadAsync();
+                if (upload.Status == UploadStatus.Failed)
+                {
+                    AddOperation(new DesktopOrganizer2.DataModels.Dto.ConnectionOperation(ConnectionOperationType.Error, upload.Exception.Message));
+                    return;
+                }
             }
 
             var ops = new DesktopOrganizer2.DataModels.Dto.ConnectionOperation(ConnectionOperationType.CreateFile, path);
@@ -294,8 +300,8 @@ namespace DesktopOrganizer2.DataModels.Connection
                 foreach (var foundItem in expectedItems)
                 {
                     // On the final segment any match counts, file or folder. On earlier segments
-                    // only folders are followed; when no folder matches, the listing stays
-                    // unchanged and the next segment is searched in that same folder.
+                    // only folders are followed; when no folder matches, the walk ends and nothing
+                    // is found.
                     if (i == pathParts.Length - 1 && foundItem.Name == pathParts[pathParts.Length - 1])
                     {
                         itemId = foundItem.Id;
@@ -305,6 +311,11 @@ namespace DesktopOrganizer2.DataModels.Connection
                         foundFiles = await GetRawDirList("'" + foundItem.Id + "' in parents and trashed = false");
                         break;
                     }
+                }
+
+                if (i < pathParts.Length - 1 && !expectedItems.Any(x => x.MimeType == "application/vnd.google-apps.folder"))
+                {
+                    return string.Empty;
                 }
             }
 
@@ -321,17 +332,16 @@ namespace DesktopOrganizer2.DataModels.Connection
             request.Q = query;
             var fileList = await request.ExecuteAsync();
 
-            // A first page shorter than PAGESIZE is taken as the whole listing, so no page token
-            // is followed.
-            if (fileList.Files.Count < PAGESIZE)
+            // A first page without a next-page token is the whole listing, whatever its length.
+            if (string.IsNullOrEmpty(fileList.NextPageToken))
             {
                 flatResult.AddRange(fileList.Files);
                 return flatResult;
             }
 
-            // Later pages are appended only while a next-page token exists; a full last page
-            // without a token adds only what was gathered before it. Example: 1000 items on page
-            // one and 300 on page two gives 1300 items.
+            // Each page with a next-page token is added at the top of the loop and the last page,
+            // which has none, once it is fetched. Example: 1000 items on page one and 300 on page
+            // two gives 1300 items.
             while (!string.IsNullOrEmpty(fileList.NextPageToken))
             {
                 flatResult.AddRange(fileList.Files);
@@ -346,7 +356,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                     request2.PageToken = fileList.NextPageToken;
                     fileList = await request2.ExecuteAsync();
 
-                    if (fileList.Files.Count < PAGESIZE)
+                    if (string.IsNullOrEmpty(fileList.NextPageToken))
                     {
                         flatResult.AddRange(fileList.Files);
                     }
@@ -394,9 +404,8 @@ namespace DesktopOrganizer2.DataModels.Connection
                 getRequest = _driveService.Files.Get(itemId);
 
 
-                // OpenOrCreate does not truncate, so a shorter download into an existing longer
-                // file leaves its old tail bytes in place.
-                using (FileStream output = System.IO.File.Open(to, FileMode.OpenOrCreate))
+                // Create truncates an existing local file, so no old bytes remain past the download.
+                using (FileStream output = System.IO.File.Open(to, FileMode.Create))
                 {
                     // Add a handler which will be notified on progress changes.
                     // It will notify on each chunk download and when the
@@ -570,7 +579,13 @@ namespace DesktopOrganizer2.DataModels.Connection
                         request.ProgressChanged +=
                         (IUploadProgress progress) => ops.Progress
                         = ((double)100 / _nativeFileOperations.FileSize(from)) * progress.BytesSent;
-                        request.Upload();
+                        // The library reports a failed upload through the returned status, not by
+                        // throwing.
+                        var upload = request.Upload();
+                        if (upload.Status == UploadStatus.Failed)
+                        {
+                            AddOperation(new ConnectionOperation(ConnectionOperationType.Error, upload.Exception.Message));
+                        }
                     }
                     catch (Exception ex)
                     {

@@ -227,11 +227,17 @@ namespace DesktopOrganizer2.DataModels.Connection
 			}
 
 			List<IPosixSystemObject> children = new List<IPosixSystemObject>();
-			// Only the first page of children is read, so large folders may be listed in part.
-			foreach (var item in result.Children.CurrentPage)
+			// Children come in pages; every page but the last holds the request for the next one,
+			// so large folders are listed complete.
+			var page = result.Children;
+			while (page != null)
 			{
-				// Children are built with the listed folder's path as their parent path.
-				children.Add(_factory.Produce(item, posixSystemObject.FullPath));
+				foreach (var item in page.CurrentPage)
+				{
+					// Children are built with the listed folder's path as their parent path.
+					children.Add(_factory.Produce(item, posixSystemObject.FullPath));
+				}
+				page = page.NextPageRequest != null ? await page.NextPageRequest.GetAsync() : null;
 			}
 
 			ConnectionOperation directoryContentsOperation = new ConnectionOperation(ConnectionOperationType.DirectoryContents, posixSystemObject.FullPath);
@@ -312,7 +318,8 @@ namespace DesktopOrganizer2.DataModels.Connection
 		{
 			await DoUpload(from, to, async () =>
 			{
-				using (FileStream fileStream = new FileStream(from, FileMode.Open))
+				// Opened for reading only, so a read-only file, or one another program reads, can be sent.
+				using (FileStream fileStream = new FileStream(from, FileMode.Open, FileAccess.Read))
 				{
 					var ops = new IndefiniteConnectionOperation(ConnectionOperationType.Upload, from);
 					AddOperation(ops);

@@ -198,14 +198,16 @@ namespace DesktopOrganizer2.DataModels.Connection
                     await FilterS3List(directoryPath, objectPaths).ForEachAsync(1, async entry =>
                     {
                         // Keys ending in a slash are folder markers and are built locally; only
-                        // file keys cost an extra GetObject call to the server.
+                        // file keys cost an extra GetObject call to the server. Its response holds
+                        // an open content stream, so it is disposed once its details are read.
                         if (!entry.EndsWith("/"))
                         {
-                            var objects = await _client.GetObjectAsync(
+                            using (var objects = await _client.GetObjectAsync(
                                 PathHelper.GetS3Bucket(posixSystemObject.FullPath),
-                                entry);
-
-                            result.Add(_factory.Produce(objects));
+                                entry))
+                            {
+                                result.Add(_factory.Produce(objects));
+                            }
                         }
                         else
                         {
@@ -245,15 +247,11 @@ namespace DesktopOrganizer2.DataModels.Connection
             var results = new List<string>();
             var rr = new List<string>();
 
+            // Every key under the prefix is kept, however deep, so a subfolder that holds only
+            // deeper keys and no folder marker is still found by the grouping below.
             foreach (var res in result.Where(x => x.StartsWith(path) && x != path))
             {
-                // A key is kept only if the part after the prefix, less its last character, has
-                // fewer than three slashes, so anything deeper than that is dropped before
-                // grouping.
-                if (res.Substring(path.Length, res.Length - path.Length - 1).Count(x => x == '/') < 3)
-                {
-                    rr.Add(res);
-                }
+                rr.Add(res);
             }
 
             var hsh = new HashSet<string>(StringComparer.InvariantCulture);
@@ -486,8 +484,8 @@ namespace DesktopOrganizer2.DataModels.Connection
             //S3 Does not support directory deletion, so we delete every object under the prefix instead
             await Task.Run(() =>
             {
-                // ListObjects returns a single page, so at most that page of keys under the prefix
-                // is deleted in this call.
+                // ListObjects returns one page at a time, so each page of keys under the prefix
+                // is deleted in turn until the listing is no longer truncated.
                 var lsr = new ListObjectsRequest
                 {
                     //Get the directory info from the full path
@@ -495,18 +493,24 @@ namespace DesktopOrganizer2.DataModels.Connection
                     BucketName = PathHelper.GetS3Bucket(posixSystemObject.FullPath),
                 };
 
-                var response = _client.ListObjects(lsr);
-
-                var frr = new DeleteObjectsRequest();
-
-                foreach (var data in response.S3Objects)
+                ListObjectsResponse response;
+                do
                 {
-                    frr.AddKey(data.Key);
-                }
+                    response = _client.ListObjects(lsr);
 
-                frr.BucketName = PathHelper.GetS3Bucket(posixSystemObject.FullPath);
+                    var frr = new DeleteObjectsRequest();
 
-                _client.DeleteObjects(frr);
+                    foreach (var data in response.S3Objects)
+                    {
+                        frr.AddKey(data.Key);
+                    }
+
+                    frr.BucketName = PathHelper.GetS3Bucket(posixSystemObject.FullPath);
+
+                    _client.DeleteObjects(frr);
+                    // The next page starts after the last key of this one.
+                    lsr.Marker = response.NextMarker;
+                } while (response.IsTruncated);
             });
 
             //Tell the end user what just happened

@@ -221,7 +221,8 @@ namespace DesktopOrganizer2.DataModels.Connection
 			await DoDownload(from, to, () =>
 			{
 
-				using (var file = System.IO.File.OpenWrite(to))
+				// Create truncates an existing local file, so no old bytes remain past the download.
+				using (var file = System.IO.File.Create(to))
 				using (ScpClient scpClient = this._scp = new ScpClient(this._info))
 				{
 					this._scp.HostKeyReceived += _scp_HostKeyReceived;
@@ -289,8 +290,6 @@ namespace DesktopOrganizer2.DataModels.Connection
 			using (var cmd = this._ssh.CreateCommand("/bin/bash -c " + ShellQuote("/bin/rm " + ShellQuote(posixSystemObject.FullPath))))
 			{
 				await Task.Factory.FromAsync(cmd.BeginExecute(), cmd.EndExecute);
-				ConnectionOperation opsDeleted = new ConnectionOperation(ConnectionOperationType.DirectoryDeleted, posixSystemObject.FullPath);
-				AddOperation(opsDeleted);
 				// Success is judged only by stderr being non-empty, not by the exit status. The
 				// same pattern is used by the create and delete methods below.
 				if (!string.IsNullOrEmpty(cmd.Error))

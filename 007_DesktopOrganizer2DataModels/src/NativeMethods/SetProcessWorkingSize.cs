@@ -9,10 +9,10 @@ namespace DesktopOrganizer2.DataModels.NativeMethods
     public static class SetProcessWorkingSize
     {
         /// <summary>
-        /// Returns false on failure; the sizes are int, so values above the int range cannot be
-        /// passed.
+        /// Returns false on failure; the sizes are pointer-sized (SIZE_T), so -1 reaches a 64-bit
+        /// process as -1 and trims its working set.
         /// </summary>
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
-        public static extern bool SetProcessWorkingSetSize(IntPtr hProcess, int dwMinimumWorkingSetSize, int dwMaximumWorkingSetSize);
+        public static extern bool SetProcessWorkingSetSize(IntPtr hProcess, IntPtr dwMinimumWorkingSetSize, IntPtr dwMaximumWorkingSetSize);
     }
 }

@@ -122,7 +122,9 @@ namespace System
             // A single-segment path such as "/a" has "/" as its parent.
             if (!splitted.Any())
                 return @"/";
-            return string.Join(@"/", splitted.ToArray());
+            // An absolute path keeps its leading slash: "/home/a/b" gives "/home/a", while an S3
+            // path such as "bucket/a/b" gives "bucket/a".
+            return (path.StartsWith("/") ? "/" : string.Empty) + string.Join(@"/", splitted.ToArray());
         }
         /// <summary>
         /// The parent of a remote path as an absolute path, for the servers that take only

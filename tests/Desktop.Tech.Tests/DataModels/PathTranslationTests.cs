@@ -53,6 +53,16 @@ namespace Desktop.Tech.Tests.DataModels
             Assert.Equal(expected, PosixPath.Combine(path.GetAbsolutePosixUpperDirectory(), "b.txt"));
         }
 
+        [Theory]
+        [InlineData("/home/jane/docs/a.txt", "/home/jane/docs")]
+        [InlineData("bucket/photos/a.jpg", "bucket/photos")]
+        public void AParentKeepsTheFormOfItsPath(string path, string expected)
+        {
+            // OneDrive, WebDAV, Azure and Google Drive look parents up by absolute path; S3 paths
+            // start with the bucket.
+            Assert.Equal(expected, path.GetPosixUpperDirectory());
+        }
+
         [Fact]
         public void AMissingStartPathIsRefused()
         {
