@@ -76,11 +76,15 @@ namespace Desktop.Tech.Tests.DataModels
         }
 
         [Fact]
-        public async Task AGoogleDrivePathThroughAMissingFolderIsNotFound()
+        public async Task AGoogleDrivePathIsFoundOnlyThroughItsFolders()
         {
             _drive.Add("root", "report.txt", "old");
+            var docs = _drive.Add("root", "docs", "", "application/vnd.google-apps.folder");
+            var report = _drive.Add(docs, "report.txt", "new");
+            var drive = SignedInDrive();
 
-            Assert.Equal(string.Empty, await SignedInDrive().CalculateIdFromPath("/missing/report.txt"));
+            Assert.Equal(report, await drive.CalculateIdFromPath("/docs/report.txt"));
+            Assert.Equal(string.Empty, await drive.CalculateIdFromPath("/missing/report.txt"));
         }
 
         [Fact]
@@ -125,11 +129,14 @@ namespace Desktop.Tech.Tests.DataModels
             private readonly Dictionary<string, List<List<object>>> _pages = new Dictionary<string, List<List<object>>>();
             private readonly Dictionary<string, string> _contents = new Dictionary<string, string>();
 
-            public void Add(string parent, string name, string content)
+            public string Add(string parent, string name, string content, string mimeType = "text/plain")
             {
                 var id = "id" + _contents.Count;
                 _contents[id] = content;
-                _pages[parent] = new List<List<object>> { new List<object> { new { id, name, mimeType = "text/plain", size = content.Length.ToString() } } };
+                if (!_pages.ContainsKey(parent))
+                    _pages[parent] = new List<List<object>> { new List<object>() };
+                _pages[parent][0].Add(new { id, name, mimeType, size = content.Length.ToString() });
+                return id;
             }
 
             public void Pages(string parent, params int[] sizes)
