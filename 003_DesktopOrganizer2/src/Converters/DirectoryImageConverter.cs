@@ -16,18 +16,7 @@ namespace DesktopOrganizer2.Converters
             object parameter, System.Globalization.CultureInfo culture)
         {
             // Ignores the bound value and always shows the generic folder icon from imageres.dll.
-            // The GDI bitmap is deleted once the image source has copied it.
-            IntPtr hBitmap = TryResolveIcon("%windir%\\system32\\imageres.dll", "-4").ToBitmap().GetHbitmap();
-            try
-            {
-                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
-                    IntPtr.Zero, Int32Rect.Empty,
-                    BitmapSizeOptions.FromEmptyOptions());
-            }
-            finally
-            {
-                Win32.DeleteObject(hBitmap);
-            }
+            return ToImageSource(TryResolveIcon("%windir%\\system32\\imageres.dll", "-4"));
         }
     }
 }

@@ -102,8 +102,15 @@ namespace DesktopOrganizer2.Converters
 
         public ImageSource GetShellIcon(string value)
         {
-            // The image source copies the pixels, so the GDI bitmap is deleted afterwards.
-            IntPtr hBitmap = GetRegisteredIcon(value).ToBitmap().GetHbitmap();
+            return ToImageSource(GetRegisteredIcon(value));
+        }
+
+        /// <summary>
+        /// The image source copies the pixels, so the GDI bitmap is deleted afterwards.
+        /// </summary>
+        protected ImageSource ToImageSource(Icon icon)
+        {
+            IntPtr hBitmap = icon.ToBitmap().GetHbitmap();
             try
             {
                 return Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
