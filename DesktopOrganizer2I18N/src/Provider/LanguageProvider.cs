@@ -120,12 +120,11 @@ namespace DesktopOrganizer2.I18N.Provider
         {
             if (typeof(T) == typeof(Microsoft.VisualBasic.FileIO.RecycleOption))
             {
-                var obj = (ITranslationTable<T>)(new RecycleOptionTranslationTable() as ITranslationTable<T>);
-                return obj;
+                return new RecycleOptionTranslationTable() as ITranslationTable<T>;
             }
 
             if (typeof(T) == typeof(ConnectionOperationType))
-                return (ITranslationTable<T>)(new ConnectionOperationTypeTranslationTable() as ITranslationTable<T>);
+                return new ConnectionOperationTypeTranslationTable() as ITranslationTable<T>;
 
             return null;
         }
