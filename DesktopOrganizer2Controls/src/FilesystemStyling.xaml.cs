@@ -33,30 +33,30 @@ namespace DesktopOrganizer2
         /// </summary>
         private void StackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var VM = sender as DependencyObject;
-            var treeView = Lookup.FindParentOfType<ShellListViewPosixDirectory>(VM);
-            if (treeView != null)
+            var element = sender as DependencyObject;
+            var posixListView = Lookup.FindParentOfType<ShellListViewPosixDirectory>(element);
+            if (posixListView != null)
             {
-                treeView.DoLeftMouseDown();
+                posixListView.DoLeftMouseDown();
                 return;
             }
-            var lsv = Lookup.FindParentOfType<ShellListViewWindowsDirectory>(VM);
-            if (lsv != null)
+            var windowsListView = Lookup.FindParentOfType<ShellListViewWindowsDirectory>(element);
+            if (windowsListView != null)
             {
-                lsv.DoLeftMouseDown();
+                windowsListView.DoLeftMouseDown();
                 return;
             }
-            var treeViewTwo = Lookup.FindParentOfType<ListView>(VM);
-            if (treeViewTwo != null)
+            var listView = Lookup.FindParentOfType<ListView>(element);
+            if (listView != null)
             {
                 // The same MouseButtonEventArgs is re-raised on the ancestor so it sees the press
                 // as if it had been the source.
-                treeViewTwo.RaiseEvent(e as RoutedEventArgs);
+                listView.RaiseEvent(e);
                 return;
             }
-            var tree = Lookup.FindParentOfType<ItemsControl>(VM);
+            var itemsControl = Lookup.FindParentOfType<ItemsControl>(element);
             // With no ItemsControl ancestor the press is dropped.
-            tree?.RaiseEvent(e as RoutedEventArgs);
+            itemsControl?.RaiseEvent(e);
         }
         #endregion
 
@@ -71,8 +71,8 @@ namespace DesktopOrganizer2
             if (e.Handled) return;
             // Searches for a parent DockPanel of the sender, so the drop is re-raised on an
             // enclosing panel rather than on the sender.
-            var te = Lookup.FindParentOfType<DockPanel>(sender as DependencyObject);
-            te?.RaiseEvent(e);
+            var panel = Lookup.FindParentOfType<DockPanel>(sender as DependencyObject);
+            panel?.RaiseEvent(e);
             e.Handled = true;
         }
 
@@ -85,20 +85,20 @@ namespace DesktopOrganizer2
         /// </summary>
         private void PropertiesContextMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            var le = sender as FrameworkElement;
-            var dir = le.DataContext as WindowsDirectory;
+            var element = sender as FrameworkElement;
+            var dir = element.DataContext as WindowsDirectory;
             if (dir != null)
             {
                 Domain.Raise(new LaunchWindowsFilesystemObjectPropertiesWindowEvent { FullPath = dir.FullPath });
                 return;
             }
-            var file = le.DataContext as WindowsFile;
+            var file = element.DataContext as WindowsFile;
             if (file != null)
             {
                 Domain.Raise(new LaunchWindowsFilesystemObjectPropertiesWindowEvent { FullPath = file.FullPath });
                 return;
             }
-            var drive = le.DataContext as WindowsDrive;
+            var drive = element.DataContext as WindowsDrive;
             if (drive != null)
             {
 
@@ -109,7 +109,7 @@ namespace DesktopOrganizer2
                 });
                 return;
             }
-            var application = le.DataContext as Application;
+            var application = element.DataContext as Application;
             if (application != null)
             {
                 // Applications are addressed by their execution path.
@@ -233,14 +233,14 @@ namespace DesktopOrganizer2
         /// </summary>
         private void Security_Click(object sender, RoutedEventArgs e)
         {
-            var le = sender as FrameworkElement;
-            var file = le.DataContext as IWindowsFileSystemObject;
+            var element = sender as FrameworkElement;
+            var file = element.DataContext as IWindowsFileSystemObject;
             if (file != null)
             {
                 Domain.Raise(new LaunchWindowsFilesystemObjectSecurityWindowEvent() { FullPath = PathHelper.FixDrivePath(file.FullPath) });
                 return;
             }
-            var application = le.DataContext as Application;
+            var application = element.DataContext as Application;
             if (application != null)
             {
                 Domain.Raise(new LaunchWindowsFilesystemObjectSecurityWindowEvent() { FullPath = application.ExecutionPath });
@@ -249,27 +249,27 @@ namespace DesktopOrganizer2
         }
         private void DeleteApplication_Click(object sender, RoutedEventArgs e)
         {
-            var fse = (sender as FrameworkElement).DataContext as Application;
-            if (fse != null)
+            var application = (sender as FrameworkElement).DataContext as Application;
+            if (application != null)
             {
-                Domain.Raise(new DeleteApplicationEvent() { Id = fse.Id });
+                Domain.Raise(new DeleteApplicationEvent() { Id = application.Id });
                 return;
             }
         }
 
         private void RenameApplication_Click(object sender, RoutedEventArgs e)
         {
-            var fse = (sender as FrameworkElement).DataContext as Application;
-            if (fse != null)
+            var application = (sender as FrameworkElement).DataContext as Application;
+            if (application != null)
             {
                 // The user types the new name, starting from the current title; a cancelled or
                 // empty answer renames nothing.
-                var newName = Microsoft.VisualBasic.Interaction.InputBox(LanguageProvider.CurrentLanguage.Rename, LanguageProvider.CurrentLanguage.WindowTitle, fse.Title);
+                var newName = Microsoft.VisualBasic.Interaction.InputBox(LanguageProvider.CurrentLanguage.Rename, LanguageProvider.CurrentLanguage.WindowTitle, application.Title);
                 if (string.IsNullOrEmpty(newName))
                 {
                     return;
                 }
-                Domain.Raise(new RenameApplicationEvent() { Id = fse.Id, NewName = newName});
+                Domain.Raise(new RenameApplicationEvent() { Id = application.Id, NewName = newName});
                 return;
             }
         }
