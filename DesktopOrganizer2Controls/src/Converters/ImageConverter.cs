@@ -153,12 +153,12 @@ namespace DesktopOrganizer2.Converters
                 else
                 {
                     IntPtr large;
-                    IntPtr lsmall;
-                    Win32.ExtractIconEx(dllSource, dllIndex, out large, out lsmall, 1);
+                    IntPtr small;
+                    Win32.ExtractIconEx(dllSource, dllIndex, out large, out small, 1);
                     // Cloning first means both native handles can be destroyed afterwards.
                     ico = (Icon) Icon.FromHandle(large).Clone(); //Get first icon.
                     Win32.DestroyIcon(large);
-                    Win32.DestroyIcon(lsmall);
+                    Win32.DestroyIcon(small);
                 }
             }
             catch (Exception e)

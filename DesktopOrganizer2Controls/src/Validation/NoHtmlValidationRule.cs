@@ -12,7 +12,7 @@ namespace DesktopOrganizer2.Validation
     /// </summary>
     public class NoHtmlValidationRule : ValidationBase
     {
-        private static readonly List<string> _fobidden = new List<string>
+        private static readonly List<string> _forbidden = new List<string>
         {
             ">",
             "<"
@@ -22,7 +22,7 @@ namespace DesktopOrganizer2.Validation
         {
             if (value is string stringValue)
             {
-                foreach (var element in _fobidden)
+                foreach (var element in _forbidden)
                 {
                     if (stringValue.Contains(element))
                         return new ValidationResult(false, string.Empty);
