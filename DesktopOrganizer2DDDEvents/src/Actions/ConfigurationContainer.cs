@@ -30,7 +30,7 @@ namespace DesktopOrganizer2.DDD.Actions
             get
             {
                 // When the file is missing, this default DTO is returned instead.
-                var configationContainerDto = new ConfigationContainerDto();
+                var configurationContainerDto = new ConfigationContainerDto();
 
                 semaphoreObject.WaitOne();
 
@@ -52,7 +52,7 @@ namespace DesktopOrganizer2.DDD.Actions
                         }
 
                         // Empty text deserializes to null; the default DTO is kept then.
-                        configationContainerDto = JsonConvert.DeserializeObject<ConfigationContainerDto>(ConfigurationJson) ?? configationContainerDto;
+                        configurationContainerDto = JsonConvert.DeserializeObject<ConfigationContainerDto>(ConfigurationJson) ?? configurationContainerDto;
                     }
                 }
                 finally
@@ -61,7 +61,7 @@ namespace DesktopOrganizer2.DDD.Actions
                     semaphoreObject.Release();
                 }
 
-                return configationContainerDto.ConfigurationItems;
+                return configurationContainerDto.ConfigurationItems;
             }
         }
 

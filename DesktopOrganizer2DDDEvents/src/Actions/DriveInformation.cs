@@ -56,8 +56,8 @@ namespace DesktopOrganizer2.DDD.Actions
 
                 // Builds comparable objects from the system drives so Except can find drives that
                 // have gone.
-                foreach (var sytemDrive in systemDrives)
-                    systemDrivesOfTypeIWindowsFileSystemObject.Add(_windowsFilesystemFactory.Produce(PathHelper.FixDrivePath(sytemDrive.FullPath)));
+                foreach (var systemDrive in systemDrives)
+                    systemDrivesOfTypeIWindowsFileSystemObject.Add(_windowsFilesystemFactory.Produce(PathHelper.FixDrivePath(systemDrive.FullPath)));
 
                 // Except depends on the objects' equality. ToList snapshots the result before
                 // removing from the collection it reads.

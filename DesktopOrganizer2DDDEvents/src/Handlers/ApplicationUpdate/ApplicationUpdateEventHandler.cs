@@ -46,7 +46,7 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationUpdate
                     // No pending releases means no notification.
                     if (updateResult.ReleasesToApply.Any())
                     {
-                        var orderdReleases = updateResult.ReleasesToApply.OrderByDescending(x => x.Version);
+                        var orderedReleases = updateResult.ReleasesToApply.OrderByDescending(x => x.Version);
 
                          // The running version comes from the file version of the executing
                          // assembly. A version that SemanticVersion cannot parse throws inside the
@@ -55,7 +55,7 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationUpdate
 
                         // Compares only the highest pending release, so the user is notified once
                         // and only when it is newer than what is running.
-                        if (orderdReleases.First().Version > new SemanticVersion(currentVersion.FileVersion))
+                        if (orderedReleases.First().Version > new SemanticVersion(currentVersion.FileVersion))
                         {
                             Domain.Raise(new ToasterNotificationEvent() { Text = TextProvider.StartUpdatingApp });
                             // Ascending order plus Last gives the same highest version as the
