@@ -33,13 +33,13 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationUpdate
         public void Handle(ApplicationCloseAndUpdateEvent raisedEvent)
         {
             // Check if we are in squirrel and then return 
-            var tmpPath = Directory.GetCurrentDirectory().Split("\\".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries).ToList();
+            var pathSegments = Directory.GetCurrentDirectory().Split("\\".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries).ToList();
             // Drops the last path segment so the check looks one folder above the working
             // directory, where update.exe is expected. An empty working path would make RemoveAt
             // throw.
-            tmpPath.RemoveAt(tmpPath.Count - 1);
+            pathSegments.RemoveAt(pathSegments.Count - 1);
 
-            var updateExe = Path.Combine(string.Join("\\", tmpPath), "update.exe");
+            var updateExe = Path.Combine(string.Join("\\", pathSegments), "update.exe");
 
             // Without update.exe next to the install, the app is not running under Squirrel, so
             // nothing is updated.

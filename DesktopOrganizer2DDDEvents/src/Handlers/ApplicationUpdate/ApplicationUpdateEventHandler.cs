@@ -28,11 +28,11 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationUpdate
         public void Handle(ApplicationUpdateEvent raisedEvent)
         {
             // Check if we are in squirrel and then return 
-            var tmpPath = Directory.GetCurrentDirectory().Split("\\".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries).ToList();
+            var pathSegments = Directory.GetCurrentDirectory().Split("\\".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries).ToList();
             // Same parent-folder check for update.exe as the close-and-update handler.
-            tmpPath.RemoveAt(tmpPath.Count -1);
+            pathSegments.RemoveAt(pathSegments.Count -1);
 
-            var updateExe = Path.Combine(string.Join("\\", tmpPath), "update.exe");
+            var updateExe = Path.Combine(string.Join("\\", pathSegments), "update.exe");
 
             if (!File.Exists(updateExe))
                 return;
