@@ -52,16 +52,16 @@ namespace DesktopOrganizer2.DDD.Actions
             var drives = Environment.GetLogicalDrives();
 
             // Handles all drives at once, with parallelism equal to the drive count.
-            await drives.ForEachAsync(drives.Count(), async dr =>
+            await drives.ForEachAsync(drives.Count(), async driveRoot =>
             {
-                DriveInfo drive = new DriveInfo(dr);
+                DriveInfo drive = new DriveInfo(driveRoot);
                 if (drive.IsReady == true && drive.DriveType == DriveType.Fixed)
                 {
                     // Case-insensitive set, so the same folder in different case is walked once.
                     HashSet<string> paths = new HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
-                    await WalkDirectoryTree(dr, paths);
+                    await WalkDirectoryTree(driveRoot, paths);
                     // The drive root too, so the files directly in it are indexed.
-                    paths.Add(dr);
+                    paths.Add(driveRoot);
 
                     List<string> fileNames = new List<string>();
                     // Parallelism of 1 keeps the shared fileNames list from being changed
