@@ -168,7 +168,7 @@ namespace DesktopOrganizer2.View
 
             Domain.Raise(new OpenTabEvent() { Tab = tab });
         }
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void BuyLicense_Click(object sender, RoutedEventArgs e)
         {
 
             (DataContext as MainWindowModel).LoadInfoTab.Execute(null);
@@ -178,7 +178,7 @@ namespace DesktopOrganizer2.View
         /// The clicked element's DataContext must be a MinimalTabInfo; a different type throws on
         /// the cast.
         /// </summary>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void OpenShellTab_Click(object sender, RoutedEventArgs e)
         {
             if (sender is FrameworkElement)
             {
@@ -211,12 +211,12 @@ namespace DesktopOrganizer2.View
             return actualTab;
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void StartIndexing_Click(object sender, RoutedEventArgs e)
         {
             (DataContext as MainWindowModel).ApplicationExplorePc.Execute(null);
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void CheckLicense_Click(object sender, RoutedEventArgs e)
         {
             var window = Ioc.resolver.GetInstance<FirstTimeStartUpWindow>();
             window.Show();
