@@ -69,13 +69,13 @@ namespace DesktopOrganizer2.Controls
             assemblyVersion.Text = fileVersion.FileVersion;
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void ThrowException_Click(object sender, RoutedEventArgs e)
         {
             // Deliberately throws so unhandled-exception handling can be exercised.
             throw new Exception("Debug induced exception");
         }
 
-        private async void Button_Click_1(object sender, RoutedEventArgs e)
+        private async void DeleteSearchIndex_Click(object sender, RoutedEventArgs e)
         {
 
             // Deletes the search index folder under the roaming application data; nothing happens
@@ -94,12 +94,12 @@ namespace DesktopOrganizer2.Controls
         /// </summary>
         [DllImport("Desktop.Tech.Register.KeyCheck.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern void DeleteLicense();
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void DeleteLicense_Click(object sender, RoutedEventArgs e)
         {
             DeleteLicense();
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void CollectGarbage_Click(object sender, RoutedEventArgs e)
         {
             GC.Collect();
         }

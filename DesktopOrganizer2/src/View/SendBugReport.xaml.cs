@@ -40,7 +40,7 @@ namespace DesktopOrganizer2.View {
         /// The process exits with code 1 once the response arrives, whatever its status, or the
         /// request fails.
         /// </summary>
-        private async void Button_Click(object sender, RoutedEventArgs e)
+        private async void Send_Click(object sender, RoutedEventArgs e)
         {
             var request = new RestRequest(Method.POST);
             // The report is sent as the text box content, including any edits the user made.
