@@ -131,8 +131,8 @@ namespace DesktopOrganizer2 {
                 catch (Exception e) {
                     // Any startup exception, including one thrown while the app runs, ends here
                     // and shows the crash report dialog modally.
-                    var x = new SendBugReport(e);
-                    x.ShowDialog();
+                    var bugReport = new SendBugReport(e);
+                    bugReport.ShowDialog();
                 }
                 finally {
                     // Release only when this process owns the mutex; releasing an unowned mutex

@@ -146,25 +146,25 @@ namespace DesktopOrganizer2.Controls
                     }
                 }
             });
-            var model2 = DataContext as TabManagerViewModel;
+            var tabManagerModel = DataContext as TabManagerViewModel;
             
             // Opens the header tab and start page for every instance, including in design mode,
             // where they are also raised above.
             new OpenTabEvent {
                 Tab = new HeaderTab {
-                    TabManagerId = model2.Identifier
+                    TabManagerId = tabManagerModel.Identifier
                 }
             }.Raise();
             new OpenTabEvent {
                 Tab = new StartPageTab {
-                    TabManagerId = model2.Identifier
+                    TabManagerId = tabManagerModel.Identifier
                 }
             }.Raise();
 
             // Focuses the first tab after the header (the start page) once the defaults are
             // opened, overriding the focus given to the last added tab.
-            if (model2.Tabs.Any(x => !(x is HeaderTab))) {
-                model2.FocusTab(model2.Tabs.First(x => !(x is HeaderTab)).Id);
+            if (tabManagerModel.Tabs.Any(x => !(x is HeaderTab))) {
+                tabManagerModel.FocusTab(tabManagerModel.Tabs.First(x => !(x is HeaderTab)).Id);
             }
         }
 

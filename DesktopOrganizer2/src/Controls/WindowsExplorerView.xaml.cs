@@ -33,7 +33,7 @@ namespace DesktopOrganizer2.Controls
         /// </summary>
         public static async void ArgumentsChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            var myItem = source as WindowsExplorerView;
+            var view = source as WindowsExplorerView;
 
             // A null or empty value shows the user's Personal folder instead.
             if (string.IsNullOrEmpty(e.NewValue as string) == false)
@@ -42,21 +42,21 @@ namespace DesktopOrganizer2.Controls
                 // is awaited, so the two run in sequence.
                 if (PathHelper.IsDirectory(e.NewValue.ToString()) == false)
                 {
-                    await myItem.WindowsExplorer.ScreenChDir(System.IO.Path.GetDirectoryName(e.NewValue.ToString()));
-                    await myItem.WindowsExplorer.TreeTraverseTo(System.IO.Path.GetDirectoryName(e.NewValue.ToString()));
+                    await view.WindowsExplorer.ScreenChDir(System.IO.Path.GetDirectoryName(e.NewValue.ToString()));
+                    await view.WindowsExplorer.TreeTraverseTo(System.IO.Path.GetDirectoryName(e.NewValue.ToString()));
                 }
                 else
                 {
-                    await myItem.WindowsExplorer.ScreenChDir(e.NewValue.ToString());
-                    await myItem.WindowsExplorer.TreeTraverseTo(e.NewValue.ToString());
+                    await view.WindowsExplorer.ScreenChDir(e.NewValue.ToString());
+                    await view.WindowsExplorer.TreeTraverseTo(e.NewValue.ToString());
                 }
 
                 // ScrollIntoView
-                myItem.WindowsExplorer.ScrollIntoView(e.NewValue.ToString());
+                view.WindowsExplorer.ScrollIntoView(e.NewValue.ToString());
             }
             else
             {
-                await myItem.WindowsExplorer.ScreenChDir(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
+                await view.WindowsExplorer.ScreenChDir(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
             }
         }
 

@@ -60,8 +60,8 @@ namespace DesktopOrganizer2.View {
             var sb = new StringBuilder();
             // Appends every property of each Win32_OperatingSystem instance, one "name: value"
             // line each.
-            using (var comp = new ManagementObjectSearcher("select * from Win32_OperatingSystem"))
-            using (var operatingSystems = comp.Get())
+            using (var searcher = new ManagementObjectSearcher("select * from Win32_OperatingSystem"))
+            using (var operatingSystems = searcher.Get())
             foreach (var os in operatingSystems)
             {
                 foreach (var m in ((ManagementObject) os).Properties)

@@ -35,22 +35,22 @@ namespace DesktopOrganizer2.View {
         private async void StartUpWindow_Loaded(object sender, RoutedEventArgs e) {
             var imgConvert = new WindowsDirectoryImageConverter();
 
-            var ap = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            foreach (var item in await DirectoryIoAsync.GetFilesAsync(ap)) {
+            var documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            foreach (var item in await DirectoryIoAsync.GetFilesAsync(documentsPath)) {
                 var converted = imgConvert.Convert(item, null, null, null);
             }
 
-            var tv = new WindowsExplorerTreeView {
+            var treeView = new WindowsExplorerTreeView {
                 Width = 0,
                 Height = 0
             };
-            StartUpGrid.Children.Add(tv);
+            StartUpGrid.Children.Add(treeView);
 
-            var fv = new WindowsExplorerFileView {
+            var fileView = new WindowsExplorerFileView {
                 Width = 0,
                 Height = 0
             };
-            StartUpGrid.Children.Add(fv);
+            StartUpGrid.Children.Add(fileView);
 
             var main = Ioc.resolver.GetInstance<MainWindow>();
             // The main window is resolved before the 1 s pause and set as MainWindow before the
