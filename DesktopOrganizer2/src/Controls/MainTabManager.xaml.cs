@@ -183,7 +183,6 @@ namespace DesktopOrganizer2.Controls
         /// throws ArgumentException when the type has no entry.
         /// </summary>
         private void SetTranslatedTabMetadata(ITab tab) {
-            var str = tab.GetType().Name;
             var tabMetaData = TabMetadata.GetMetaDataForTab(TextProvider);
             if (tabMetaData.Any(x => x.Key == tab.GetType())) {
                 tab.HeaderText = tabMetaData.Where(x => x.Key == tab.GetType()).Select(x => x.Value.Item1).First();

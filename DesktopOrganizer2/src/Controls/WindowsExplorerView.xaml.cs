@@ -17,8 +17,6 @@ namespace DesktopOrganizer2.Controls
         {
             InitializeComponent();
 
-            var args = this.Arguments;
-
             Loaded += WindowsExplorerView_Loaded;
         }
 

@@ -47,7 +47,7 @@ namespace DesktopOrganizer2.View {
             request.AddParameter("body", exceptionText.Text);
             try
             {
-                var result = (await ExecuteAsync(request)).ResponseStatus;
+                await ExecuteAsync(request);
             }
             finally
             {

@@ -37,7 +37,7 @@ namespace DesktopOrganizer2.View {
 
             var documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             foreach (var item in await DirectoryIoAsync.GetFilesAsync(documentsPath)) {
-                var converted = imgConvert.Convert(item, null, null, null);
+                imgConvert.Convert(item, null, null, null);
             }
 
             var treeView = new WindowsExplorerTreeView {
