@@ -40,7 +40,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// ".../token".
         /// </summary>
         private const string LoopbackHost = "http://localhost:52475/";
-        private string _acccessToken = string.Empty;
+        private string _accessToken = string.Empty;
         private string _uid = string.Empty;
         private readonly Uri RedirectUri = new Uri(LoopbackHost + "authorize");
         private readonly Uri JSRedirectUri = new Uri(LoopbackHost + "token");
@@ -72,15 +72,15 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// guarded method becomes a no-op after it.
         /// </summary>
         public override bool ConnectionIsActive
-            => !string.IsNullOrEmpty(_acccessToken) && _dropboxClient != null;
+            => !string.IsNullOrEmpty(_accessToken) && _dropboxClient != null;
 
         public override async Task<bool> ConnectAsync()
         {
             try
             {
                 DropboxCertHelper.InitializeCertPinning();
-                var accesToken = await GetAccessToken();
-                if (string.IsNullOrEmpty(accesToken))
+                var accessToken = await GetAccessToken();
+                if (string.IsNullOrEmpty(accessToken))
                 {
                     return false;
                 }
@@ -92,7 +92,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                 var handler = new WebRequestHandler {ReadWriteTimeout = 10*1000};
                 var httpClient = new HttpClient(handler) {Timeout = TimeSpan.FromMinutes(20)};
                 var config = new DropboxClientConfig("Desktop.Tech"){HttpClient=httpClient};
-                _dropboxClient = new DropboxClient(accesToken, config);
+                _dropboxClient = new DropboxClient(accessToken, config);
                 // The browser took focus during sign-in, so the application is brought back to the
                 // front.
                 _injectableDomainAction.BringApplicationToFrontEvent();
@@ -289,7 +289,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             logger.Info("DropBox Close connection");
             await Task.Run(() =>
             {
-                _acccessToken = string.Empty;
+                _accessToken = string.Empty;
                 _dropboxClient = null;
             });
         }
@@ -404,7 +404,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         private async Task<string> GetAccessToken()
         {
             // A cached token is reused. The browser flow runs only when no token is held yet.
-            var accessToken = _acccessToken;
+            var accessToken = _accessToken;
             if (string.IsNullOrEmpty(accessToken))
             {
                 try
@@ -438,7 +438,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                         var uid = result.Uid;
                         logger.Debug("Uid: " + uid);
 
-                        _acccessToken = accessToken;
+                        _accessToken = accessToken;
                         _uid = uid;
                     }
                     else
@@ -520,8 +520,8 @@ namespace DesktopOrganizer2.DataModels.Connection
             // The destination keeps the source's parent folder, so only the last path segment
             // changes. For example, "/a/b.txt" with "c.txt" becomes "/a/c.txt".
             var folder = PathHelper.GetAbsolutePosixUpperDirectory(posixSystemObject.FullPath);
-            var destinityFullPath = PosixPath.Combine(folder, newName);
-            var info = new RelocationArg(posixSystemObject.FullPath, destinityFullPath);
+            var destinationFullPath = PosixPath.Combine(folder, newName);
+            var info = new RelocationArg(posixSystemObject.FullPath, destinationFullPath);
             // This method has no ConnectionIsActive check and records no operation, and failures
             // propagate to the caller.
             await _dropboxClient.Files.MoveV2Async(info);

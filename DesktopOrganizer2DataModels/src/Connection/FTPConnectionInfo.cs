@@ -245,8 +245,8 @@ namespace DesktopOrganizer2.DataModels.Connection
                     while (e.InnerException != null) e = e.InnerException;
                     // Records the innermost exception's message, because the wrapping exceptions
                     // from the async path can hide the real cause.
-                    var opertion = new ConnectionOperation(ConnectionOperationType.Error, e.Message);
-                    AddOperation(opertion);
+                    var operation = new ConnectionOperation(ConnectionOperationType.Error, e.Message);
+                    AddOperation(operation);
                 }
             });
         }
