@@ -142,11 +142,11 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             var result = await InternalDirectoryContentsAsync(posixSystemObject);
 
-            var con = new ConnectionOperation(
+            var operation = new ConnectionOperation(
                 ConnectionOperationType.ListingServerInformation,
                 posixSystemObject.FullPath);
 
-            AddOperation(con);
+            AddOperation(operation);
 
             return result;
         }
@@ -163,9 +163,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 {
                     var buckets = await _client.ListBucketsAsync();
 
-                    foreach (var objects in buckets.Buckets)
+                    foreach (var bucket in buckets.Buckets)
                     {
-                        result.Add(_factory.Produce(objects));
+                        result.Add(_factory.Produce(bucket));
                     }
                 }
                 else
@@ -202,11 +202,11 @@ namespace DesktopOrganizer2.DataModels.Connection
                         // an open content stream, so it is disposed once its details are read.
                         if (!entry.EndsWith("/"))
                         {
-                            using (var objects = await _client.GetObjectAsync(
+                            using (var objectResponse = await _client.GetObjectAsync(
                                 PathHelper.GetS3Bucket(posixSystemObject.FullPath),
                                 entry))
                             {
-                                result.Add(_factory.Produce(objects));
+                                result.Add(_factory.Produce(objectResponse));
                             }
                         }
                         else
@@ -224,10 +224,10 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 // Listing errors are recorded as an operation and logged, and whatever was
                 // gathered so far is returned instead of the exception being thrown.
-                var x = new ConnectionOperation(ConnectionOperationType.Error
+                var operation = new ConnectionOperation(ConnectionOperationType.Error
                     , "Unknown encountered on server. " + e.Message);
 
-                AddOperation(x);
+                AddOperation(operation);
 
                 logger.Debug($"Unknown encountered on server. {e.Message}");
             }
@@ -239,69 +239,69 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// Returns the keys for the direct children of a "/"-rooted prefix: files as they are and
         /// subfolders as "name/". An empty input list gives an empty result.
         /// </summary>
-        public List<string> FilterS3List(string path, IList<string> result)
+        public List<string> FilterS3List(string path, IList<string> keys)
         {
             var directories = path.Split("/".ToCharArray(),
                 StringSplitOptions.RemoveEmptyEntries);
 
             var results = new List<string>();
-            var rr = new List<string>();
+            var keysUnderPath = new List<string>();
 
             // Every key under the prefix is kept, however deep, so a subfolder that holds only
             // deeper keys and no folder marker is still found by the grouping below.
-            foreach (var res in result.Where(x => x.StartsWith(path) && x != path))
+            foreach (var key in keys.Where(x => x.StartsWith(path) && x != path))
             {
-                rr.Add(res);
+                keysUnderPath.Add(key);
             }
 
-            var hsh = new HashSet<string>(StringComparer.InvariantCulture);
+            var childKeys = new HashSet<string>(StringComparer.InvariantCulture);
 
-            foreach (var item in rr)
+            foreach (var item in keysUnderPath)
             {
                 if (item.Substring(path.Length, item.Length - path.Length - 1).Contains('/'))
                 {
                     // After dropping the leading empty segment and one segment per level of the
                     // prefix, the first element left is the child name directly under the prefix.
-                    var removedhead = item.Split("/".ToCharArray()).ToList();
-                    if (removedhead.First() == string.Empty)
+                    var segments = item.Split("/".ToCharArray()).ToList();
+                    if (segments.First() == string.Empty)
                     {
-                        removedhead.RemoveAt(0);
+                        segments.RemoveAt(0);
                     }
 
                     for (int j = 0; j < directories.Length; j++)
                     {
-                        removedhead.RemoveAt(0);
+                        segments.RemoveAt(0);
                     }
 
                     // Two elements with an empty last one means the key is itself a direct folder
                     // marker, such as "/a/b/" under "/a/", and it is kept unchanged.
-                    if (removedhead.Count() == 2 && removedhead.Last() == string.Empty)
+                    if (segments.Count() == 2 && segments.Last() == string.Empty)
                     {
-                        hsh.Add(item);
+                        childKeys.Add(item);
                     }
-                    else if (removedhead.Count() > 1)
+                    else if (segments.Count() > 1)
                     {
-                        var fromHere = path + removedhead[0] + "/";
-                        hsh.Add(fromHere);
+                        var fromHere = path + segments[0] + "/";
+                        childKeys.Add(fromHere);
                     }
                 }
                 else if (item != path)
                 {
-                    hsh.Add(item);
+                    childKeys.Add(item);
                 }
             }
 
             // The leading slash added in GetObjectKeyList is removed again, so callers receive
             // plain S3 keys.
-            foreach (var hshVal in hsh)
+            foreach (var childKey in childKeys)
             {
-                var otherHsh = hshVal;
-                if (otherHsh.StartsWith("/"))
+                var plainKey = childKey;
+                if (plainKey.StartsWith("/"))
                 {
-                    otherHsh = otherHsh.Remove(0, 1);
+                    plainKey = plainKey.Remove(0, 1);
                 }
 
-                results.Add(otherHsh);
+                results.Add(plainKey);
             }
 
             return results.ToList();
@@ -342,26 +342,26 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             await DoDownload(from, to, () =>
             {
-                var x = new IndefiniteConnectionOperation(
+                var operation = new IndefiniteConnectionOperation(
                     ConnectionOperationType.Downloading, from);
 
-                AddOperation(x);
+                AddOperation(operation);
 
                 _client.DownloadToFilePath(PathHelper.GetS3Bucket(from),
                     PathHelper.GetS3ObjectMinusBucket(from),
                     to, new Dictionary<string, object>());
                 // Progress is forced to 100 after the blocking download returns, so the recorded
                 // operation always ends complete.
-                x.Progress = 100; //Make sure the operation ends at 100%
+                operation.Progress = 100; //Make sure the operation ends at 100%
             });
         }
 
         public override async Task<bool> ExistsAsync(string path)
         {
-            GetObjectMetadataResponse? bckt = null;
+            GetObjectMetadataResponse? metadata = null;
             try
             {
-                bckt = await _client.GetObjectMetadataAsync(
+                metadata = await _client.GetObjectMetadataAsync(
                     PathHelper.GetS3Bucket(path),
                     PathHelper.GetS3ObjectMinusBucket(path));
             }
@@ -371,39 +371,39 @@ namespace DesktopOrganizer2.DataModels.Connection
             }
 
             // Any failure, including a missing key, counts as "does not exist".
-            return bckt != null;
+            return metadata != null;
         }
 
         public async Task UploadAsync(string from, string to)
         {
             // The root holds only buckets, so uploading straight into "/" returns without doing
             // anything.
-            var res = PathHelper.GetPosixUpperDirectory(to);
+            var upperDirectory = PathHelper.GetPosixUpperDirectory(to);
 
-            if (res == "/")
+            if (upperDirectory == "/")
             {
                 return;
             }
 
             await DoUpload(from, to, () =>
             {
-                var x = new IndefiniteConnectionOperation(
+                var operation = new IndefiniteConnectionOperation(
                     ConnectionOperationType.Uploading,
                     from);
 
-                AddOperation(x);
+                AddOperation(operation);
 
-                var outnme = PathHelper.GetS3DirectoryMinusBucket(to);
+                var objectKey = PathHelper.GetS3DirectoryMinusBucket(to);
 
                 // The last character produced by the directory helper is removed to get the object
                 // key.
-                outnme = outnme.Remove(outnme.Length - 1, 1);
+                objectKey = objectKey.Remove(objectKey.Length - 1, 1);
 
                 _client.UploadObjectFromFilePath(
                     PathHelper.GetS3Bucket(to),
-                    outnme, from, new Dictionary<string, object>());
+                    objectKey, from, new Dictionary<string, object>());
 
-                x.Progress = 100; //Make sure the operation ends at 100%
+                operation.Progress = 100; //Make sure the operation ends at 100%
             });
         }
 
@@ -412,18 +412,18 @@ namespace DesktopOrganizer2.DataModels.Connection
             await _client.DeleteAsync(PathHelper.GetS3Bucket(posixSystemObject.FullPath),
                 PathHelper.GetS3ObjectMinusBucket(posixSystemObject.FullPath), new Dictionary<string, object>());
 
-            var x = new ConnectionOperation(ConnectionOperationType.Deleting,
+            var operation = new ConnectionOperation(ConnectionOperationType.Deleting,
                 posixSystemObject.FullPath);
-            AddOperation(x);
+            AddOperation(operation);
         }
 
         public async Task CreateDirectoryAsync(string path)
         {
-            var res = PathHelper.GetPosixUpperDirectory(path);
+            var upperDirectory = PathHelper.GetPosixUpperDirectory(path);
 
             // Folders cannot be created at the root, which holds only buckets, so the call just
             // returns.
-            if (res == "/")
+            if (upperDirectory == "/")
             {
                 return;
             }
@@ -437,16 +437,16 @@ namespace DesktopOrganizer2.DataModels.Connection
 
             await _client.PutObjectAsync(request);
 
-            var x = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
-            AddOperation(x);
+            var operation = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
+            AddOperation(operation);
         }
 
         public async Task CreateFileAsync(string path)
         {
-            var res = PathHelper.GetPosixUpperDirectory(path);
+            var upperDirectory = PathHelper.GetPosixUpperDirectory(path);
 
             // Files are not created at the root either, since only buckets live there.
-            if (res == "/")
+            if (upperDirectory == "/")
             {
                 return;
             }
@@ -460,8 +460,8 @@ namespace DesktopOrganizer2.DataModels.Connection
 
             await _client.PutObjectAsync(request);
 
-            var x = new ConnectionOperation(ConnectionOperationType.Create, path);
-            AddOperation(x);
+            var operation = new ConnectionOperation(ConnectionOperationType.Create, path);
+            AddOperation(operation);
         }
 
         public async Task<IPosixSystemObject> GetWorkingDirectoryAsync()
@@ -486,7 +486,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 // ListObjects returns one page at a time, so each page of keys under the prefix
                 // is deleted in turn until the listing is no longer truncated.
-                var lsr = new ListObjectsRequest
+                var listRequest = new ListObjectsRequest
                 {
                     //Get the directory info from the full path
                     Prefix = PathHelper.GetS3DirectoryMinusBucket(posixSystemObject.FullPath),
@@ -496,27 +496,27 @@ namespace DesktopOrganizer2.DataModels.Connection
                 ListObjectsResponse response;
                 do
                 {
-                    response = _client.ListObjects(lsr);
+                    response = _client.ListObjects(listRequest);
 
-                    var frr = new DeleteObjectsRequest();
+                    var deleteRequest = new DeleteObjectsRequest();
 
                     foreach (var data in response.S3Objects)
                     {
-                        frr.AddKey(data.Key);
+                        deleteRequest.AddKey(data.Key);
                     }
 
-                    frr.BucketName = PathHelper.GetS3Bucket(posixSystemObject.FullPath);
+                    deleteRequest.BucketName = PathHelper.GetS3Bucket(posixSystemObject.FullPath);
 
-                    _client.DeleteObjects(frr);
+                    _client.DeleteObjects(deleteRequest);
                     // The next page starts after the last key of this one.
-                    lsr.Marker = response.NextMarker;
+                    listRequest.Marker = response.NextMarker;
                 } while (response.IsTruncated);
             });
 
             //Tell the end user what just happened
-            var x = new ConnectionOperation(ConnectionOperationType.Deleting,
+            var operation = new ConnectionOperation(ConnectionOperationType.Deleting,
                 posixSystemObject.FullPath);
-            AddOperation(x);
+            AddOperation(operation);
         }
 
         public async Task CopyFile(string from, string to, bool deleteOriginal)
@@ -537,7 +537,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             // deleted.
             if (posixSystemObject is PosixFile)
             {
-                var res = PosixPath.Combine(
+                var destinationKey = PosixPath.Combine(
                     PathHelper.GetS3DirectoryMinusBucket(
                         PathHelper.GetPosixUpperDirectory(posixSystemObject.FullPath)),
                     newName).TrimStart('/');
@@ -547,7 +547,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                     SourceBucket = PathHelper.GetS3Bucket(posixSystemObject.FullPath),
 
                     SourceKey = PathHelper.GetS3ObjectMinusBucket(posixSystemObject.FullPath),
-                    DestinationKey = res,
+                    DestinationKey = destinationKey,
                     DestinationBucket = PathHelper.GetS3Bucket(posixSystemObject.FullPath),
                 };
 
@@ -612,9 +612,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 // written before their children.
                 foreach (var aPosixSystemObject in subDirsAndFiles.Where(x => x.GetType() == typeof(PosixDirectory)).OrderBy(x => x.FullPath.Count(y => y == '/')))
                 {
-                    var res = PosixPath.Combine(string.Join("/", pathParts.ToArray()), aPosixSystemObject.FullPath.Replace(posixDirectory.FullPath, string.Empty));
+                    var newFolderPath = PosixPath.Combine(string.Join("/", pathParts.ToArray()), aPosixSystemObject.FullPath.Replace(posixDirectory.FullPath, string.Empty));
 
-                    await CreateDirectoryAsync(PathHelper.GetS3Bucket(aPosixSystemObject.FullPath) + "/" + res);
+                    await CreateDirectoryAsync(PathHelper.GetS3Bucket(aPosixSystemObject.FullPath) + "/" + newFolderPath);
                 }
 
                 // The old tree is deleted only after every copy has finished, so a failure part
@@ -637,12 +637,12 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
             var result = await InternalDirectoryContentsAsync(posixSystemObject);
 
-            foreach (var x in result)
+            foreach (var item in result)
             {
-                posixSystemObjects.Add(x);
-                if (x is PosixDirectory y)
+                posixSystemObjects.Add(item);
+                if (item is PosixDirectory directory)
                 {
-                    await RecursiveDirList(posixSystemObjects, y);
+                    await RecursiveDirList(posixSystemObjects, directory);
                 }
             }
         }
