@@ -476,10 +476,10 @@ namespace DesktopOrganizer2.DataModels.Connection
                     var originalBlob = container.GetBlobReference(string.Join("/", fileParts.ToArray()));
                     // Each file keeps its position under the directory: "/c/old/x/f" under
                     // "/c/old" renamed to "new" becomes blob "new/x/f".
-                    var repl = PosixPath.Combine(string.Join("/", pathParts.ToArray()),
+                    var newBlobName = PosixPath.Combine(string.Join("/", pathParts.ToArray()),
                         posixFile.FullPath.Replace(posixDirectory.FullPath, string.Empty));
-                    if (repl.StartsWith("/")) repl = repl.Substring(1, repl.Length - 1);
-                    var newBlob = container.GetBlobReference(repl);
+                    if (newBlobName.StartsWith("/")) newBlobName = newBlobName.Substring(1, newBlobName.Length - 1);
+                    var newBlob = container.GetBlobReference(newBlobName);
                     await MoveBlob(originalBlob, newBlob, true);
                 }
 

@@ -348,13 +348,13 @@ namespace DesktopOrganizer2.DataModels.Connection
 
                 if (!string.IsNullOrEmpty(fileList.NextPageToken))
                 {
-                    var request2 = _driveService.Files.List();
-                    request2.PageSize = PAGESIZE;
-                    request2.Fields = FILEMETADATA;
-                    request2.Spaces = "drive";
-                    request2.Q = query;
-                    request2.PageToken = fileList.NextPageToken;
-                    fileList = await request2.ExecuteAsync();
+                    var nextPageRequest = _driveService.Files.List();
+                    nextPageRequest.PageSize = PAGESIZE;
+                    nextPageRequest.Fields = FILEMETADATA;
+                    nextPageRequest.Spaces = "drive";
+                    nextPageRequest.Q = query;
+                    nextPageRequest.PageToken = fileList.NextPageToken;
+                    fileList = await nextPageRequest.ExecuteAsync();
 
                     if (string.IsNullOrEmpty(fileList.NextPageToken))
                     {

@@ -154,10 +154,10 @@ namespace DesktopOrganizer2.DataModels.Connection
 			else if (!await ExistsAsync(path))
 			{
 				var pathParts = path.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-				var newPath = pathParts.Last();
+				var folderName = pathParts.Last();
 				await graphServiceClient.Drive.Items[itemId].Children.Request().AddAsync(new DriveItem
 				{
-					Name = newPath,
+					Name = folderName,
 					Folder = new Folder()
 				});
 				ConnectionOperation createOperation = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
@@ -170,7 +170,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			if (!ConnectionIsActive) return;
 
 			var pathParts = path.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-			var newPath = pathParts.Last();
+			var fileName = pathParts.Last();
 
 			// An empty stream uploads a zero-length file at the target name under the parent's id.
 			using (var stream = GenerateStreamFromString(""))
@@ -334,8 +334,8 @@ namespace DesktopOrganizer2.DataModels.Connection
 					}
 					catch (ServiceException ex)
 					{
-						ConnectionOperation convertOperations = new ConnectionOperation(ConnectionOperationType.Error, ex.Message);
-						AddOperation(convertOperations);
+						ConnectionOperation errorOperation = new ConnectionOperation(ConnectionOperationType.Error, ex.Message);
+						AddOperation(errorOperation);
 					}
 					ops.Progress = 100;
 				}
