@@ -109,11 +109,9 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 var wd = await _ftpClient.GetWorkingDirectoryAsync();
 
-                var factory = _factory;
                 // The directory object gets size 0, the local current time and empty strings, not
                 // values from the server.
-                var produce = factory.Produce<PosixDirectory>(wd, 0, DateTime.Now, "", "");
-                return produce;
+                return _factory.Produce<PosixDirectory>(wd, 0, DateTime.Now, "", "");
             }
 
             return null;
