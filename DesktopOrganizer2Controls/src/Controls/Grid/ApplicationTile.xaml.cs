@@ -30,11 +30,11 @@ namespace DesktopOrganizer2.Controls.Grid
             {
                 return;
             }
-            DataModels.UI.Tiles.ApplicationTile applicaitonTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
-            if (applicaitonTile != null)
+            DataModels.UI.Tiles.ApplicationTile applicationTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
+            if (applicationTile != null)
             {
                 IProcessStarter processStarter = Ioc.resolver.GetInstance<IProcessStarter>();
-                processStarter.Start(applicaitonTile.FullPath);
+                processStarter.Start(applicationTile.FullPath);
             }
             // Marked handled even when the data context is not an application tile, so the click
             // never bubbles further.
@@ -45,17 +45,17 @@ namespace DesktopOrganizer2.Controls.Grid
         /// Delete icon: raises a domain event carrying only the tile Id; removal itself happens in
         /// whichever handler subscribes.
         /// </summary>
-        private void PackIconModern_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void DeleteIcon_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (e.Handled)
             {
                 return;
             }
-            DataModels.UI.Tiles.ApplicationTile applicaitonTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
-            if (applicaitonTile != null)
+            DataModels.UI.Tiles.ApplicationTile applicationTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
+            if (applicationTile != null)
             {
                 DDD.Domain.Raise(new DeleteApplicationTileEvent(){
-                Id = applicaitonTile.Id
+                Id = applicationTile.Id
                 });
             }
             e.Handled = true;
@@ -64,17 +64,17 @@ namespace DesktopOrganizer2.Controls.Grid
         /// <summary>
         /// Elevate icon: same start call as the grid click, with the second argument true.
         /// </summary>
-        private void PackIconModern_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
+        private void ElevatedStartIcon_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (e.Handled)
             {
                 return;
             }
-            DataModels.UI.Tiles.ApplicationTile applicaitonTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
-            if (applicaitonTile != null)
+            DataModels.UI.Tiles.ApplicationTile applicationTile = this.DataContext as DataModels.UI.Tiles.ApplicationTile;
+            if (applicationTile != null)
             {
                 IProcessStarter processStarter = Ioc.resolver.GetInstance<IProcessStarter>();
-                processStarter.Start(applicaitonTile.FullPath, true);
+                processStarter.Start(applicationTile.FullPath, true);
             }
             e.Handled = true;
         }
