@@ -208,10 +208,10 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
         /// Single dispatcher for keyboard and button commands. Only exact modifier sets match, so
         /// Ctrl+Shift+C, for example, does nothing.
         /// </summary>
-        public async Task ActOnShortCut(ModifierKeys m, Key key)
+        public async Task ActOnShortCut(ModifierKeys modifiers, Key key)
         {           
             var vm = this.DataContext as WindowsExplorerViewModel;
-            if (m == ModifierKeys.Alt)
+            if (modifiers == ModifierKeys.Alt)
             {
                 switch (key)
                 {
@@ -233,7 +233,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         break;
                 }
             }
-            else if (m == ModifierKeys.Control)
+            else if (modifiers == ModifierKeys.Control)
             {
                 switch (key)
                 {
@@ -253,7 +253,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         break;
                 }
             }
-            else if (m == ModifierKeys.None)
+            else if (modifiers == ModifierKeys.None)
             {
                 switch (key)
                 {
@@ -402,19 +402,19 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             await ActOnShortCut(ModifierKeys.None, Key.Home);
         }
 
-        private void FileExplorer_OnSelectDrive(WindowsExplorerFileView sender, SelectDriveEventArgs obj)
+        private void FileExplorer_OnSelectDrive(WindowsExplorerFileView sender, SelectDriveEventArgs e)
         {
             var vm = this.DataContext as WindowsExplorerViewModel;
             vm.SetButtonState(SelectedState.Drive);
         }
 
-        private void FileExplorer_OnSelectDirectory(WindowsExplorerFileView sender, SelectDirectoryEventArgs obj)
+        private void FileExplorer_OnSelectDirectory(WindowsExplorerFileView sender, SelectDirectoryEventArgs e)
         {
             var vm = this.DataContext as WindowsExplorerViewModel;
             vm.SetButtonState(SelectedState.File);
         }
 
-        private void FileExplorer_OnSelectFile(WindowsExplorerFileView sender, SelectFileEventArgs obj, WindowsFile file)
+        private void FileExplorer_OnSelectFile(WindowsExplorerFileView sender, SelectFileEventArgs e, WindowsFile file)
         {
             var vm = this.DataContext as WindowsExplorerViewModel;
             vm.SetButtonState(SelectedState.File);
@@ -543,7 +543,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             }
         }
 
-        private void FileExplorer_OnSelectionChanged(WindowsExplorerFileView obj)
+        private void FileExplorer_OnSelectionChanged(WindowsExplorerFileView sender)
         {
             this.FileExplorer.Focus();
         }

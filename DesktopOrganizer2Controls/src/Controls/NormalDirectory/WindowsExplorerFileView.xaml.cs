@@ -83,11 +83,11 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
 
 
         private async Task ListContents_InitiateFileAndDirectoryDrag(
-            GenericShellListView<IWindowsFileSystemObject> sender, string[] arg2)
+            GenericShellListView<IWindowsFileSystemObject> sender, string[] paths)
         {
             // Only Copy is offered as an effect, so a drop target never moves the source files.
-            var dobject = new DataObject(DataFormats.FileDrop, arg2);
-            DragDrop.DoDragDrop(sender, dobject, DragDropEffects.Copy);
+            var dataObject = new DataObject(DataFormats.FileDrop, paths);
+            DragDrop.DoDragDrop(sender, dataObject, DragDropEffects.Copy);
 
             // The delay exists only to give the method an await. DoDragDrop has already blocked
             // until the drag finished.

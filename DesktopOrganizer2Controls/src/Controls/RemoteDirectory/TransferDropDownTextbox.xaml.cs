@@ -228,11 +228,11 @@ public partial class TransferDropDownTextbox : ControlBase
     /// </summary>
     private void Border_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
-        var obj = (sender as Border)!.DataContext as IDropdownTextboxPart;
+        var part = (sender as Border)!.DataContext as IDropdownTextboxPart;
         if (OnSelectDirectory == null)
             return;
 
-        OnSelectDirectory(this, new SelectDirectoryEventArgs { Path = obj.FullPath });
+        OnSelectDirectory(this, new SelectDirectoryEventArgs { Path = part.FullPath });
         e.Handled = true;
     }
 }

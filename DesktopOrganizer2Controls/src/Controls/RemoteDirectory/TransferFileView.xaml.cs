@@ -64,7 +64,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             this.ListContents.InitiateFileAndDirectoryDrag += Shell_InitiateFileAndDirectoryDrag;
         }
 
-        private async Task Shell_InitiateFileAndDirectoryDrag(GenericShellListView<IPosixSystemObject> sender, string[] arg2)
+        private async Task Shell_InitiateFileAndDirectoryDrag(GenericShellListView<IPosixSystemObject> sender, string[] paths)
         {
             var vm = this.DataContext as PosixDirectoryFileViewModel;
 
@@ -77,7 +77,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
 
             logger.Info("Send files:");
 
-            foreach(var file in arg2)
+            foreach(var file in paths)
             {
                 logger.Info(file);
             }
@@ -85,15 +85,15 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             var dragDropData = new DragDropDto()
             {
                 ConnectionInfo = vm.Connection,
-                Items = arg2
+                Items = paths
             };
 
             // The FileDrop format here holds a DragDropDto, not the usual string array of paths.
             // Drop targets have to read it as DragDropDto to get both the connection and the
             // items.
-            DataObject o = new DataObject(DataFormats.FileDrop, dragDropData);
+            DataObject dataObject = new DataObject(DataFormats.FileDrop, dragDropData);
             // DoDragDrop blocks until the user drops or cancels the drag.
-            DragDrop.DoDragDrop(sender, o, DragDropEffects.Copy);
+            DragDrop.DoDragDrop(sender, dataObject, DragDropEffects.Copy);
 
             await Task.Delay(1);
         }
@@ -173,13 +173,13 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
         {
             try
             {
-                ControlBase c = Lookup.FindParentOfType<ControlBase>(this);
+                ControlBase parent = Lookup.FindParentOfType<ControlBase>(this);
 
-                if (c != null)
+                if (parent != null)
                 {
                     // The mouse event is raised again on the nearest ControlBase ancestor before
                     // any selection event is dispatched.
-                    c.RaiseEvent(e);
+                    parent.RaiseEvent(e);
                 }
 
                 FrameworkElement element = e.OriginalSource as FrameworkElement;

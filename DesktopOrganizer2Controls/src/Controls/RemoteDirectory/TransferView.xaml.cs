@@ -310,11 +310,11 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
         /// Alt and Control chords are matched only when they are the sole modifier, so Ctrl+Shift+C
         /// does nothing. The Control clipboard and rename shortcuts act on the local pane only.
         /// </summary>
-        private async Task ActOnShortCut(ModifierKeys m, Key key)
+        private async Task ActOnShortCut(ModifierKeys modifiers, Key key)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
 
-            if (m == ModifierKeys.Alt)
+            if (modifiers == ModifierKeys.Alt)
             {
                 switch (key)
                 {
@@ -325,7 +325,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
                         break;
                 }
             }
-            else if (m == ModifierKeys.Control)
+            else if (modifiers == ModifierKeys.Control)
             {
                 switch (key)
                 {
@@ -468,7 +468,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             }
         }
 
-        private void FileExplorer_OnSelectDirectory(Controls.NormalDirectory.WindowsExplorerFileView arg1, SelectDirectoryEventArgs arg2)
+        private void FileExplorer_OnSelectDirectory(Controls.NormalDirectory.WindowsExplorerFileView sender, SelectDirectoryEventArgs e)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetButtonState(SelectedState.Selected);
@@ -499,9 +499,9 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             TransferViewModel vm = DataContext as TransferViewModel;
 
             // Only clicks on a file system item act; clicks on empty space merely restore focus.
-            if (element.DataContext is IWindowsFileSystemObject obj)
+            if (element.DataContext is IWindowsFileSystemObject fileSystemObject)
             {
-                _localFiletypesActions.DoLocalActionsFor((x) => vm.SetLocalCurrentDirectory(x), obj);
+                _localFiletypesActions.DoLocalActionsFor((x) => vm.SetLocalCurrentDirectory(x), fileSystemObject);
                 vm.SetButtonState(SelectedState.Toggled);
             }
 
@@ -509,13 +509,13 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             e.Handled = true;
         }
 
-        private void FileExplorer_OnSelectDrive(Controls.NormalDirectory.WindowsExplorerFileView arg1, SelectDriveEventArgs arg2)
+        private void FileExplorer_OnSelectDrive(Controls.NormalDirectory.WindowsExplorerFileView sender, SelectDriveEventArgs e)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetButtonState(SelectedState.None);
         }
 
-        private void FileExplorer_OnSelectFile(Controls.NormalDirectory.WindowsExplorerFileView arg1, SelectFileEventArgs arg2, WindowsFile arg3)
+        private void FileExplorer_OnSelectFile(Controls.NormalDirectory.WindowsExplorerFileView sender, SelectFileEventArgs e, WindowsFile file)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetButtonState(SelectedState.Selected);
@@ -547,22 +547,22 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             FrameworkElement element = e.OriginalSource as FrameworkElement;
             TransferViewModel vm = DataContext as TransferViewModel;
 
-            if (element.DataContext is IPosixSystemObject obj)
+            if (element.DataContext is IPosixSystemObject posixSystemObject)
             {
-                _remoteFiletypesActions.DoRemoteActionsFor((x) => vm.SetRemoteCurrentDirectory(x), obj);
+                _remoteFiletypesActions.DoRemoteActionsFor((x) => vm.SetRemoteCurrentDirectory(x), posixSystemObject);
             }
 
             ConfirmKeyboardFocus();
             e.Handled = true;
         }
 
-        private void RemoteFileExplorer_OnSelectRemoteDirectory(TransferFileView arg1, PosixSelectDirectoryEventArgs arg2)
+        private void RemoteFileExplorer_OnSelectRemoteDirectory(TransferFileView sender, PosixSelectDirectoryEventArgs e)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetRemoteButtonState(SelectedState.Selected);
         }
 
-        private void RemoteFileExplorer_OnSelectRemoteFile(TransferFileView arg1, SelectFileEventArgs arg2, PosixFile arg3)
+        private void RemoteFileExplorer_OnSelectRemoteFile(TransferFileView sender, SelectFileEventArgs e, PosixFile file)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetRemoteButtonState(SelectedState.Selected);
@@ -676,8 +676,8 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
         private async void Download_Click(object sender, RoutedEventArgs e)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
-            IEnumerable<IPosixSystemObject> con = RemoteFileExplorer.SelectedItems();
-            await vm.DownloadAsync(con, vm.CurrentLocalDirectory);
+            IEnumerable<IPosixSystemObject> selected = RemoteFileExplorer.SelectedItems();
+            await vm.DownloadAsync(selected, vm.CurrentLocalDirectory);
         }
 
         private async void Upload_Click(object sender, RoutedEventArgs e)
@@ -692,13 +692,13 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             vm.RemoteChDir(vm.CurrentRemoteDirectory);
         }
 
-        private void RemoteFileExplorer_OnSelectionChanged(Controls.RemoteDirectory.TransferFileView obj)
+        private void RemoteFileExplorer_OnSelectionChanged(Controls.RemoteDirectory.TransferFileView sender)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetCanDownload(RemoteFileExplorer.SelectedItems().Any());
         }
 
-        private void FileExplorer_OnSelectionChanged(Controls.NormalDirectory.WindowsExplorerFileView obj)
+        private void FileExplorer_OnSelectionChanged(Controls.NormalDirectory.WindowsExplorerFileView sender)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
             vm.SetCanUpload(FileExplorer.SelectedItems().Any());
@@ -838,7 +838,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             FileExplorer.ClearSelection();
         }
 
-        private void RemoteFileExplorer_OnSelectionChanged(object obj)
+        private void RemoteFileExplorer_OnSelectionChanged(object sender)
         {
             RemoteFileExplorer.Focus();
             FileExplorer.ClearSelection();
@@ -850,7 +850,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             RemoteFileExplorer.ClearSelection();
         }
 
-        private void FileExplorer_OnSelectionChanged(object obj)
+        private void FileExplorer_OnSelectionChanged(object sender)
         {
             FileExplorer.Focus();
             RemoteFileExplorer.ClearSelection();
