@@ -14,7 +14,7 @@ using MahApps.Metro.Controls;
 
 namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
   public partial class S3ConnectionDialog : MetroWindow {
-    private RegionEndpoint _end;
+    private RegionEndpoint _endpoint;
 
     public S3ConnectionDialog() {
       InitializeComponent();
@@ -25,7 +25,7 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
     /// </summary>
     public S3ConnectionDialog( S3VerifyUserResponse data, RegionEndpoint endpoint ) : this() {
       DataContext = data;
-      _end = endpoint;
+      _endpoint = endpoint;
     }
 
     private void Cancel_Click( object sender, RoutedEventArgs e ) {
@@ -37,7 +37,7 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
     /// paste raises no KeyDown.
     /// </summary>
     private void Save_Click( object sender, RoutedEventArgs e ) {
-      ( DataContext as S3VerifyUserResponse ).Secret = passwrd.Password;
+      ( DataContext as S3VerifyUserResponse ).Secret = passwordBox.Password;
       DialogResult = true;
     }
 
@@ -46,7 +46,7 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
     /// triggers works on the text as typed so far.
     /// </summary>
     private async void PasswordBox_KeyDown( object sender, KeyEventArgs e ) {
-      ( DataContext as S3VerifyUserResponse ).Secret = passwrd.Password;
+      ( DataContext as S3VerifyUserResponse ).Secret = passwordBox.Password;
 
       if ( e.Key == Key.Enter || e.Key == Key.Return ) {
         await Verify();
@@ -63,7 +63,7 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
       vm.DisplayName = string.Empty;
 
       try {
-        using ( AmazonIdentityManagementServiceClient iamClient = new AmazonIdentityManagementServiceClient( vm.AccessKeyId, vm.Secret, _end ) ) {
+        using ( AmazonIdentityManagementServiceClient iamClient = new AmazonIdentityManagementServiceClient( vm.AccessKeyId, vm.Secret, _endpoint ) ) {
           GetUserResponse response = await iamClient.GetUserAsync();
           vm.DisplayName = response.User.UserName;
         }

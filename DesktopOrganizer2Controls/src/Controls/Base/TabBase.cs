@@ -77,27 +77,27 @@ namespace DesktopOrganizer2.Controls.Base {
                                                  // Returns straight away when PlaceMenuTroggleOn has
                                                  // not been called yet or the element has no adorner
                                                  // layer.
-                                                 AdornerLayer myAdrnr = _uiElement == null ? null : AdornerLayer.GetAdornerLayer( _uiElement );
+                                                 AdornerLayer adornerLayer = _uiElement == null ? null : AdornerLayer.GetAdornerLayer( _uiElement );
 
-                                                 if ( myAdrnr == null ) {
+                                                 if ( adornerLayer == null ) {
                                                    return;
                                                  }
 
-                                                 Adorner[] adorners = myAdrnr.GetAdorners( _uiElement );
+                                                 Adorner[] adorners = adornerLayer.GetAdorners( _uiElement );
                                                  if ( adorners == null ) {
                                                    return;
                                                  }
 
-                                                 foreach ( Adorner adorn in adorners ) {
-                                                   if ( adorn is MenuAdorner fred ) {
-                                                     myAdrnr.Remove( fred );
+                                                 foreach ( Adorner adorner in adorners ) {
+                                                   if ( adorner is MenuAdorner menuAdorner ) {
+                                                     adornerLayer.Remove( menuAdorner );
                                                    }
                                                  }
 
                                                  Task.Run( async () => {
                                                              await Task.Delay( 310 );
                                                              Application.Current.Dispatcher
-                                                                        .Invoke( () => { myAdrnr?.Add( new MenuAdorner( _uiElement ) ); } );
+                                                                        .Invoke( () => { adornerLayer?.Add( new MenuAdorner( _uiElement ) ); } );
                                                            } );
                                                } );
     }

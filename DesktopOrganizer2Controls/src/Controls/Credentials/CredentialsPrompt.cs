@@ -103,12 +103,12 @@ namespace DesktopOrganizer2.Controls.Credentials
                                                                    StringBuilder pszUserName,
                                                                    ref int pcchMaxUserName,
                                                                    StringBuilder pszDomainName,
-                                                                   ref int pcchMaxDomainame,
+                                                                   ref int pcchMaxDomainName,
                                                                    StringBuilder pszPassword,
                                                                    ref int pcchMaxPassword);
 
         [DllImport("credui.dll", CharSet = CharSet.Auto)]
-        private static extern int CredUIPromptForWindowsCredentials(ref CREDUI_INFO notUsedHere,
+        private static extern int CredUIPromptForWindowsCredentials(ref CREDUI_INFO pUiInfo,
                                                                         int authError,
                                                                         ref uint authPackage,
                                                                         IntPtr InAuthBuffer,

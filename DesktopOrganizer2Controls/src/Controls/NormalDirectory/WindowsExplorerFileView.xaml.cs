@@ -233,7 +233,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
 
             try
             {
-                RecycleOption questionAwnser = RecycleOption.SendToRecycleBin;
+                RecycleOption recycleOption = RecycleOption.SendToRecycleBin;
                 // Once RememberThisAnswer is saved, the dialog never shows again. The stored text
                 // is parsed back into a RecycleOption. If parsing fails, TryParse leaves the
                 // default value of the enum, not the SendToRecycleBin set above.
@@ -261,7 +261,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
 
                     // Any result other than 0 sends to the recycle bin, so only the Delete button
                     // deletes permanently.
-                    questionAwnser = reply.CommandButtonResult == 0 ? RecycleOption.DeletePermanently : RecycleOption.SendToRecycleBin;
+                    recycleOption = reply.CommandButtonResult == 0 ? RecycleOption.DeletePermanently : RecycleOption.SendToRecycleBin;
 
                     // The answer is persisted by raising an event rather than by writing _config.
                     // The saved value is the enum name, which is what TryParse reads back.
@@ -271,14 +271,14 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         {
                             settingChanged = new Dictionary<ConfigurationSettings, string>
                             {
-                                {ConfigurationSettings.RememberThisAnswer, questionAwnser.ToString()}
+                                {ConfigurationSettings.RememberThisAnswer, recycleOption.ToString()}
                             }
                         });
                     }
                 }
                 else
                 {
-                    System.Enum.TryParse(_config.SavedSettings[ConfigurationSettings.RememberThisAnswer], out questionAwnser);
+                    System.Enum.TryParse(_config.SavedSettings[ConfigurationSettings.RememberThisAnswer], out recycleOption);
                 }
 
 
@@ -292,7 +292,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                         // A permanent delete removes the subdirectories and files first, through
                         // DirectoryIoAsync. Then FileSystem.DeleteDirectory removes the folder
                         // with the chosen RecycleOption; sent to the bin, it takes its contents along.
-                        if (questionAwnser == RecycleOption.DeletePermanently)
+                        if (recycleOption == RecycleOption.DeletePermanently)
                         {
                             foreach (var dir in await DirectoryIoAsync.EnumerateDirectoriesAsync(item.FullPath))
                             {
@@ -305,7 +305,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                             }
                         }
 
-                        FileSystem.DeleteDirectory(item.FullPath, UIOption.OnlyErrorDialogs, questionAwnser);
+                        FileSystem.DeleteDirectory(item.FullPath, UIOption.OnlyErrorDialogs, recycleOption);
                     }
                     else
                     {
@@ -317,7 +317,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 {
                     if (File.Exists(item.FullPath))
                     {
-                        FileSystem.DeleteFile(item.FullPath, UIOption.OnlyErrorDialogs, questionAwnser);
+                        FileSystem.DeleteFile(item.FullPath, UIOption.OnlyErrorDialogs, recycleOption);
                     }
                     else
                     {
