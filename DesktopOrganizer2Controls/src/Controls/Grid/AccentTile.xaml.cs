@@ -27,12 +27,12 @@ namespace DesktopOrganizer2.Controls.Grid
             {
                 // The data context is read dynamically; it must expose a Name member convertible
                 // to string, otherwise the call throws at runtime.
-                dynamic eventArgs = this.DataContext;
-                if (eventArgs != null)
+                dynamic accent = this.DataContext;
+                if (accent != null)
                 {
                     this.OnClick(this, new ChangeAccentColorEventArgs
                     {
-                        Name = (string)eventArgs.Name
+                        Name = (string)accent.Name
                     });
                 }
             }

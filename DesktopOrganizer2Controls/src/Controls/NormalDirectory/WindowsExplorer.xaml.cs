@@ -346,15 +346,15 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
         /// Path bar and button state are updated only when the file list accepts the change; a
         /// failed ChDir leaves them on the old folder.
         /// </summary>
-        public async Task ScreenChDir(string current)
+        public async Task ScreenChDir(string path)
         {
             var vm = this.DataContext as WindowsExplorerViewModel;
-            if (current != _driveView)
+            if (path != _driveView)
             {                             
-                if (await this.FileExplorer.ChDir(current))
+                if (await this.FileExplorer.ChDir(path))
                 {
                     vm.SetButtonState(SelectedState.Location);
-                    this.LocationIndicator.ChDir(current);
+                    this.LocationIndicator.ChDir(path);
                 }
             }
             else

@@ -53,11 +53,11 @@ namespace DesktopOrganizer2.Controls.PersistTab
 
             if (e.AddedItems[0] is TabItem selectedTabItem)
             {
-                SelectedItemProperty(selectedTabItem);
+                SetSelectedItemFromTab(selectedTabItem);
             }
         }
 
-        private void SelectedItemProperty(TabItem selectedTabItem)
+        private void SetSelectedItemFromTab(TabItem selectedTabItem)
         {
             // Writes back the source model, not the TabItem; nothing is written if the DataContext
             // is not in the source.

@@ -47,8 +47,8 @@ namespace DesktopOrganizer2.Controls.SCPSFTP
         /// </summary>
         public static void HostChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            var host = source as SFTPConnectionConfiguration;
-            host.Hostname = e.NewValue as string;
+            var control = source as SFTPConnectionConfiguration;
+            control.Hostname = e.NewValue as string;
         }
 
         /// <summary>
@@ -75,8 +75,8 @@ namespace DesktopOrganizer2.Controls.SCPSFTP
 
         public static void UsernameChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            var host = source as SFTPConnectionConfiguration;
-            host.Username = e.NewValue as string;
+            var control = source as SFTPConnectionConfiguration;
+            control.Username = e.NewValue as string;
         }
 
         public string Username
@@ -101,8 +101,8 @@ namespace DesktopOrganizer2.Controls.SCPSFTP
         /// </summary>
         public static void PasswordChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            var host = source as SFTPConnectionConfiguration;
-            host.Password = e.NewValue as string;
+            var control = source as SFTPConnectionConfiguration;
+            control.Password = e.NewValue as string;
         }
 
         public string Password

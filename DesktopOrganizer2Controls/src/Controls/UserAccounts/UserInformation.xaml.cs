@@ -87,11 +87,11 @@ namespace DesktopOrganizer2.Controls.UserAccounts
 
             // The source is the row's "X" button, and its DataContext is that row's connection.
             var item = e.Source as FrameworkElement;
-            var cmdVM = item.DataContext as IConnectionInfo;
+            var clickedConnection = item.DataContext as IConnectionInfo;
 
             // Matching by Id deletes the list's own instance; this does not depend on the current
             // selection.
-            var connection = vm.AvailableConfiguration.FirstOrDefault( x => x.Id == cmdVM.Id );
+            var connection = vm.AvailableConfiguration.FirstOrDefault( x => x.Id == clickedConnection.Id );
             vm.RemoveConfiguration( connection );
         }
 

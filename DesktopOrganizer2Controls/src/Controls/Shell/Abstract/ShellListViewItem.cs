@@ -15,7 +15,7 @@ public abstract class ShellListViewItem<T> : ListViewItem
 {
     private static readonly ILog logger = LogManager.GetLogger(typeof(ShellListViewItem<T>).FullName);
     private GenericShellListView<T> _parent;
-    private System.Timers.Timer _measure;
+    private System.Timers.Timer _dragTimer;
 
     public ShellListViewItem(GenericShellListView<T> parent)
     {
@@ -23,9 +23,9 @@ public abstract class ShellListViewItem<T> : ListViewItem
         Cursor = System.Windows.Input.Cursors.Hand;
         // One-shot 700 ms timer: holding the button that long on an item starts a drag; mouse up
         // or leaving the item cancels it.
-        _measure = new System.Timers.Timer(700);
-        _measure.AutoReset = false;
-        _measure.Elapsed += _measure_Elapsed_initiate_drag;
+        _dragTimer = new System.Timers.Timer(700);
+        _dragTimer.AutoReset = false;
+        _dragTimer.Elapsed += DragTimer_Elapsed;
         Background = new SolidColorBrush(Colors.Transparent);
     }
 
@@ -33,14 +33,14 @@ public abstract class ShellListViewItem<T> : ListViewItem
     /// System.Timers fires on a thread-pool thread, so the work is marshalled to the UI dispatcher
     /// before touching WPF state.
     /// </summary>
-    private async void _measure_Elapsed_initiate_drag(object? sender, System.Timers.ElapsedEventArgs e)
+    private async void DragTimer_Elapsed(object? sender, System.Timers.ElapsedEventArgs e)
     {
 
         await Application.Current.Dispatcher.Invoke(async () =>
         {
-            if (DataContext is IGenericFileSystemObject streamReader)
+            if (DataContext is IGenericFileSystemObject fileSystemObject)
             {
-                logger.Debug("Initiate drag " + streamReader.FullPath);
+                logger.Debug("Initiate drag " + fileSystemObject.FullPath);
                 // Selection is stopped first so moving over other items during the drag does not
                 // add them to the selection.
                 _parent.StopSelecting();
@@ -110,17 +110,17 @@ public abstract class ShellListViewItem<T> : ListViewItem
             _parent.ClearSelection(true);
             IsSelected = true;
         }
-        _measure.Start();
+        _dragTimer.Start();
         base.OnPreviewMouseLeftButtonDown(e);
     }
 
     protected override void OnPreviewMouseUp(MouseButtonEventArgs e)
     {
-        _measure.Stop();
+        _dragTimer.Stop();
         base.OnPreviewMouseUp(e);
     }
     protected override void OnMouseLeave(MouseEventArgs e)
     {
-        _measure.Stop();
+        _dragTimer.Stop();
     }
 }
