@@ -152,17 +152,17 @@ namespace DesktopOrganizer2.Controls.FTP
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             // WebDAV connections use this control too.
-            if (DataContext is ConnectionInfoAbstract FTPInfo)
+            if (DataContext is ConnectionInfoAbstract connectionInfo)
             {
-                NetworkCredential credentials = task.GetCredentials(FTPInfo.Hostname);
+                NetworkCredential credentials = task.GetCredentials(connectionInfo.Hostname);
                 // Both fields empty means the prompt was cancelled or failed, and the stored
                 // values are left untouched.
                 if (string.IsNullOrEmpty(credentials.UserName) && string.IsNullOrEmpty(credentials.Password))
                 {
                     return;
                 }
-                FTPInfo.Username = credentials.UserName;
-                FTPInfo.Password = credentials.Password;
+                connectionInfo.Username = credentials.UserName;
+                connectionInfo.Password = credentials.Password;
                 // The model fields are written directly, so change notices are raised by hand for
                 // the two bound names.
                 NotifyPropertyChanged("Username");

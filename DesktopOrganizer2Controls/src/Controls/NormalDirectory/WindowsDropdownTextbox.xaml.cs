@@ -78,8 +78,8 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
         /// </summary>
         public static void ExplorerPathChangeCallback(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
-            var c = source as WindowsDropdownTextbox;
-            c.ChDir(e.NewValue as string);
+            var textbox = source as WindowsDropdownTextbox;
+            textbox.ChDir(e.NewValue as string);
         }
 
         public string ExplorerPath
@@ -97,13 +97,13 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             // items and the menu opens with whatever list it held last.
             if (btn.DataContext.GetType() == typeof(MiddlePart))
             {
-                var m = btn.DataContext as MiddlePart;
-                m.FullPath = PathHelper.FixDrivePath(m.FullPath);
+                var middlePart = btn.DataContext as MiddlePart;
+                middlePart.FullPath = PathHelper.FixDrivePath(middlePart.FullPath);
                 // Directory.GetDirectories throws if the folder is missing or access is denied;
                 // then no menu opens.
                 try
                 {
-                    var items = Directory.GetDirectories(m.FullPath) .Select(x => new DesktopOrganizer2.DataModels.UI.DropDownTextBoxPart.MiddlePart() { FullPath = x, Name = PathHelper.FixDrivePath(PathHelper.GetDirectoryLastName(x)) });
+                    var items = Directory.GetDirectories(middlePart.FullPath) .Select(x => new DesktopOrganizer2.DataModels.UI.DropDownTextBoxPart.MiddlePart() { FullPath = x, Name = PathHelper.FixDrivePath(PathHelper.GetDirectoryLastName(x)) });
                     menu.ItemsSource = items;
                 }
                 catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
@@ -130,8 +130,8 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             if (e.Handled)
                 return;
 
-            var s = sender as System.Windows.Controls.MenuItem;
-            var item = (s.DataContext as DesktopOrganizer2.Interfaces.IDropdownTextboxPart);
+            var menuItem = sender as System.Windows.Controls.MenuItem;
+            var item = (menuItem.DataContext as DesktopOrganizer2.Interfaces.IDropdownTextboxPart);
 
             if (this.OnSelectDirectory == null)
                 return;
@@ -144,11 +144,11 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             if (e.Handled)
                 return;
 
-            var s = sender as System.Windows.Controls.Border;
-            if (s == null)
+            var border = sender as System.Windows.Controls.Border;
+            if (border == null)
                 return;
 
-            var item = (s.DataContext as DesktopOrganizer2.Interfaces.IDropdownTextboxPart);
+            var item = (border.DataContext as DesktopOrganizer2.Interfaces.IDropdownTextboxPart);
             if (item == null)
                 return;
 

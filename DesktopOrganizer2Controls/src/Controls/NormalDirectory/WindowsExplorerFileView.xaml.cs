@@ -153,7 +153,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             if (DataContext is WindowsDirectoryFileViewModel vm)
             {
                 ClearSelection();
-                var t = await vm.ChDirAsync(path);
+                var changed = await vm.ChDirAsync(path);
 
                 // After a directory change, the first entry is selected so that keyboard
                 // navigation has a starting point.
@@ -161,7 +161,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                     ListContents.SelectedItem = vm.FilesystemObjects.First();
 
 
-                return t;
+                return changed;
             }
 
             return false;
@@ -183,15 +183,15 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             // C:\a\b becomes C:\a. A single segment such as C:\ goes to the drive list instead. A
             // UNC path gets its leading \\ back because RemoveEmptyEntries stripped it, so
             // \\srv\share becomes \\srv.
-            var things = CurrentDirectory.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
+            var segments = CurrentDirectory.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
             bool unc = CurrentDirectory.StartsWith(@"\\");
-            if (things.Count > 1)
+            if (segments.Count > 1)
             {
-                things.RemoveAt(things.Count - 1);
+                segments.RemoveAt(segments.Count - 1);
 
-                var back = unc ? @"\\" + PathHelper.FixDrivePath(string.Join("\\", things)) : PathHelper.FixDrivePath(string.Join("\\", things));
+                var parentPath = unc ? @"\\" + PathHelper.FixDrivePath(string.Join("\\", segments)) : PathHelper.FixDrivePath(string.Join("\\", segments));
 
-                return new Tuple<SelectedState, string>(SelectedState.Directory, back);
+                return new Tuple<SelectedState, string>(SelectedState.Directory, parentPath);
             }
 
 

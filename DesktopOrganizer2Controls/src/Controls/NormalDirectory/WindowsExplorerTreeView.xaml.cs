@@ -41,7 +41,7 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
         /// </summary>
         public async Task ChDir(string path)
         {
-            await (this.DataContext as WindowsExplorerDirectoryTreeViewModel).TraverseToPath(path, (o) =>
+            await (this.DataContext as WindowsExplorerDirectoryTreeViewModel).TraverseToPath(path, (foundDirectory) =>
             {
                 foreach (var child in Directories.Items)
                 {
@@ -51,21 +51,21 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                     // folder not yet realized in the visual tree is not scrolled to.
                     var childrenSearch = Lookup.FindVisualChildren<OptionalExpander>(visual);
 
-                    foreach (OptionalExpander trig in childrenSearch)
+                    foreach (OptionalExpander expander in childrenSearch)
                     {
-                        var dataContext = trig.DataContext as WindowsDirectory;
+                        var dataContext = expander.DataContext as WindowsDirectory;
 
                         // A match on either the reported node or the final path scrolls it into
                         // view and stops searching this container.
-                        if (dataContext != null && dataContext.FullPath == o.FullPath)
+                        if (dataContext != null && dataContext.FullPath == foundDirectory.FullPath)
                         {
-                            trig.BringIntoView();
+                            expander.BringIntoView();
                             break;
                         }
 
                         if (dataContext != null && dataContext.FullPath == path)
                         {
-                            trig.BringIntoView();
+                            expander.BringIntoView();
                             break;
                         }
                     }

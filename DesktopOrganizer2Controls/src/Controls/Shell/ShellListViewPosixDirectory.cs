@@ -72,13 +72,13 @@ public class ShellListViewPosixDirectory : GenericShellListView<IPosixSystemObje
             // The container is null if the item has not been generated (for example scrolled out
             // of a virtualized view); then no text box is found and focus is not moved.
             var container = ItemContainerGenerator.ContainerFromItem(selectedItems.First()) as UIElement;
-            var cpos = Lookup.FindChild<TextBox>(container, "EditText");
-            if (cpos != null)
+            var editText = Lookup.FindChild<TextBox>(container, "EditText");
+            if (editText != null)
             {
-                cpos.Focusable = true;
-                cpos.Focus();
-                cpos.SelectAll();
-                Keyboard.Focus(cpos);
+                editText.Focusable = true;
+                editText.Focus();
+                editText.SelectAll();
+                Keyboard.Focus(editText);
             }
         }
     }

@@ -41,13 +41,13 @@ public class ShellListViewWindowsDirectory : GenericShellListView<IWindowsFileSy
         {
             selectedItems.First().SetNextAction(FileNextAction.Rename);
             var container = ItemContainerGenerator.ContainerFromItem(selectedItems.First()) as UIElement;
-            var cpos = Lookup.FindChild<TextBox>(container, "EditText");
-            if (cpos != null)
+            var editText = Lookup.FindChild<TextBox>(container, "EditText");
+            if (editText != null)
             {
-                cpos.Focusable = true;
-                cpos.Focus();
-                cpos.SelectAll();
-                Keyboard.Focus(cpos);
+                editText.Focusable = true;
+                editText.Focus();
+                editText.SelectAll();
+                Keyboard.Focus(editText);
             }
         }
     }

@@ -35,14 +35,14 @@ public abstract class GenericShellListView<T> : ListView
     public abstract Task StartDragDrop();
     static GenericShellListView()
     {
-        var g = new System.Windows.Controls.Grid();
+        var grid = new System.Windows.Controls.Grid();
         var rect = new Rectangle();
         rect.Fill = BackgroundImageGit;
         rect.Height = 50;
         rect.Width = 50;
-        g.Children.Add(rect);
+        grid.Children.Add(rect);
 
-        TopRightVisual.Visual = g;
+        TopRightVisual.Visual = grid;
         TopRightVisual.TileMode = TileMode.None;
         TopRightVisual.Stretch = Stretch.None;
         TopRightVisual.AlignmentY = AlignmentY.Top;
