@@ -77,7 +77,7 @@ namespace DesktopOrganizer2.Controls.AmazonS3Bucket {
 
     public event PropertyChangedEventHandler PropertyChanged;
 
-    private void Button_Click( object sender, RoutedEventArgs e ) {
+    private void Credentials_Click( object sender, RoutedEventArgs e ) {
       if ( DataContext is S3ConnectionInfo vm ) {
         // The dialog is opened for the currently selected region. Empty key and secret together
         // mean the dialog was dismissed.

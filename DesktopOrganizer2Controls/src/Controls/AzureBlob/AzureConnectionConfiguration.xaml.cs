@@ -34,7 +34,7 @@ namespace DesktopOrganizer2.Controls.AzureBlob {
 
 
       // The dialog service is resolved only outside the designer, so task stays null at design
-      // time and Button_Click would fail there.
+      // time and Credentials_Click would fail there.
       if ( ! IsInDesignModeStatic ) {
         task = Infrastructure.Ioc.resolver.GetInstance<IDesktopOrganizerTaskDialog>();
       }
@@ -86,7 +86,7 @@ namespace DesktopOrganizer2.Controls.AzureBlob {
     /// Asks for credentials through the task dialog. When both user name and password come back
     /// empty, this is taken as a cancel and the stored values are left unchanged.
     /// </summary>
-    private void Button_Click( object sender, RoutedEventArgs e ) {
+    private void Credentials_Click( object sender, RoutedEventArgs e ) {
       if ( DataContext is AzureConnectionInfo vm ) {
         NetworkCredential output = task.GetCredentials( "Azure Blob" );
 

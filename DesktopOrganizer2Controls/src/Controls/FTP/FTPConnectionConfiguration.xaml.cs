@@ -149,7 +149,7 @@ namespace DesktopOrganizer2.Controls.FTP
         /// Opens the system credentials prompt for the current host and copies what the user enters
         /// into the model.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Credentials_Click(object sender, RoutedEventArgs e)
         {
             // WebDAV connections use this control too.
             if (DataContext is ConnectionInfoAbstract connectionInfo)

@@ -18,7 +18,7 @@ namespace DesktopOrganizer2.Controls.Feature
         /// Checks both fields again in code, because binding rules only mark bad input and do not
         /// stop the click.
         /// </summary>
-        private async void Button_Click(object sender, RoutedEventArgs e)
+        private async void Send_Click(object sender, RoutedEventArgs e)
         {
             // Throws if the DataContext is not a FeatureSuggestionViewModel.
             ViewModels.Model.FeatureSuggestionViewModel context = (DataContext as ViewModels.Model.FeatureSuggestionViewModel);

@@ -22,7 +22,7 @@ namespace DesktopOrganizer2.Controls.Options
         /// Sends the single edited setting and its current value as a one-entry dictionary; a
         /// DataContext that is not a StringWriteableSettingValue throws here.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Save_Click(object sender, RoutedEventArgs e)
         {
             StringWriteableSettingValue writableString =
                 this.DataContext as StringWriteableSettingValue;

@@ -120,7 +120,7 @@ namespace DesktopOrganizer2.Controls.SCPSFTP
         /// <summary>
         /// Asks for credentials for the current host and copies them into the connection info.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Credentials_Click(object sender, RoutedEventArgs e)
         {
             // SCP connections use this control too.
             ConnectionInfoAbstract sftpConnectionInfo = this.DataContext as ConnectionInfoAbstract;
