@@ -157,7 +157,7 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             // goes back to the awaiting caller.
             try
             {
-                await vm.ChDirAsync(posixSystemObject as IPosixSystemObject);
+                await vm.ChDirAsync(posixSystemObject);
             }
             catch (PermissionDeniedException)
             {
