@@ -31,7 +31,7 @@ namespace DesktopOrganizer2.Controls
         void DebugView_Loaded(object sender, RoutedEventArgs e)
         {
             SetOnlineVersionInformation();
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
 

@@ -28,7 +28,7 @@ namespace DesktopOrganizer2.Controls
         /// </summary>
         void FeatureSuggestionView_Loaded(object sender, RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
     }

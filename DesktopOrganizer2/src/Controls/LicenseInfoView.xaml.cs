@@ -29,7 +29,7 @@ namespace DesktopOrganizer2.Controls
         /// </summary>
         void LicenseInfoView_Loaded(object sender, RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
 
             // Shows the saved registration state; without a saved value the install is not registered.
             var config = Ioc.resolver.GetInstance<IConfigurationContainer>();

@@ -25,7 +25,7 @@ namespace DesktopOrganizer2.Controls
 
         void ListApplicationsView_Loaded(object sender, RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
         /// <summary>

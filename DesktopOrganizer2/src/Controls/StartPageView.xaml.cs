@@ -50,7 +50,7 @@ namespace DesktopOrganizer2.Controls
             // A clear request force-closes every flyout, because no flyout carries an empty tag.
             Domain.Register<ClearWindowOfFlyoutsEvent>(Id, flyout => ControlFlyouts(string.Empty, true));
 
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace DesktopOrganizer2.Controls {
         /// Places the menu toggle on the view's grid each time the view loads.
         /// </summary>
         private void TransferTabView_Loaded(object sender, RoutedEventArgs e) {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
 

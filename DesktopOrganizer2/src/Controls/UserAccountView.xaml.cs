@@ -19,7 +19,7 @@ namespace DesktopOrganizer2.Controls
         /// </summary>
         private void UserAccountView_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
     }
 }

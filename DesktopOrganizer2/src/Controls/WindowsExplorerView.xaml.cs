@@ -22,7 +22,7 @@ namespace DesktopOrganizer2.Controls
 
         private void WindowsExplorerView_Loaded(object sender, RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace DesktopOrganizer2.Controls.Base {
 
     /// <summary>
     /// Each time an AdornerUpdateEvent arrives, the menu adorner is taken off the element set by
-    /// PlaceMenuTroggleOn, then added again after 310 ms on the UI thread.
+    /// PlaceMenuToggleOn, then added again after 310 ms on the UI thread.
     /// </summary>
     private void TabBase_Loaded( object sender, RoutedEventArgs e ) {
       // Register to receive a AdornerUpdate event
@@ -74,7 +74,7 @@ namespace DesktopOrganizer2.Controls.Base {
                                                    return;
                                                  }
 
-                                                 // Returns straight away when PlaceMenuTroggleOn has
+                                                 // Returns straight away when PlaceMenuToggleOn has
                                                  // not been called yet or the element has no adorner
                                                  // layer.
                                                  AdornerLayer adornerLayer = _uiElement == null ? null : AdornerLayer.GetAdornerLayer( _uiElement );
@@ -102,7 +102,7 @@ namespace DesktopOrganizer2.Controls.Base {
                                                } );
     }
 
-    protected void PlaceMenuTroggleOn( UIElement element ) {
+    protected void PlaceMenuToggleOn( UIElement element ) {
       _uiElement = element;
       ( AdornerLayer.GetAdornerLayer( element ) )?.Add( new MenuAdorner( element ) );
     }

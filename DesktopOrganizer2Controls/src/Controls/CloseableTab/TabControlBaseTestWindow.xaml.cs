@@ -20,13 +20,13 @@ namespace DesktopOrganizer2.Controls.CloseableTab
         /// </summary>
         private void TabControlBaseTestWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            PlaceMenuTroggleOn(grid);
+            PlaceMenuToggleOn(grid);
         }
 
         /// <summary>
         /// Does nothing when the element has no adorner layer yet, for example before it is loaded.
         /// </summary>
-        protected void PlaceMenuTroggleOn(UIElement element)
+        protected void PlaceMenuToggleOn(UIElement element)
         {
             AdornerLayer layer = 
                 AdornerLayer.GetAdornerLayer(element);
