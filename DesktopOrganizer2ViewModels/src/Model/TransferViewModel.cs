@@ -52,7 +52,7 @@ namespace DesktopOrganizer2.ViewModels.Model
         private bool _canUpload;
         public GridLength INITIALDETAILHEIGHT = new GridLength(0);
         public GridLength INITIALMASTERDETAILHEIGHT = new GridLength(30);
-        public GridLength DESGININITIALDETAILHEIGHT = new GridLength(0);
+        public GridLength DESIGNINITIALDETAILHEIGHT = new GridLength(0);
         public GridLength DESIGNINITIALMASTERDETAILHEIGHT = new GridLength(200);
 
         private IEnumerable<ConnectionInfoAbstract> _connections;
@@ -72,7 +72,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _connectionRepository = new FakeConnectionInfoAbstractRepository();
                 _windowsFilesystemFactory = Substitute.For<WindowsFilesystemFactory>(new object[]{ Substitute.For<INativeFileOperations>() });
 
-                DetailsRowHeight = DESGININITIALDETAILHEIGHT;
+                DetailsRowHeight = DESIGNINITIALDETAILHEIGHT;
                 MasterDetailsRowHeight = DESIGNINITIALMASTERDETAILHEIGHT;
                 DetailsVisible = false;
                 Busy = false;
@@ -469,7 +469,7 @@ namespace DesktopOrganizer2.ViewModels.Model
             });
         }
 
-        public void TroggleDetailsExpander(bool nextState)
+        public void ToggleDetailsExpander(bool nextState)
         {
             DetailsVisible = nextState;
             // When the details are shown they take the remaining height (1*) and the master area

@@ -51,7 +51,7 @@ namespace DesktopOrganizer2.Controls.FavoriteApplications
                             // Each dropped file becomes a new entry with a fresh Guid and
                             // Guid.Empty as its last argument; dropping the same file twice adds
                             // it twice.
-                            vm.AddToListedApplicaitons(new DataModels.Business.Application(Guid.NewGuid(), pureName, fullFile, Guid.Empty));
+                            vm.AddToListedApplications(new DataModels.Business.Application(Guid.NewGuid(), pureName, fullFile, Guid.Empty));
                         }
                     }
                 }

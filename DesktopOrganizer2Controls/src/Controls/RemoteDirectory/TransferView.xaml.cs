@@ -664,13 +664,13 @@ namespace DesktopOrganizer2.Controls.RemoteDirectory
             TransferViewModel vm = DataContext as TransferViewModel;
             // The view model receives the visibility the details list should switch to, the
             // opposite of the one it has now.
-            vm.TroggleDetailsExpander(DetailsList.Visibility == Visibility.Visible ? false : true);
+            vm.ToggleDetailsExpander(DetailsList.Visibility == Visibility.Visible ? false : true);
         }
 
         private void DetailsExpander_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             TransferViewModel vm = DataContext as TransferViewModel;
-            vm.TroggleDetailsExpander(DetailsList.Visibility == Visibility.Visible ? false : true);
+            vm.ToggleDetailsExpander(DetailsList.Visibility == Visibility.Visible ? false : true);
         }
 
         private async void Download_Click(object sender, RoutedEventArgs e)

@@ -98,7 +98,7 @@ namespace DesktopOrganizer2.Controls.UserAccounts
         /// <summary>
         /// This also fires when the selection is cleared in code, and null is then passed on.
         /// </summary>
-        private void ListView_SelectionChanged( object sender , System.Windows.Controls.SelectionChangedEventArgs e ) => ( this.DataContext as UserInformationViewModel ).SelectConfiguraion( ConfigItems.SelectedItem as IConnectionInfo );
+        private void ListView_SelectionChanged( object sender , System.Windows.Controls.SelectionChangedEventArgs e ) => ( this.DataContext as UserInformationViewModel ).SelectConfiguration( ConfigItems.SelectedItem as IConnectionInfo );
 
         private void ControlBase_KeyDown( object sender , KeyEventArgs e )
         {
@@ -108,7 +108,7 @@ namespace DesktopOrganizer2.Controls.UserAccounts
             if ( e.Key == Key.Escape )
             {
                 ConfigItems.SelectedItem = null;
-                vm.SelectConfiguraion( null );
+                vm.SelectConfiguration( null );
             }
         }
 
@@ -117,7 +117,7 @@ namespace DesktopOrganizer2.Controls.UserAccounts
             var vm = this.DataContext as UserInformationViewModel;
 
             ConfigItems.SelectedItem = null;
-            vm.SelectConfiguraion( null );
+            vm.SelectConfiguration( null );
         }
 
         private void AddOneDrive_Click( object sender , RoutedEventArgs e ) => ( this.DataContext as UserInformationViewModel ).AddConfiguration( new OneDriveConnectionInfo() );

@@ -83,7 +83,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
 
         }
 
-        public void AddToListedApplicaitons(Application application)
+        public void AddToListedApplications(Application application)
         {
             _applicationRepository.Add(application);
             ReloadApplications();

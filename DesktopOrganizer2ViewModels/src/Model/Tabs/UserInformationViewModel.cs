@@ -77,7 +77,7 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
         /// <summary>
         /// Keeps the active list at zero or one item. A null argument just clears the selection.
         /// </summary>
-        public void SelectConfiguraion(IConnectionInfo item)
+        public void SelectConfiguration(IConnectionInfo item)
         {
             this._activeConfiguration.Clear();
             if (item != null)
