@@ -13,9 +13,9 @@ namespace DesktopOrganizer2.Validation
         {
             // Null is reported as invalid rather than throwing.
             if (value == null)
-                return new ValidationResult(false, TextProdivder.InvalidEmailAddress);
+                return new ValidationResult(false, TextProvider.InvalidEmailAddress);
             if (!(value.ToString().Contains(".") && value.ToString().Contains("@")))
-                return new ValidationResult(false, TextProdivder.InvalidEmailAddress);
+                return new ValidationResult(false, TextProvider.InvalidEmailAddress);
             return ValidationResult.ValidResult;
         }
     }

@@ -15,7 +15,7 @@ namespace DesktopOrganizer2.Validation
         {
             // A null value throws here instead of giving a ValidationResult.
             if (!int.TryParse(value.ToString(), out _))
-                return new ValidationResult(false, TextProdivder.ValueMustBeANumber);
+                return new ValidationResult(false, TextProvider.ValueMustBeANumber);
             return ValidationResult.ValidResult;
         }
     }

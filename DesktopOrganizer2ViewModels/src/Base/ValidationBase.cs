@@ -9,6 +9,6 @@ namespace DesktopOrganizer2.Base
     /// </summary>
     public abstract class ValidationBase : ValidationRule
     {
-        protected readonly ILanguage TextProdivder = LanguageProvider.CurrentLanguage;
+        protected readonly ILanguage TextProvider = LanguageProvider.CurrentLanguage;
     }
 }
