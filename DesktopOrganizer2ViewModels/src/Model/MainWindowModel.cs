@@ -48,7 +48,7 @@ namespace DesktopOrganizer2.ViewModels.Model
         private bool _applicationShouldBeUpdated;
         private bool _searchIndexShouldBeUpdated;
         private bool _progressBarVisibility;
-        private int? _discoverdApplicationsCount;
+        private int? _discoveredApplicationsCount;
         private TabManagerViewModel _tabManager;
         private static readonly ILog logger = LogManager.GetLogger(typeof(MainWindowModel).FullName);
         public MainWindowModel()
@@ -145,23 +145,23 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _progressBarVisibility = true;
                 // The count restarts at 0 on each discovery run so that additions from the
                 // discovered events begin from zero.
-                _discoverdApplicationsCount = 0;
+                _discoveredApplicationsCount = 0;
                 RaisePropertyChanged("ProgressBarVisibility");
                 _searchIndexShouldBeUpdated = false;
                 RaisePropertyChanged("SearchIndexShouldBeUpdated");
             });
-            Domain.Register<ApplicationIsDiscoveredEvent>(Id, (discoverd) =>
+            Domain.Register<ApplicationIsDiscoveredEvent>(Id, (discovered) =>
             {
                 // Adding to a null int? yields null, so discovered events that arrive outside a
                 // start/stop pair leave the count at null.
-                _discoverdApplicationsCount = _discoverdApplicationsCount + discoverd.Number;
+                _discoveredApplicationsCount = _discoveredApplicationsCount + discovered.Number;
                 RaisePropertyChanged("DiscoveredApplicationsCount");
             });
             Domain.Register<ApplicationStopDiscoveringEvent>(Id, (startedEvent) =>
             {
                 _progressBarVisibility = false;
                 // Null rather than 0 marks that no discovery is running.
-                _discoverdApplicationsCount = null;
+                _discoveredApplicationsCount = null;
                 RaisePropertyChanged("ProgressBarVisibility");
             });
             Domain.Register<ApplicationLicenseStateChanged>(Id, (changeEvent) =>
@@ -433,7 +433,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
         public int? DiscoveredApplicationsCount
         {
-            get { return _discoverdApplicationsCount; }
+            get { return _discoveredApplicationsCount; }
         }
 
         /// <summary>

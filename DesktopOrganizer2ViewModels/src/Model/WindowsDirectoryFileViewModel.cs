@@ -272,20 +272,20 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// A location is pushed only when its FullPath differs from the top of the stack, so
         /// refreshing the same folder adds no duplicates.
         /// </summary>
-        public void AddToHistory(IWindowsFileSystemObject historicalLocaltion)
+        public void AddToHistory(IWindowsFileSystemObject historicalLocation)
         {
-            if (historicalLocaltion == null) throw new ArgumentNullException("historicalLocaltion");
+            if (historicalLocation == null) throw new ArgumentNullException("historicalLocation");
 
             if (_history.Any())
             {
-                if (!string.Equals(historicalLocaltion.FullPath, _history.First().FullPath))
+                if (!string.Equals(historicalLocation.FullPath, _history.First().FullPath))
                 {
-                    _history.Push(historicalLocaltion);
+                    _history.Push(historicalLocation);
                 }
             }
             else
             {
-                _history.Push(historicalLocaltion);
+                _history.Push(historicalLocation);
             }
         }
 
