@@ -115,21 +115,21 @@ namespace DesktopOrganizer2.ViewModels.Model
                         // whose CurrentPath no longer matches the shown directory are ignored.
                         if (mutation.CurrentPath == CurrentDirectory)
                         {
-                        foreach (var obj in mutation.Added)
-                            _fileSystemObjects.Add(obj);
+                        foreach (var added in mutation.Added)
+                            _fileSystemObjects.Add(added);
 
                         // Deletions match on FullPath only, because the deleted object is always
                         // built as a WindowsFile with a new Guid, even when a directory was
                         // removed.
-                        foreach (var obj in mutation.Deleted)
-                            _fileSystemObjects.RemoveWhere(x => x.FullPath == obj.FullPath);
+                        foreach (var deleted in mutation.Deleted)
+                            _fileSystemObjects.RemoveWhere(x => x.FullPath == deleted.FullPath);
 
                         // A rename removes the old entry by path before adding the new one, so the
                         // replacement never sits next to its stale entry.
-                        foreach (var obj in mutation.Renamed)
+                        foreach (var rename in mutation.Renamed)
                         {
-                            _fileSystemObjects.RemoveWhere(x => x.FullPath == obj.Key.FullPath);
-                            _fileSystemObjects.Add(obj.Value);
+                            _fileSystemObjects.RemoveWhere(x => x.FullPath == rename.Key.FullPath);
+                            _fileSystemObjects.Add(rename.Value);
                         }
 
                         OrderFiles(_fileSystemObjects, true);
@@ -190,11 +190,11 @@ namespace DesktopOrganizer2.ViewModels.Model
 
             fileSystemObjects = new HashSet<IWindowsFileSystemObject>(directories, new IWindowsFileSystemObjectIEqualityComparer());
 
-            foreach (var obj in shares)
-                fileSystemObjects.Add(obj);
+            foreach (var share in shares)
+                fileSystemObjects.Add(share);
 
-            foreach (var obj in files)
-                fileSystemObjects.Add(obj);
+            foreach (var file in files)
+                fileSystemObjects.Add(file);
 
             if (!string.IsNullOrEmpty(contains))
             {
@@ -261,10 +261,10 @@ namespace DesktopOrganizer2.ViewModels.Model
             RaisePropertyChanged("ToCopy");
         }
 
-        public void QueueToCopy(IWindowsFileSystemObject obj)
+        public void QueueToCopy(IWindowsFileSystemObject item)
         {
-            if (obj == null) throw new ArgumentNullException("obj");
-            _toCopy.Add(obj);
+            if (item == null) throw new ArgumentNullException("item");
+            _toCopy.Add(item);
             RaisePropertyChanged("ToCopy");
         }
 
@@ -323,10 +323,10 @@ namespace DesktopOrganizer2.ViewModels.Model
             RaisePropertyChanged("ToCut");
         }
 
-        public void QueueToCut(IWindowsFileSystemObject obj)
+        public void QueueToCut(IWindowsFileSystemObject item)
         {
-            if (obj == null) throw new ArgumentNullException("obj");
-            _toCut.Add(obj);
+            if (item == null) throw new ArgumentNullException("item");
+            _toCut.Add(item);
             RaisePropertyChanged("ToCut");
         }
 
@@ -344,14 +344,14 @@ namespace DesktopOrganizer2.ViewModels.Model
         public void RenameItem()
         {
             // First throws when no item is being edited.
-            var obj = _fileSystemObjects.Where(x => x.IsEditing).First();
+            var editedItem = _fileSystemObjects.Where(x => x.IsEditing).First();
         }
 
-        public void StartEdit(Guid Id)
+        public void StartEdit(Guid id)
         {
             Domain.Raise(new ForceFilesystemRenameEvent
             {
-                Id = Id
+                Id = id
             });
         }
 
@@ -359,11 +359,11 @@ namespace DesktopOrganizer2.ViewModels.Model
         {
             // First throws when no item is being edited, so the null check after it never sees
             // null.
-            var obj = _fileSystemObjects.Where(x => x.IsEditing).First();
+            var editedItem = _fileSystemObjects.Where(x => x.IsEditing).First();
 
-            if (obj != null)
+            if (editedItem != null)
             {
-                obj.SetNextAction(FileNextAction.None);
+                editedItem.SetNextAction(FileNextAction.None);
             }
         }
 
@@ -496,22 +496,22 @@ namespace DesktopOrganizer2.ViewModels.Model
                 var files = await DirectoryIoAsync.GetFilesAsync(CurrentDirectory);
                 var fileSystemObjects = new HashSet<IWindowsFileSystemObject>(new IWindowsFileSystemObjectIEqualityComparer());
 
-                foreach (var s in dirs)
+                foreach (var directoryPath in dirs)
                 {
                     // Subdirectories whose path does not resolve to a non-empty string are left
                     // out of the listing.
-                    var valid = await _testForValidHandle.ResolvePathAsync(s);
+                    var valid = await _testForValidHandle.ResolvePathAsync(directoryPath);
 
                     if (!string.IsNullOrEmpty(valid))
-                        fileSystemObjects.Add(_fileObjectFactory.Produce<WindowsDirectory>(s));
+                        fileSystemObjects.Add(_fileObjectFactory.Produce<WindowsDirectory>(directoryPath));
                 }
 
-                foreach (var s in files)
+                foreach (var filePath in files)
                 {
                     // Symbolic entries are left out of files here and of watcher creations as
                     // well.
-                    if (!PathHelper.IsSymbolic(s))
-                        fileSystemObjects.Add(_fileObjectFactory.Produce<WindowsFile>(s));
+                    if (!PathHelper.IsSymbolic(filePath))
+                        fileSystemObjects.Add(_fileObjectFactory.Produce<WindowsFile>(filePath));
                 }
 
                 OrderFiles(fileSystemObjects);
@@ -606,8 +606,8 @@ namespace DesktopOrganizer2.ViewModels.Model
 
         public void UnsetFocus()
         {
-            foreach (var obj in _fileSystemObjects)
-                obj.SetNextAction(FileNextAction.None);
+            foreach (var item in _fileSystemObjects)
+                item.SetNextAction(FileNextAction.None);
         }
 
         /// <summary>
@@ -616,9 +616,9 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// </summary>
         public void SetFocus(string fullPath)
         {
-            foreach (var obj in _fileSystemObjects)
-                if (obj.FullPath == fullPath)
-                    obj.SetNextAction(FileNextAction.Focusing);
+            foreach (var item in _fileSystemObjects)
+                if (item.FullPath == fullPath)
+                    item.SetNextAction(FileNextAction.Focusing);
         }
 
         /// <summary>
