@@ -157,7 +157,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _discoveredApplicationsCount = _discoveredApplicationsCount + discovered.Number;
                 RaisePropertyChanged("DiscoveredApplicationsCount");
             });
-            Domain.Register<ApplicationStopDiscoveringEvent>(Id, (startedEvent) =>
+            Domain.Register<ApplicationStopDiscoveringEvent>(Id, (stoppedEvent) =>
             {
                 _progressBarVisibility = false;
                 // Null rather than 0 marks that no discovery is running.

@@ -49,9 +49,8 @@ namespace DesktopOrganizer2.ViewModels.Model {
         {
             get
             {
-                var d = _transformPath.ConvertPosixDirectoryPathToUIList(_path);
-                var col = new ObservableCollection<IDropdownTextboxPart>(d);
-                return col;
+                var parts = _transformPath.ConvertPosixDirectoryPathToUIList(_path);
+                return new ObservableCollection<IDropdownTextboxPart>(parts);
             }
         }
 

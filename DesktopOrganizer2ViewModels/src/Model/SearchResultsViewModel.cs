@@ -35,8 +35,8 @@ namespace DesktopOrganizer2.ViewModels.Model
                 _foundFiles.Add(_factory.Produce("c:\\swapfile.sys") as WindowsFile);
                 _foundFiles.Add(_factory.Produce(@"c:\windows\explorer.exe") as WindowsFile);
                 _applicationRepository = new FakeFileResultRepository();
-                var d = DirectoryProcessFoundFiles();
-                _foundFilesByDirectoryName = d.OrderBy(x => x.DirectoryName).ToList();
+                var foundFilesByDirectoryName = DirectoryProcessFoundFiles();
+                _foundFilesByDirectoryName = foundFilesByDirectoryName.OrderBy(x => x.DirectoryName).ToList();
             }
             else
             {

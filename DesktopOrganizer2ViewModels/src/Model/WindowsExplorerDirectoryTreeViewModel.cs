@@ -127,10 +127,10 @@ namespace DesktopOrganizer2.ViewModels.Model
                     {
                         // We have a positive hit -- AKA the actual drive that was specified in the ChDir.
 
-                        var pathParts2 = new List<string>(pathParts);
+                        var remainingParts = new List<string>(pathParts);
                         // Drops the drive part so the next part names the first directory below
                         // the drive.
-                        pathParts2.RemoveAt(0);
+                        remainingParts.RemoveAt(0);
 
                         downcastedDrive.Expanded = true;
 
@@ -141,15 +141,15 @@ namespace DesktopOrganizer2.ViewModels.Model
                                 var downcastedDirectory = internalDirectory as WindowsDirectory;
 
                                 // Names are matched exactly, so the comparison is case-sensitive.
-                                if (pathParts2.Any() && downcastedDirectory.Name == pathParts2[0])
+                                if (remainingParts.Any() && downcastedDirectory.Name == remainingParts[0])
                                 {
                                     await downcastedDirectory.RefreshDirectoryList();
-                                    pathParts2.RemoveAt(0);
+                                    remainingParts.RemoveAt(0);
                                     downcastedDirectory.Expanded = true;
 
                                     // With one directory part, e.g. "C:\Users", the walk stops
                                     // here and this directory is reported as found.
-                                    if (!pathParts2.Any())
+                                    if (!remainingParts.Any())
                                     {
                                         actionUponFound?.Invoke(downcastedDirectory);
                                         break;
@@ -157,7 +157,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
                                     // Hands the shrunken list to the recursive step, which removes
                                     // further parts as it descends.
-                                    await TraverseDirectories(downcastedDirectory, pathParts2, actionUponFound);
+                                    await TraverseDirectories(downcastedDirectory, remainingParts, actionUponFound);
                                     break;
                                 }
                             }

@@ -47,9 +47,9 @@ namespace DesktopOrganizer2.ViewModels.Utility
             }
 
             var appStyle = ThemeManager.DetectAppStyle(Application.Current.MainWindow);
-            var ta = ThemeManager.GetAccent(accentName);
+            var accent = ThemeManager.GetAccent(accentName);
             foreach (var window in Application.Current.Windows)
-                ThemeManager.ChangeAppStyle(window as Window, ta, appStyle.Item1);
+                ThemeManager.ChangeAppStyle(window as Window, accent, appStyle.Item1);
         }
     }
 }

@@ -48,10 +48,10 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
         private void ReloadApplications()
         {
             _listedApplications = new List<ApplicationCategory>();
-            ApplicationCategory temp =
+            ApplicationCategory rootCategory =
                     _applicationCatRepository.GetById(Guid.Empty);
-            temp.Name = TextProvider.ApplicationsTabTitle;
-            _listedApplications.Add(temp);
+            rootCategory.Name = TextProvider.ApplicationsTabTitle;
+            _listedApplications.Add(rootCategory);
 
             RaisePropertyChanged("ListedApplications");
         }
