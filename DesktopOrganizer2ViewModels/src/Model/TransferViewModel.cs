@@ -276,8 +276,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
         private void ConnAbstract_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var property = e.PropertyName;
-            switch(property)
+            switch(e.PropertyName)
             {
                 case "CurrentOperations":
                     RaisePropertyChanged(() => CurrentOperations);

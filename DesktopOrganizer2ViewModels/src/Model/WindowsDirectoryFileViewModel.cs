@@ -415,7 +415,6 @@ namespace DesktopOrganizer2.ViewModels.Model
                 FileWatchCancellation.Cancel(false);
 
                 FileWatchCancellation = new CancellationTokenSource();
-                var ct = FileWatchCancellation.Token;
 
                 // The old watcher's handlers are removed and the watcher released first, so events
                 // from the folder being left no longer reach this view model.
@@ -521,7 +520,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
                 ForceRedrawOfFilesystemObjects();
 
-                var t = Task.Factory.StartNew(() =>
+                Task.Factory.StartNew(() =>
                 {
                 }, FileWatchCancellation.Token);
 

@@ -35,7 +35,7 @@ namespace DesktopOrganizer2.ViewModels.Utility
                 // Only a window whose DataContext is exactly MainWindowModel matches; subclasses
                 // do not.
                 foreach(Window window in Application.Current.Windows)
-                    if ((window as Window)?.DataContext != null && (window as Window).DataContext.GetType() == typeof(Model.MainWindowModel))
+                    if (window.DataContext != null && window.DataContext.GetType() == typeof(Model.MainWindowModel))
                     {
                         Application.Current.MainWindow = window;
                         break;
