@@ -42,7 +42,7 @@ namespace DesktopOrganizer2.ViewModels.Model
 
             // Each AdornerUpdateEvent starts a background lookup. It is skipped once Gravatar
             // holds a value or when no e-mail is known.
-            Domain.Register<AdornerUpdateEvent>(Id, ard =>
+            Domain.Register<AdornerUpdateEvent>(Id, adornerUpdate =>
             {
                 Task.Run(async () =>
                 {

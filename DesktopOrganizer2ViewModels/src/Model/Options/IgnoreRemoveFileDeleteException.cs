@@ -43,8 +43,8 @@ namespace DesktopOrganizer2.ViewModels.Model.Options
                 // Only user edits after construction are persisted; the initial load is skipped.
                 if (!loading)
                 {
-                    var tempDictionary = new System.Collections.Generic.Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.DeleteExceptionConfirmation, value.ToString() } };
-                    Domain.Raise(new ConfigurationSettingsChangedEvent() { settingChanged = tempDictionary });
+                    var raiseMessage = new System.Collections.Generic.Dictionary<ConfigurationSettings, string> { { ConfigurationSettings.DeleteExceptionConfirmation, value.ToString() } };
+                    Domain.Raise(new ConfigurationSettingsChangedEvent() { settingChanged = raiseMessage });
                 }
                 RaisePropertyChanged();
 
