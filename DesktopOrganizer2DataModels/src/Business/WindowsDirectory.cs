@@ -23,7 +23,7 @@ namespace DesktopOrganizer2.DataModels.Business
         private static readonly ILog logger = LogManager.GetLogger(typeof(WindowsDirectory).FullName);
         /// <summary>
         /// Placeholder child name that gives a folder an expand arrow before its real children
-        /// load. WindowsDrive compares against this literal, so both must change together.
+        /// load; WindowsDrive recognises the placeholder by this name.
         /// </summary>
         public const string DummyName = "//**dummy";
         private static INativeFileOperations _testForValidHandle;

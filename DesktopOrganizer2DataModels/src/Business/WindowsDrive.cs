@@ -43,7 +43,7 @@ namespace DesktopOrganizer2.DataModels.Business
                 // Loads only when the first child is the placeholder, so expanding again after a
                 // load does not enumerate again.
                 if (HasSubDirectory)
-                    if (Directories.First().Name == "//**dummy")
+                    if (Directories.First().Name == WindowsDirectory.DummyName)
                     {
                         // Runs in the background so expanding does not block the UI thread; errors
                         // in this task are not observed here.

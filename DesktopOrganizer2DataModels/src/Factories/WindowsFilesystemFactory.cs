@@ -58,7 +58,7 @@ namespace DesktopOrganizer2.DataModels.Factories
                 // A placeholder child with Guid.Empty is added when sub-directories exist, so the
                 // node can show as expandable without listing its contents.
                 if (_nativeFileOperations.HasSubDirectory(path))
-                    list.Add(new DummyDirectory(Guid.Empty, "//**dummy"));
+                    list.Add(new DummyDirectory(Guid.Empty, WindowsDirectory.DummyName));
 
                 var drive = new WindowsDrive(Guid.NewGuid(), PathHelper.FixDrivePath(path), string.Empty, list.AsEnumerable());
                 // The label starts empty and is filled here after construction.
@@ -70,7 +70,7 @@ namespace DesktopOrganizer2.DataModels.Factories
             {
                 var list = new List<IWindowsFileSystemObject>();
                 if (_nativeFileOperations.HasSubDirectory(path))
-                    list.Add(new DummyDirectory(Guid.Empty, "//**dummy"));
+                    list.Add(new DummyDirectory(Guid.Empty, WindowsDirectory.DummyName));
 
                 return new WindowsDirectory(Guid.NewGuid(), path, list);
             }
