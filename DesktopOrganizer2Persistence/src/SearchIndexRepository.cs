@@ -47,7 +47,7 @@ namespace DesktopOrganizer2.Persistence
             });
         }
 
-        public Task<bool> SeachIndexIsEmpty()
+        public Task<bool> SearchIndexIsEmpty()
         {
             return Task.Run(() =>
             {
@@ -61,7 +61,7 @@ namespace DesktopOrganizer2.Persistence
         /// <summary>
         /// Adds the paths in one transaction; a path already in the index is kept as it is.
         /// </summary>
-        public Task AddSeachIndexEntries(IEnumerable<string> paths)
+        public Task AddSearchIndexEntries(IEnumerable<string> paths)
         {
             return Task.Run(() =>
             {

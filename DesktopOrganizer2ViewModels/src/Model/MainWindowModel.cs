@@ -111,7 +111,7 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// </summary>
         public async Task TestIndex()
         {
-            if (!await _fileSystemRepository.SeachIndexIsEmpty())
+            if (!await _fileSystemRepository.SearchIndexIsEmpty())
             {
                 _searchIndexShouldBeUpdated = false;
             }

@@ -65,13 +65,13 @@ namespace Desktop.Tech.Tests.Persistence
             var files = new SearchIndexEntityRepository();
             var handler = new ApplicationIsDiscoveredEventHandler(index);
             var firstBatch = Enumerable.Range(0, 5000).Select(x => @"c:\data\file" + x + ".txt").ToArray();
-            Assert.True(await index.SeachIndexIsEmpty());
+            Assert.True(await index.SearchIndexIsEmpty());
             Assert.False(files.HasValues());
 
             handler.Handle(new ApplicationIsDiscoveredEvent { Path = firstBatch, Number = firstBatch.Length });
             handler.Handle(new ApplicationIsDiscoveredEvent { Path = firstBatch, Number = firstBatch.Length });
 
-            Assert.False(await index.SeachIndexIsEmpty());
+            Assert.False(await index.SearchIndexIsEmpty());
             Assert.True(files.HasValues());
             Assert.True(await index.SearchIndexIsTooSmallToBeUsed());
 
@@ -81,7 +81,7 @@ namespace Desktop.Tech.Tests.Persistence
 
             // The debug view deletes the index folder; the index starts again empty.
             Directory.Delete(Path.Combine(_applicationData, "DesktopOrganizer", "SearchIndex"), true);
-            Assert.True(await index.SeachIndexIsEmpty());
+            Assert.True(await index.SearchIndexIsEmpty());
         }
 
         [Fact]

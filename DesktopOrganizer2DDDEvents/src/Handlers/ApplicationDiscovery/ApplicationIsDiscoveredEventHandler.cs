@@ -19,7 +19,7 @@ namespace DesktopOrganizer2.DDD.Handlers.ApplicationDiscovery
 
         public void Handle(ApplicationIsDiscoveredEvent raisedEvent)
         {
-            _searchIndex.AddSeachIndexEntries(raisedEvent.Path).Wait();
+            _searchIndex.AddSearchIndexEntries(raisedEvent.Path).Wait();
         }
     }
 }

@@ -22,12 +22,12 @@ namespace DesktopOrganizer2.Interfaces
         /// </summary>
         Task<bool> SearchIndexIsTooSmallToBeUsed();
         /// <summary>
-        /// The Seach spelling is part of the contract, and implementers must match it exactly.
+        /// True when the index holds no entries at all.
         /// </summary>
-        Task<bool> SeachIndexIsEmpty();
+        Task<bool> SearchIndexIsEmpty();
         /// <summary>
         /// Takes plain path strings to be added to the search index.
         /// </summary>
-        Task AddSeachIndexEntries(IEnumerable<string> paths);
+        Task AddSearchIndexEntries(IEnumerable<string> paths);
     }
 }
