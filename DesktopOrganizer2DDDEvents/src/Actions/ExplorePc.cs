@@ -35,7 +35,7 @@ namespace DesktopOrganizer2.DDD.Actions
 
         public async Task IndexFilesOnPc()
         {
-            TaskbarUtil.SetTaskbarIntermediateProgressbar();
+            TaskbarUtil.SetTaskbarIndeterminateProgressbar();
 
             // Clears earlier stop handlers and an earlier run's stop, so only this run's flag reacts
             // to a stop.

@@ -8,7 +8,7 @@ namespace DesktopOrganizer2.DataModels.Util
     /// </summary>
     public static class TaskbarUtil
     {
-        public static void SetTaskbarIntermediateProgressbar()
+        public static void SetTaskbarIndeterminateProgressbar()
         {
             SetProgressState(TaskbarItemProgressState.Indeterminate);
         }
