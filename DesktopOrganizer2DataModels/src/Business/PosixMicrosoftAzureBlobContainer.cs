@@ -13,9 +13,9 @@ namespace DesktopOrganizer2.DataModels.Business
     [DebuggerDisplay("{FullPath}")]
     public class PosixMicrosoftAzureBlobContainer : Entity, IPosixSystemObject
     {
-        public PosixMicrosoftAzureBlobContainer(Guid Id, string posixRights, string name, DateTime date,
-            string medaData = "")
-            : base(Id)
+        public PosixMicrosoftAzureBlobContainer(Guid id, string posixRights, string name, DateTime date,
+            string metaData = "")
+            : base(id)
         {
             PosixRights = posixRights;
             Name = name;
@@ -23,7 +23,7 @@ namespace DesktopOrganizer2.DataModels.Business
             Date = date;
             // MetaData is set once here and has only a private setter, so it can change only
             // through a new instance.
-            MetaData = medaData;
+            MetaData = metaData;
         }
 
         public bool IsEditing { get; private set; }

@@ -104,16 +104,16 @@ namespace DesktopOrganizer2.DataModels.Business
         }
 
         /// <summary>
-        /// Lists the direct subfolders of x, skips entries whose path does not resolve, and gives
+        /// Lists the direct subfolders of path, skips entries whose path does not resolve, and gives
         /// each one a placeholder child if it has its own subfolders.
         /// </summary>
-        public static async Task<ObservableCollection<IWindowsFileSystemObject>> GetSubdirectories(string x)
+        public static async Task<ObservableCollection<IWindowsFileSystemObject>> GetSubdirectories(string path)
         {
             IEnumerable<string> directories = null;
             var result = new ObservableCollection<IWindowsFileSystemObject>();
             try
             {
-                directories = await DirectoryIoAsync.EnumerateDirectoriesAsync(x);
+                directories = await DirectoryIoAsync.EnumerateDirectoriesAsync(path);
             }
             catch (Exception exc)
             {

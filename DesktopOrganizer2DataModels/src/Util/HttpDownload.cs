@@ -5,12 +5,12 @@ namespace DesktopOrganizer2.DataModels.Util
 {
     public class HttpDownload
     {
-        public static string HttpToString(HttpClient clnt)
+        public static string HttpToString(HttpClient client)
         {
             string str = string.Empty;
             using (MemoryStream ms = new MemoryStream())
             {
-                clnt.DownloadData(ms);
+                client.DownloadData(ms);
                 // Rewind after writing, or the reader would start at the end and return an empty
                 // string.
                 ms.Position = 0;
