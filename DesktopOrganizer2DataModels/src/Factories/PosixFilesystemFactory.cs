@@ -184,7 +184,7 @@ namespace DesktopOrganizer2.DataModels.Factories
             // An item needs both the IsFile flag and a successful cast; anything else, such as
             // deleted metadata, reaches the exception.
             if(item.IsFile && item.AsFile != null) {
-                if(item as FileMetadata is FileMetadata meta) {
+                if(item is FileMetadata meta) {
                     // Convert.ToInt64 turns the unsigned Dropbox size into the long the
                     // constructor takes.
                     return new PosixFile(Guid.NewGuid(), meta.PathDisplay, Convert.ToInt64(meta.Size), meta.ServerModified, rights, meta.Id);    
@@ -192,7 +192,7 @@ namespace DesktopOrganizer2.DataModels.Factories
             }
             
             if(item.IsFolder && item.AsFolder != null) {
-                if(item as FolderMetadata is FolderMetadata meta) {
+                if(item is FolderMetadata meta) {
                     // Dropbox folder metadata has no modified time, so DateTime.MinValue is used.
                     return new PosixDirectory(Guid.NewGuid(), meta.PathDisplay, DateTime.MinValue, rights, meta.Id);
                 }
