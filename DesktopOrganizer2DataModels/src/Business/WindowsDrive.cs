@@ -102,10 +102,10 @@ namespace DesktopOrganizer2.DataModels.Business
         {
             get
             {
-                var input = new DriveInfo(FullPath);
-                if (input.DriveType == DriveType.Network) return WindowsFileSystemObjectType.NetworkShare;
-                if (input.DriveType == DriveType.CDRom) return WindowsFileSystemObjectType.CdDrive;
-                if (input.DriveType == DriveType.Removable) return WindowsFileSystemObjectType.RemovableDrive;
+                var drive = new DriveInfo(FullPath);
+                if (drive.DriveType == DriveType.Network) return WindowsFileSystemObjectType.NetworkShare;
+                if (drive.DriveType == DriveType.CDRom) return WindowsFileSystemObjectType.CdDrive;
+                if (drive.DriveType == DriveType.Removable) return WindowsFileSystemObjectType.RemovableDrive;
                 return WindowsFileSystemObjectType.LocalDrive;
             }
         }
