@@ -59,7 +59,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// </summary>
         public override bool ConnectionIsActive => _cloudStorageAccount != null && _cloudBlobClient != null;
 
-        public bool DirectoryStartsWithDash => true;
+        public bool DirectoryStartsWithSlash => true;
 
         public override async Task<bool> ConnectAsync()
         {

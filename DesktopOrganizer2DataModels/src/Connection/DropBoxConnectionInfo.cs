@@ -65,7 +65,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         {
         }
 
-        public bool DirectoryStartsWithDash => true;
+        public bool DirectoryStartsWithSlash => true;
 
         /// <summary>
         /// Both the token and the client are required. DisconnectAsync clears both, so every

@@ -41,7 +41,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             Port = 21;
         }
 
-        public bool DirectoryStartsWithDash
+        public bool DirectoryStartsWithSlash
         {
             get { return true; }
         }

@@ -65,7 +65,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// <summary>
         /// Always true for this connection, independent of state.
         /// </summary>
-        public bool DirectoryStartsWithDash => true;
+        public bool DirectoryStartsWithSlash => true;
 
         public override bool ConnectionIsActive => _driveService != null;
 

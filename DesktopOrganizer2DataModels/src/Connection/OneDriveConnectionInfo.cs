@@ -31,7 +31,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 		}
 
 		GraphServiceClient graphServiceClient;
-		public bool DirectoryStartsWithDash
+		public bool DirectoryStartsWithSlash
 		{
 			get
 			{

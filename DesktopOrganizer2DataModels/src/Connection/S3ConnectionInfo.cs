@@ -47,7 +47,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         private bool _connectionIsActive;
         public override bool ConnectionIsActive => _connectionIsActive;
 
-        public bool DirectoryStartsWithDash => false;
+        public bool DirectoryStartsWithSlash => false;
 
         public IEnumerable<RegionEndpoint> AllEndpoints =>
             new List<RegionEndpoint>

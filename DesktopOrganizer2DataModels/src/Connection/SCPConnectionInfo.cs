@@ -46,7 +46,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			}
 		}
 		
-		public bool DirectoryStartsWithDash {
+		public bool DirectoryStartsWithSlash {
 			get { return true; }
 		}
 

@@ -61,7 +61,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 
         }
 
-        public bool DirectoryStartsWithDash
+        public bool DirectoryStartsWithSlash
         {
             get
             {

@@ -341,7 +341,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             }
         }
 
-        public bool DirectoryStartsWithDash
+        public bool DirectoryStartsWithSlash
         {
             get
             {

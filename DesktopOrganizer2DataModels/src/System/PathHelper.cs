@@ -47,11 +47,11 @@ namespace System
                 path = path.Replace(@"\\", @"\");
             return path;
         }
-        public static string TranslateLocalToUploadPath(this string path, string localStartPath, string remotePath, bool startsWithDash = true)
+        public static string TranslateLocalToUploadPath(this string path, string localStartPath, string remotePath, bool startsWithSlash = true)
         {
             if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(localStartPath) || string.IsNullOrEmpty(remotePath))
                 throw new ArgumentNullException();
-            var dash = startsWithDash ? "/" : string.Empty;
+            var slash = startsWithSlash ? "/" : string.Empty;
             // Every occurrence of localStartPath is removed, not only a leading one.
             var withoutStart = path.Replace(localStartPath, string.Empty);
             while (withoutStart.Contains(@"\"))
@@ -59,9 +59,9 @@ namespace System
             // A trailing slash is added only when the local path is an existing directory, so a
             // folder that is missing on disk is mapped like a file.
             if (path.IsDirectory())
-                withoutStart = dash + remotePath + @"/" + withoutStart + @"/";
+                withoutStart = slash + remotePath + @"/" + withoutStart + @"/";
             else
-                withoutStart = dash + remotePath + @"/" + withoutStart;
+                withoutStart = slash + remotePath + @"/" + withoutStart;
             // Collapses doubled slashes, e.g. "/" + "bucket" + "/" + "/a/" becomes "/bucket/a/".
             while (withoutStart.Contains("//"))
                 withoutStart = withoutStart.Replace("//", "/");

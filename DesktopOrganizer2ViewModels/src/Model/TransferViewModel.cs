@@ -555,8 +555,8 @@ namespace DesktopOrganizer2.ViewModels.Model
             {
                 // The target path is worked out twice, once for the log line and once for the
                 // upload; both calls use the same arguments.
-                logger.Info(item.FullPath + " -> " + PathHelper.TranslateLocalToUploadPath(item.FullPath, basePath, currDir, Connection.DirectoryStartsWithDash));
-                await Connection.UploadAsync(item.FullPath, PathHelper.TranslateLocalToUploadPath(item.FullPath, basePath, currDir, Connection.DirectoryStartsWithDash));
+                logger.Info(item.FullPath + " -> " + PathHelper.TranslateLocalToUploadPath(item.FullPath, basePath, currDir, Connection.DirectoryStartsWithSlash));
+                await Connection.UploadAsync(item.FullPath, PathHelper.TranslateLocalToUploadPath(item.FullPath, basePath, currDir, Connection.DirectoryStartsWithSlash));
                 _uploadQueue.Remove(item);
                 RaisePropertyChanged(() => UploadQueue);
             });
@@ -671,7 +671,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                             if(PathHelper.IsDirectory(uploadItem))
                             {
                                             // Den oberen Pfad anlegen
-                                await Connection.CreateDirectoryAsync(PathHelper.TranslateLocalToUploadPath(uploadItem, basePath, currDir, Connection.DirectoryStartsWithDash));
+                                await Connection.CreateDirectoryAsync(PathHelper.TranslateLocalToUploadPath(uploadItem, basePath, currDir, Connection.DirectoryStartsWithSlash));
                             }
 
                             if(PathHelper.IsFile(uploadItem))
@@ -681,7 +681,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                                 if(file != null)
                                 {
                                             // Den oberen Pfad anlegen
-                                    await Connection.CreateDirectoryAsync(PathHelper.TranslateLocalToUploadPath(file.Directory, basePath, currDir, Connection.DirectoryStartsWithDash));
+                                    await Connection.CreateDirectoryAsync(PathHelper.TranslateLocalToUploadPath(file.Directory, basePath, currDir, Connection.DirectoryStartsWithSlash));
                                             // Den unteren Pfad upladen
                                     await UploadAsync(new[]
                                     {

@@ -15,9 +15,9 @@ namespace Desktop.Tech.Tests.DataModels
         [InlineData(@"C:\sync\docs\-notes.txt", @"C:\sync", "home/user", true, "/home/user/docs/-notes.txt")]
         [InlineData(@"C:\sync\-draft", @"C:\sync\", "/home/user/", true, "/home/user/-draft")]
         [InlineData(@"C:\sync\docs\a.txt", @"C:\sync", "bucket", false, "bucket/docs/a.txt")]
-        public void LocalFilesMapToTheirUploadPath(string path, string localStart, string remote, bool startsWithDash, string expected)
+        public void LocalFilesMapToTheirUploadPath(string path, string localStart, string remote, bool startsWithSlash, string expected)
         {
-            Assert.Equal(expected, path.TranslateLocalToUploadPath(localStart, remote, startsWithDash));
+            Assert.Equal(expected, path.TranslateLocalToUploadPath(localStart, remote, startsWithSlash));
         }
 
         [Fact]

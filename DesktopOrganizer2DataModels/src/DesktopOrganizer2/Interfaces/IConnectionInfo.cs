@@ -48,7 +48,7 @@ namespace DesktopOrganizer2.Interfaces
         /// <summary>
         /// Not implemented by ConnectionInfoAbstract, so each concrete connection must supply it.
         /// </summary>
-        bool DirectoryStartsWithDash { get; }
+        bool DirectoryStartsWithSlash { get; }
 
         /// <summary>
         /// Sets the connection to open state, or creates and sets a connection to an open state if it couldnt be opened in the first place.
