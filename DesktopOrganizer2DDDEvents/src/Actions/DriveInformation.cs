@@ -40,7 +40,7 @@ namespace DesktopOrganizer2.DDD.Actions
                     var newWindowsDrive = _windowsFilesystemFactory.Produce(PathHelper.FixDrivePath(systemDrive.FullPath)) as WindowsDrive;
                     // The placeholder child gives the new drive node something to expand before
                     // its real directories are loaded.
-                    newWindowsDrive.Directories.Add(new DummyDirectory(Guid.NewGuid(),"//**dummy"));
+                    newWindowsDrive.Directories.Add(new DummyDirectory(Guid.NewGuid(),WindowsDirectory.DummyName));
                     currentDrives.Add(newWindowsDrive);
                 }
 
