@@ -140,22 +140,22 @@ namespace DesktopOrganizer2
         }
         private void NewDirectoryContextMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            var dir = (sender as FrameworkElement).DataContext as WindowsDirectoryFileViewModel;
-            if (dir != null)
+            var vm = (sender as FrameworkElement).DataContext as WindowsDirectoryFileViewModel;
+            if (vm != null)
             {
                 // The new folder takes its name from the current language, so the name differs
                 // between UI languages.
-                Domain.Raise(new CreateDirectoryEvent() {FullPath = Path.Combine(dir.CurrentDirectory, LanguageProvider.CurrentLanguage.NewDirectory)});
+                Domain.Raise(new CreateDirectoryEvent() {FullPath = Path.Combine(vm.CurrentDirectory, LanguageProvider.CurrentLanguage.NewDirectory)});
                 return;
             }
         }
         private void NewTextFile_Click(object sender, RoutedEventArgs e)
         {
-            var dir = (sender as FrameworkElement).DataContext as WindowsDirectoryFileViewModel;
-            if (dir != null)
+            var vm = (sender as FrameworkElement).DataContext as WindowsDirectoryFileViewModel;
+            if (vm != null)
             {
                 // The localized text-file name always gets a ".txt" extension.
-                Domain.Raise(new CreateEmptyFileEvent() { FullPath = Path.Combine(dir.CurrentDirectory, LanguageProvider.CurrentLanguage.TextFile + ".txt") });
+                Domain.Raise(new CreateEmptyFileEvent() { FullPath = Path.Combine(vm.CurrentDirectory, LanguageProvider.CurrentLanguage.TextFile + ".txt") });
                 return;
             }
         }
