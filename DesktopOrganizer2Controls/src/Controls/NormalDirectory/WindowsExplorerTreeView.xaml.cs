@@ -113,11 +113,11 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             }
             if (expander.DataContext.GetType() == typeof(WindowsDrive))
             {
-                var directory = expander.DataContext as WindowsDrive;
+                var drive = expander.DataContext as WindowsDrive;
                 if (OnSelectDirectory == null)
                     return;
                 var eventargs = new SelectDirectoryEventArgs();
-                eventargs.Path = directory.FullPath;
+                eventargs.Path = drive.FullPath;
                 OnSelectDirectory(this, eventargs);
             }
 
