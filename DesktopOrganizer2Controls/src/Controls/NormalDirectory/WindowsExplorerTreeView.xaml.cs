@@ -125,22 +125,22 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
             e.Handled = true;
         }
 
-        private void DockPanel_MouseEnter(object sender, MouseEventArgs e)
+        private void Grid_MouseEnter(object sender, MouseEventArgs e)
         {
-            var dock = sender as Grid;
-            if (dock != null)
+            var grid = sender as Grid;
+            if (grid != null)
             {
                 // Throws if the resource is not found in this control's resource scope.
-                dock.Background = (Brush)FindResource("AccentColorBrush3");
+                grid.Background = (Brush)FindResource("AccentColorBrush3");
             }
         }
 
-        private void DockPanel_MouseLeave(object sender, MouseEventArgs e)
+        private void Grid_MouseLeave(object sender, MouseEventArgs e)
         {
-            var dock = sender as Grid;
-            if (dock != null)
+            var grid = sender as Grid;
+            if (grid != null)
             {
-                dock.Background = Brushes.White;
+                grid.Background = Brushes.White;
             }
         }
     }
