@@ -583,15 +583,15 @@ namespace DesktopOrganizer2.Controls.NormalDirectory
                 // A plain string[] of paths from the shell or from this control's own drag is
                 // treated as a fresh copy. Both queues are cleared first, so items the user cut or
                 // copied earlier are dropped before the paste.
-                if (e.Data.GetData(DataFormats.FileDrop) is string[] filename)
+                if (e.Data.GetData(DataFormats.FileDrop) is string[] paths)
                 {
-                    if (!filename.Any())
+                    if (!paths.Any())
                         return;
 
 
                     CopyQueueClear();
                     CutQueueClear();
-                    foreach (string file in filename)
+                    foreach (string file in paths)
                     {
                         if (PathHelper.IsDirectory(file))
                             vm.QueueToCopy(factory.Produce<WindowsDirectory>(file));
