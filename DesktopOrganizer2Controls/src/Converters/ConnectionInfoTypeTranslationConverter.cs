@@ -16,8 +16,7 @@ namespace DesktopOrganizer2.Converters
             // The cast throws if the bound value is not a ConnectionOperationType.
             var typeNeedle = (ConnectionOperationType) value;
             // An enum value missing from the table yields null text instead of an exception.
-            var result = transcriptionTable.Text().FirstOrDefault(x => x.Key == typeNeedle).Value;
-            return result;
+            return transcriptionTable.Text().FirstOrDefault(x => x.Key == typeNeedle).Value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
