@@ -16,7 +16,7 @@ namespace DesktopOrganizer2.ViewModels.Model
     {
         public WindowsDrivesViewModel()
         {
-            _list = new List<WindowsDrive>();
+            _drives = new List<WindowsDrive>();
 
             Domain.Register<ApplicationWindowsDriveMutationEvent>(
                 Id, mutation =>
@@ -25,13 +25,13 @@ namespace DesktopOrganizer2.ViewModels.Model
                 });
         }
 
-        private List<WindowsDrive> _list { get; set; }
+        private List<WindowsDrive> _drives { get; set; }
 
         public IReadOnlyCollection<WindowsDrive> Drives
         {
             get
             {
-                return new ReadOnlyCollection<WindowsDrive>(_list);
+                return new ReadOnlyCollection<WindowsDrive>(_drives);
             }
         }
     }

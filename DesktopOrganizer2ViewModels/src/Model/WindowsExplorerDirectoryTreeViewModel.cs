@@ -53,7 +53,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                 localCollection.Add(_windowsFilesystemFactory.Produce(drive.Name.FixDrivePath()));
             }
 
-            _list = new ObservableCollection<IWindowsFileSystemObject>(localCollection);
+            _drives = new ObservableCollection<IWindowsFileSystemObject>(localCollection);
 
 
 
@@ -70,7 +70,7 @@ namespace DesktopOrganizer2.ViewModels.Model
                         newDriveList.Add(_windowsFilesystemFactory.Produce(driveInfo.Name.FixDrivePath()));
                     }
 
-                    _driveInformation.UpdateDriveInformation(newDriveList, _list);
+                    _driveInformation.UpdateDriveInformation(newDriveList, _drives);
                     RaisePropertyChanged("Drives");
                 });
         }
@@ -99,7 +99,7 @@ namespace DesktopOrganizer2.ViewModels.Model
             
             // Every drive whose children are still a placeholder is loaded, even when it is not
             // the drive the path points at.
-            foreach (var drive in _list)
+            foreach (var drive in _drives)
             {
                 if (drive != null)
                 {
@@ -173,31 +173,31 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// This method is a recursive method for finding/expanding directories in a tree. 
         /// This method recursively checks directories for command directories as defined by the parameter <paramref name="remainingParts"/> and expands them.
         /// </summary>
-        /// <param name="wd">Current windows directory being examined.</param>
+        /// <param name="parent">Current windows directory being examined.</param>
         /// <param name="remainingParts">Remaining parts of the path that need to be examined.</param>
         /// <param name="actionUponFound">Action that will occur when the directory is found.</param>
         /// <returns>An async task.</returns>
-        public async Task TraverseDirectories(WindowsDirectory wd, List<string> remainingParts, Action<WindowsDirectory> actionUponFound)
+        public async Task TraverseDirectories(WindowsDirectory parent, List<string> remainingParts, Action<WindowsDirectory> actionUponFound)
         {
-            // Recursive step: finds the directory in wd named by the first remaining part, expands
+            // Recursive step: finds the directory in parent named by the first remaining part, expands
             // it, and recurses until the parts run out.
-            if (wd == null)
+            if (parent == null)
             {
-                throw new ArgumentNullException("wd");
+                throw new ArgumentNullException("parent");
             }
 
             // With no parts left nothing is expanded and nothing is invoked.
             if (remainingParts.Any())
             {
                 // Bandaid fix.
-                if (wd.Directories.Any() && wd.Directories.First() is DummyDirectory)
+                if (parent.Directories.Any() && parent.Directories.First() is DummyDirectory)
                 {
                     // Loads real children in place of the placeholder before matching against
                     // them.
-                    await wd.RefreshDirectoryList();
+                    await parent.RefreshDirectoryList();
                 }
 
-                foreach (var internalDirectory in wd.Directories)
+                foreach (var internalDirectory in parent.Directories)
                 {
                     if (internalDirectory is WindowsDirectory)
                     {
@@ -252,15 +252,15 @@ namespace DesktopOrganizer2.ViewModels.Model
         /// <summary>
         /// Holds the drive nodes; the tree walk expects each entry to be a WindowsDrive.
         /// </summary>
-        private ObservableCollection<IWindowsFileSystemObject> _list { get; set; }
+        private ObservableCollection<IWindowsFileSystemObject> _drives { get; set; }
         
         public ObservableCollection<IWindowsFileSystemObject> Drives
         {
-            get { return _list; }
+            get { return _drives; }
             // Replacing the list raises "Drives" so the tree rebinds to the new collection.
             set
             {
-                _list = value;
+                _drives = value;
                 RaisePropertyChanged("Drives");
             }
         }
