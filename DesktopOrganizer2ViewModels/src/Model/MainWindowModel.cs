@@ -220,10 +220,10 @@ namespace DesktopOrganizer2.ViewModels.Model
         {
             get
             {
-                var newtabs = TabMetadata.GetMetaDataForTab(TextProvider)
+                var tabMetadata = TabMetadata.GetMetaDataForTab(TextProvider)
                     .Where(x => x.Key != typeof(StartPageTab)).ToList();
                 var minimalTabInfos = new ObservableCollection<MinimalTabInfo>();
-                foreach (var tuple in newtabs)
+                foreach (var tuple in tabMetadata)
                 {
                     MinimalTabInfo info = new MinimalTabInfo()
                     {

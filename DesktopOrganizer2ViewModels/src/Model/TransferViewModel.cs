@@ -422,16 +422,16 @@ namespace DesktopOrganizer2.ViewModels.Model
                 // Empty entries are dropped, so "C:\Users\x" gives ["C:", "Users", "x"]. Removing
                 // the last one leaves "C:\Users". A single entry such as "C:" means the top is
                 // reached, and the drive list is shown instead.
-                var spl = _currentLocalDirectory.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
+                var segments = _currentLocalDirectory.Split("\\".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
                 // The leading "\\" of a UNC path is lost when splitting, so it is checked here and
                 // added back when the path is joined again.
                 var isUNCPath = _currentLocalDirectory.StartsWith(@"\\");
 
-                if(spl.Count > 1)
+                if(segments.Count > 1)
                 {
-                    spl.RemoveAt(spl.Count - 1);
+                    segments.RemoveAt(segments.Count - 1);
 
-                    var dir = isUNCPath ? @"\\" + PathHelper.FixDrivePath(String.Join(@"\", spl)) : PathHelper.FixDrivePath(String.Join(@"\", spl));
+                    var dir = isUNCPath ? @"\\" + PathHelper.FixDrivePath(String.Join(@"\", segments)) : PathHelper.FixDrivePath(String.Join(@"\", segments));
                     ScreenChDir(dir);
                     SetButtonState(SelectedState.SelectableFolders);
                 }
@@ -450,16 +450,16 @@ namespace DesktopOrganizer2.ViewModels.Model
                 // "/home/user/docs" splits into ["home", "user", "docs"] and moves up to
                 // "/home/user". With one entry or none, for example "/home" or "/", the result is
                 // always the root "/".
-                var spl = _currentRemoteDirectory.FullPath.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
+                var segments = _currentRemoteDirectory.FullPath.Split("/".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
 
-                if(spl.Count > 1)
+                if(segments.Count > 1)
                 {
-                    spl.RemoveAt(spl.Count - 1);
+                    segments.RemoveAt(segments.Count - 1);
 
                     // The size, the date and the two empty strings are only filler values needed
                     // to build a directory object from a path; only the path is used for
                     // navigation.
-                    CurrentRemoteDirectory = _factory.Produce<PosixDirectory>("/" + String.Join("/", spl), 0, DateTime.Now, "", "");
+                    CurrentRemoteDirectory = _factory.Produce<PosixDirectory>("/" + String.Join("/", segments), 0, DateTime.Now, "", "");
                 }
                 else
                 {

@@ -650,8 +650,8 @@ namespace DesktopOrganizer2.ViewModels.Model
 
                 var driveDetail = new List<IWindowsFileSystemObject>();
 
-                foreach (var d in DriveInfo.GetDrives())
-                    driveDetail.Add(_fileObjectFactory.Produce(PathHelper.FixDrivePath(d.Name)));
+                foreach (var drive in DriveInfo.GetDrives())
+                    driveDetail.Add(_fileObjectFactory.Produce(PathHelper.FixDrivePath(drive.Name)));
 
                 // Unlike the other sets, this one is built without the custom comparer.
                 _fileSystemObjects = new HashSet<IWindowsFileSystemObject>(driveDetail);

@@ -65,19 +65,19 @@ namespace DesktopOrganizer2.ViewModels.Model.Tabs
                 // listed data is not filtered here.
                 RaisePropertyChanged("ListedApplications");
             });
-            Domain.Register<DeleteApplicationEvent>(Id, (app) =>
+            Domain.Register<DeleteApplicationEvent>(Id, (deleteEvent) =>
             {
                 // Deletes by looking up the application by the event's Id and then reloads the
                 // list so the view reflects the removal.
-                _applicationRepository.Delete(_applicationRepository.GetById(app.Id));
+                _applicationRepository.Delete(_applicationRepository.GetById(deleteEvent.Id));
                 ReloadApplications();
             });
-            Domain.Register<RenameApplicationEvent>(Id, (app) =>
+            Domain.Register<RenameApplicationEvent>(Id, (renameEvent) =>
             {
                 // The title is read-only, so the application is saved anew under the same Id, and
                 // the list is reloaded to show the new name.
-                var application = _applicationRepository.GetById(app.Id);
-                _applicationRepository.Edit(new Application(application.Id, app.NewName, application.ExecutionPath, application.Category));
+                var application = _applicationRepository.GetById(renameEvent.Id);
+                _applicationRepository.Edit(new Application(application.Id, renameEvent.NewName, application.ExecutionPath, application.Category));
                 ReloadApplications();
             });
 
