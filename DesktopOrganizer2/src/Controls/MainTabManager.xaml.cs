@@ -74,12 +74,12 @@ namespace DesktopOrganizer2.Controls
 
             // Closes the tab whose Id matches, removes it from the model, then focuses the last
             // remaining tab; when no tab is left nothing gets focus.
-            Domain.Register<CloseTabEvent>(Id, tab => {
+            Domain.Register<CloseTabEvent>(Id, closeTab => {
                 var tabModel = DataContext as TabManagerViewModel;
                 foreach (ITab itab in tabModel.Tabs) {
-                    if (itab != null && itab.Id == tab.TabId) {
+                    if (itab != null && itab.Id == closeTab.TabId) {
                         foreach (CloseableTabItem tabItem in DeskTabs.FindVisualChildren<CloseableTabItem>()) {
-                            if (tabItem.DataContext as ITab != null && (tabItem.DataContext as ITab).Id == tab.TabId) {
+                            if (tabItem.DataContext as ITab != null && (tabItem.DataContext as ITab).Id == closeTab.TabId) {
                                 tabItem.Close();
                             }
                         }
@@ -93,14 +93,14 @@ namespace DesktopOrganizer2.Controls
                     tabModel.FocusTab(tabModel.Tabs.Last().Id);
                 }
             });
-            Domain.Register<OpenTabEvent>(Id, tab => {
+            Domain.Register<OpenTabEvent>(Id, openTab => {
                 var model = DataContext as TabManagerViewModel;
                 // Ignores tabs meant for another tab manager, so several main windows can share
                 // the same event.
-                if (model.Identifier != tab.Tab.TabManagerId) {
+                if (model.Identifier != openTab.Tab.TabManagerId) {
                     return;
                 }
-                if (tab.Tab.GetType() == typeof(ShutdownApplicationTab)) {
+                if (openTab.Tab.GetType() == typeof(ShutdownApplicationTab)) {
                     // The application shuts down only when this is the last main window; otherwise
                     // just this window closes.
                     if (Application.Current.Windows.Cast<Window>().Where(x => x.GetType() == typeof(View.MainWindow)).Count() == 1) {
@@ -110,17 +110,17 @@ namespace DesktopOrganizer2.Controls
                     this.FindParentOfType<Window>().Close();
                     return;
                 }
-                if (tab.Tab.GetType() == typeof(NewWindowTab)) {
+                if (openTab.Tab.GetType() == typeof(NewWindowTab)) {
                     new ApplicationNewMainWindowEvent().Raise();
                     return;
                 }
                 // Types marked SingularTab are opened once per manager; a second request focuses
                 // the existing tab.
-                if (tab.Tab.GetType().CustomAttributes.Any(x => x.AttributeType == typeof(SingularTabAttribute))) {
-                    var contains = model.Tabs.FirstOrDefault(x => x.GetType() == tab.Tab.GetType());
-                    if (contains != null) {
+                if (openTab.Tab.GetType().CustomAttributes.Any(x => x.AttributeType == typeof(SingularTabAttribute))) {
+                    var existingTab = model.Tabs.FirstOrDefault(x => x.GetType() == openTab.Tab.GetType());
+                    if (existingTab != null) {
                         new FocusTabEvent() {
-                            Tab = contains
+                            Tab = existingTab
                         }.Raise();
                         return;
                     }
@@ -128,20 +128,20 @@ namespace DesktopOrganizer2.Controls
 
                 // Metadata is set before adding, so the header text and icon are present when the
                 // tab first shows.
-                if (model != null && model.Identifier == tab.Tab.TabManagerId) {
-                    SetTranslatedTabMetadata(tab.Tab);
-                    model.AddTab(tab.Tab);
-                    model.FocusTab(tab.Tab.Id);
+                if (model != null && model.Identifier == openTab.Tab.TabManagerId) {
+                    SetTranslatedTabMetadata(openTab.Tab);
+                    model.AddTab(openTab.Tab);
+                    model.FocusTab(openTab.Tab.Id);
                 }
             });
             
-            Domain.Register<FocusTabEvent>(Id, tab => {
+            Domain.Register<FocusTabEvent>(Id, focusTab => {
                 var model = DataContext as TabManagerViewModel;
                 // Already focused tabs are left as they are, so the tab button is hidden only on a
                 // real focus change.
-                if (model != null && model.Identifier == tab.Tab.TabManagerId) {
-                    if (!tab.Tab.Focused) {
-                        model.FocusTab(tab.Tab.Id);
+                if (model != null && model.Identifier == focusTab.Tab.TabManagerId) {
+                    if (!focusTab.Tab.Focused) {
+                        model.FocusTab(focusTab.Tab.Id);
                         model.SetTabButtonVisible(false);
                     }
                 }

@@ -199,14 +199,14 @@ namespace DesktopOrganizer2.View
         /// Builds the tab type's class by reflection, so that class needs a public parameterless
         /// constructor and must implement ITab, or the property sets throw.
         /// </summary>
-        private ITab CreateTab(MinimalTabInfo tab)
+        private ITab CreateTab(MinimalTabInfo tabInfo)
         {
-            var pair = TabMetadata.GetMetaDataForTab(LanguageProvider.CurrentLanguage).First(x => x.Value.Item4 == tab.TabType);
+            var pair = TabMetadata.GetMetaDataForTab(LanguageProvider.CurrentLanguage).First(x => x.Value.Item4 == tabInfo.TabType);
             var actualTab = Activator.CreateInstance(pair.Key) as ITab;
-            actualTab.Icon = tab.Icon;
-            actualTab.HeaderText = tab.HeaderText;
-            actualTab.TabType = tab.TabType;
-            actualTab.StartUpArgument = tab.Argument;
+            actualTab.Icon = tabInfo.Icon;
+            actualTab.HeaderText = tabInfo.HeaderText;
+            actualTab.TabType = tabInfo.TabType;
+            actualTab.StartUpArgument = tabInfo.Argument;
             
             return actualTab;
         }
