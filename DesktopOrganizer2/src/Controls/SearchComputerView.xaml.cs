@@ -41,7 +41,7 @@ namespace DesktopOrganizer2.Controls {
         /// The query is copied on every key press; because KeyDown fires before the typed character
         /// is added, the search runs on the text as it was before that key.
         /// </summary>
-        async void TextBox_KeyDown(object sender, KeyEventArgs e) {
+        async void SearchBox_KeyDown(object sender, KeyEventArgs e) {
             (SearchResults.DataContext as SearchResultsViewModel).SearchQuery = SearchBox.Text;
             if (e.Key == Key.Return) {
                 await SearchResults.DoSearch();

@@ -143,9 +143,9 @@ namespace DesktopOrganizer2.Controls
 
                 // These are the five most recent keys, newest first, so the typed order is the
                 // reverse of the compared string.
-                var str = new string(_keyList.Select(x => x.Item1).Reverse().Take(5).ToArray());
+                var typedKeys = new string(_keyList.Select(x => x.Item1).Reverse().Take(5).ToArray());
 
-                if (str.ToLower() == "dqddi")
+                if (typedKeys.ToLower() == "dqddi")
                 {
                     var open = new OpenTabEvent();
                     open.Tab = new DebugTab {TabManagerId = vm.TabManager.Identifier};
@@ -222,7 +222,7 @@ namespace DesktopOrganizer2.Controls
 
             foreach (MahApps.Metro.Controls.Flyout item in window.Flyouts.Items)
             {
-                if (((FrameworkElement) item).Tag.ToString() == tag && forceClose == false)
+                if (item.Tag.ToString() == tag && forceClose == false)
                 {
                     item.IsOpen = !item.IsOpen;
                 }

@@ -64,9 +64,9 @@ namespace DesktopOrganizer2.View {
             using (var operatingSystems = searcher.Get())
             foreach (var os in operatingSystems)
             {
-                foreach (var m in ((ManagementObject) os).Properties)
+                foreach (var property in ((ManagementObject) os).Properties)
                 {
-                    sb.Append($"{m.Name}: {m.Value} \n");
+                    sb.Append($"{property.Name}: {property.Value} \n");
                 }
             }
 
