@@ -541,13 +541,13 @@ namespace DesktopOrganizer2.ViewModels.Model
 
             // If the old path is not listed, the rename is reported as an addition. The listing is
             // read on the UI dispatcher, where the watcher's changes are applied to it.
-            var origObj = System.Windows.Application.Current.Dispatcher.Invoke(() => _fileSystemObjects.Where(x => x.FullPath == e.OldFullPath).FirstOrDefault());
+            var oldEntry = System.Windows.Application.Current.Dispatcher.Invoke(() => _fileSystemObjects.Where(x => x.FullPath == e.OldFullPath).FirstOrDefault());
 
             if (PathHelper.IsDirectory(e.FullPath))
             {
-                if (origObj != null)
+                if (oldEntry != null)
                 {
-                    mutation.Renamed.Add(origObj, new WindowsDirectory(Guid.NewGuid(), e.FullPath, new List<WindowsDirectory>()));
+                    mutation.Renamed.Add(oldEntry, new WindowsDirectory(Guid.NewGuid(), e.FullPath, new List<WindowsDirectory>()));
                 }
                 else
                 {
@@ -556,9 +556,9 @@ namespace DesktopOrganizer2.ViewModels.Model
             }
             else
             {
-                if (origObj != null)
+                if (oldEntry != null)
                 {
-                    mutation.Renamed.Add(origObj, new WindowsFile(Guid.NewGuid(), e.FullPath));
+                    mutation.Renamed.Add(oldEntry, new WindowsFile(Guid.NewGuid(), e.FullPath));
                 }
                 else
                 {
