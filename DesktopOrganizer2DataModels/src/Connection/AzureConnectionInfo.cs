@@ -34,7 +34,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 // In the designer no container is configured, so a substitute factory stands in
                 // and the rest of the class can be constructed without resolving services.
-                _posixFilesystemFactory = Substitute.For<PosixFilesystemFactory>(new object[] { });
+                _posixFilesystemFactory = Substitute.For<PosixFilesystemFactory>();
             }
             else
             {
@@ -143,7 +143,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                         // The listing result is not updated by this call; it fetches attributes on
                         // a fresh reference and the factory then receives the listed item.
                         await container.GetBlobReference(((CloudBlob) item).Name).FetchAttributesAsync();
-                        result.Add(_posixFilesystemFactory.Produce((CloudBlob) item));
+                        result.Add(_posixFilesystemFactory.Produce(item));
                     }
                 }
 
@@ -173,7 +173,7 @@ namespace DesktopOrganizer2.DataModels.Connection
                     if (item is CloudBlob && !((CloudBlob) item).IsDeleted)
                     {
                         await container.GetBlobReference(((CloudBlob) item).Name).FetchAttributesAsync();
-                        result.Add(_posixFilesystemFactory.Produce((CloudBlob) item));
+                        result.Add(_posixFilesystemFactory.Produce(item));
                     }
                 }
 
@@ -425,8 +425,8 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 // Only files are collected; directories are recursed into but never added, since
                 // they vanish once their blobs are gone.
-                if (item as PosixFile != null) posixSystemObjects.Add(item as PosixFile);
-                if (item as PosixDirectory != null) await RecursiveDirList(posixSystemObjects, item as PosixDirectory);
+                if (item as PosixFile != null) posixSystemObjects.Add(item);
+                if (item as PosixDirectory != null) await RecursiveDirList(posixSystemObjects, item);
             }
         }
 
