@@ -39,7 +39,7 @@ namespace DesktopOrganizer2.DataModels.Connection
         private DriveService _driveService;
         private const int PAGESIZE = 1000;
         private const string FILEMETADATA = "nextPageToken, files(id, name, kind, modifiedTime, parents, webContentLink, webViewLink, mimeType, fileExtension, size, owners)";
-        private IPosixSystemObject _path;
+        private IPosixSystemObject _workingDirectory;
 
         public GoogleDriveConnectionInfo(System.Guid id) : base(id)
         {
@@ -522,7 +522,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 return null;
             }
-            return await Task.Run(() => _path);
+            return await Task.Run(() => _workingDirectory);
         }
 
         public async Task SetWorkingDirectoryAsync(IPosixSystemObject posixSystemObject)
@@ -531,7 +531,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 return;
             }
-            await Task.Run(() => _path = posixSystemObject);
+            await Task.Run(() => _workingDirectory = posixSystemObject);
         }
 
         public async Task UploadAsync(string from, string to)

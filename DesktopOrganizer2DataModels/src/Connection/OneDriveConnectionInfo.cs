@@ -54,7 +54,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 
 		MicrosoftGraphAuthenticationHelper _microsoftGraphAuthenticationHelper;
 		PosixFilesystemFactory _factory;
-		IPosixSystemObject _path;
+		IPosixSystemObject _workingDirectory;
 
 		public override async Task<bool> ConnectAsync()
 		{
@@ -270,7 +270,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			if (!ConnectionIsActive) return null;
 
 			return await Task.Run<IPosixSystemObject>(() => {
-				return _path;
+				return _workingDirectory;
 			});
 		}
 
@@ -279,7 +279,7 @@ namespace DesktopOrganizer2.DataModels.Connection
 			if (!ConnectionIsActive) return;
 
 			await Task.Run(() => {
-				_path = posixSystemObject;
+				_workingDirectory = posixSystemObject;
 			});
 		}
 
