@@ -74,9 +74,9 @@ namespace DesktopOrganizer2.DataModels.Connection
             // An inactive connection yields an empty list, not an exception.
             if (ConnectionIsActive)
             {
-                var _operation = new ConnectionOperation(ConnectionOperationType.ListDirectory, posixSystemObject.FullPath);
+                var operation = new ConnectionOperation(ConnectionOperationType.ListDirectory, posixSystemObject.FullPath);
 
-                AddOperation(_operation);
+                AddOperation(operation);
 
                 IEnumerable<SftpFile> files = new List<SftpFile>();
                 try
@@ -128,8 +128,8 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 await CreateDirectoryAsync(PathHelper.GetAbsolutePosixUpperDirectory(path));
             }
-            var _operation = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
-            AddOperation(_operation);
+            var operation = new ConnectionOperation(ConnectionOperationType.CreateDirectory, path);
+            AddOperation(operation);
             
 
             try
@@ -452,13 +452,13 @@ namespace DesktopOrganizer2.DataModels.Connection
 
                     // The Delete operation is only added once the server call has succeeded.
                     _sftp.DeleteFile(posixSystemObject.FullPath);
-                    var _operation = new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath);
+                    var operation = new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath);
 
-                    AddOperation(_operation);
+                    AddOperation(operation);
                 }catch(Exception e)
                 {
-                    var _error = new ConnectionOperation(ConnectionOperationType.OperationError, e.Message);
-                    AddOperation(_error);
+                    var operation = new ConnectionOperation(ConnectionOperationType.OperationError, e.Message);
+                    AddOperation(operation);
                 }
             });
 
@@ -474,8 +474,8 @@ namespace DesktopOrganizer2.DataModels.Connection
                     file.Write(string.Empty);
                     await file.FlushAsync();
                 }
-                var _operation = new ConnectionOperation(ConnectionOperationType.CreateFile, path);
-                AddOperation(_operation);
+                var operation = new ConnectionOperation(ConnectionOperationType.CreateFile, path);
+                AddOperation(operation);
             });
 
         }
@@ -536,9 +536,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                         }
 
                         _sftp.DeleteDirectory(posixSystemObject.FullPath);
-                        var _operation = new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath);
+                        var operation = new ConnectionOperation(ConnectionOperationType.Delete, posixSystemObject.FullPath);
 
-                        AddOperation(_operation);
+                        AddOperation(operation);
                     }
                 }
                 catch (Exception e)
