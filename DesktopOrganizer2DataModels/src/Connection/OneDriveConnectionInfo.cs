@@ -308,8 +308,8 @@ namespace DesktopOrganizer2.DataModels.Connection
 				}
 				catch (Exception ex)
 				{
-					ConnectionOperation onError = new ConnectionOperation(ConnectionOperationType.Error, ex.Message);
-					AddOperation(onError);
+					ConnectionOperation errorOperation = new ConnectionOperation(ConnectionOperationType.Error, ex.Message);
+					AddOperation(errorOperation);
 				}
 			});
 		}

@@ -570,9 +570,9 @@ namespace DesktopOrganizer2.DataModels.Connection
                 // created before its contents are copied.
                 ReplaceTheNameAtTheEnd(newName, pathParts);
 
-                var foundDir = string.Join("/", pathParts.ToArray());
+                var newDirectory = string.Join("/", pathParts.ToArray());
 
-                await CreateDirectoryAsync(foundDir);
+                await CreateDirectoryAsync(newDirectory);
 
                 var subDirsAndFiles = new HashSet<IPosixSystemObject>(
                     new IGenericFileSystemObjectEqualityComparer());
