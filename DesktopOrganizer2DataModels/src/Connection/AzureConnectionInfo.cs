@@ -392,12 +392,12 @@ namespace DesktopOrganizer2.DataModels.Connection
             });
         }
 
-        public async Task SetWorkingDirectoryAsync(IPosixSystemObject path)
+        public async Task SetWorkingDirectoryAsync(IPosixSystemObject posixSystemObject)
         {
             if (!ConnectionIsActive) return;
             await Task.Run(() =>
             {
-                _currentDir = path;
+                _currentDir = posixSystemObject;
             });
         }
 

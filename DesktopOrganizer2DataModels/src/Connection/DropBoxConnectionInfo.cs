@@ -326,7 +326,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             return await Task.Run(()=>_currentDir);
         }
 
-        public async Task SetWorkingDirectoryAsync(IPosixSystemObject path)
+        public async Task SetWorkingDirectoryAsync(IPosixSystemObject posixSystemObject)
         {
             if (!ConnectionIsActive)
             {
@@ -334,7 +334,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             }
             await Task.Run(()=>
             {
-                _currentDir = path;
+                _currentDir = posixSystemObject;
             });
         }
 

@@ -274,13 +274,13 @@ namespace DesktopOrganizer2.DataModels.Connection
         /// The server keeps no working directory, so it is held here once the server has shown
         /// that it exists.
         /// </summary>
-        public async Task SetWorkingDirectoryAsync(IPosixSystemObject path)
+        public async Task SetWorkingDirectoryAsync(IPosixSystemObject posixSystemObject)
         {
-            if (!await ExistsAsync(path.FullPath))
+            if (!await ExistsAsync(posixSystemObject.FullPath))
             {
-                throw new PathDoesNotExistException(path.FullPath);
+                throw new PathDoesNotExistException(posixSystemObject.FullPath);
             }
-            _workingDirectory = path;
+            _workingDirectory = posixSystemObject;
         }
 
         public async Task UploadAsync(string from, string to)

@@ -125,7 +125,7 @@ namespace DesktopOrganizer2.Interfaces
         /// <summary>
         /// Set the working directory the ssh connection
         /// </summary>
-        Task SetWorkingDirectoryAsync(IPosixSystemObject path);
+        Task SetWorkingDirectoryAsync(IPosixSystemObject posixSystemObject);
 
         /// <summary>
         /// Separate from DeleteAsync; whether DeleteAsync also handles directories is left to the
