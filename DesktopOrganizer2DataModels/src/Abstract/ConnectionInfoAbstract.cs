@@ -117,7 +117,7 @@ namespace DesktopOrganizer2.DataModels.Abstract
             return true;
         }
 
-        public abstract Task<bool> ExistsAsync(string from);
+        public abstract Task<bool> ExistsAsync(string path);
 
         public abstract Task<bool> ConnectAsync();
 

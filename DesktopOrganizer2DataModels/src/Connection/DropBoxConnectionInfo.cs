@@ -294,7 +294,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             });
         }
 
-        public override async Task<bool> ExistsAsync(string @from)
+        public override async Task<bool> ExistsAsync(string path)
         {
             if (!ConnectionIsActive)
             {
@@ -304,7 +304,7 @@ namespace DesktopOrganizer2.DataModels.Connection
             {
                 // Input is rooted and a trailing slash is removed. For example, "docs/" becomes
                 // "/docs/" and then "/docs".
-                var finalPath = PosixPath.Combine("/", @from);
+                var finalPath = PosixPath.Combine("/", path);
                 if (finalPath.EndsWith("/"))
                 {
                     finalPath = finalPath.Substring(0, finalPath.Length-1);

@@ -252,11 +252,11 @@ namespace DesktopOrganizer2.DataModels.Connection
 			await _microsoftGraphAuthenticationHelper.SignOutAsync();
 		}
 
-		public override async Task<bool> ExistsAsync(string from)
+		public override async Task<bool> ExistsAsync(string path)
 		{
 			try
 			{
-				var itemId = await GetItemId(from);
+				var itemId = await GetItemId(path);
 				return !string.IsNullOrEmpty(itemId);
 			}
 			catch

@@ -252,13 +252,13 @@ namespace DesktopOrganizer2.DataModels.Connection
             });
         }
 
-        public override async Task<bool> ExistsAsync(string from)
+        public override async Task<bool> ExistsAsync(string path)
         {
             if (!ConnectionIsActive)
             {
                 return false;
             }
-            return await PropfindAsync(from, "0") != null;
+            return await PropfindAsync(path, "0") != null;
         }
 
         public async Task<IPosixSystemObject> GetWorkingDirectoryAsync()
