@@ -127,17 +127,17 @@ namespace DesktopOrganizer2.DataModels.Factories
         public IPosixSystemObject Produce(Microsoft.WindowsAzure.Storage.Blob.IListBlobItem item)
         {
             // The path is unescaped, so a blob named "a%20b" shows as "a b".
-            var uri = Uri.UnescapeDataString(item.Uri.AbsolutePath);
+            var path = Uri.UnescapeDataString(item.Uri.AbsolutePath);
 
             if(item is Microsoft.WindowsAzure.Storage.Blob.CloudBlobDirectory) 
             {
                 // Blob directories carry no timestamp, so DateTime.MinValue stands in for it.
-                return Produce<PosixDirectory>(uri, 0, DateTime.MinValue);
+                return Produce<PosixDirectory>(path, 0, DateTime.MinValue);
             }
 
             if(item is Microsoft.WindowsAzure.Storage.Blob.CloudBlob blob) 
             {
-                return Produce<PosixFile>(uri, blob.Properties.Length, (blob.Properties.LastModified.HasValue? blob.Properties.LastModified.Value.LocalDateTime: DateTime.MinValue));
+                return Produce<PosixFile>(path, blob.Properties.Length, (blob.Properties.LastModified.HasValue? blob.Properties.LastModified.Value.LocalDateTime: DateTime.MinValue));
             }
 
             throw new ArgumentException("Not a supported path");
